@@ -1,0 +1,5 @@
+public interface ConditionCaller
+{
+    void activationCall();
+    void deactivationCall();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface HintConditions
+{
+    bool checkCondition();
+    void activateHint();
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public interface Istate
+{
+    int GetPriority();
+    void OnEnter();
+    void OnUpdate();
+    void OnExit();
+}

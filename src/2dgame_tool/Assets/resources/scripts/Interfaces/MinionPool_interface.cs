@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface MinionPool_interface
+{
+    GameObject pop_minion();
+    void push_minion(GameObject minion);
+}

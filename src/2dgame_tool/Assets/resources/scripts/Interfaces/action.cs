@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface action
+{
+    void execute_action();
+}

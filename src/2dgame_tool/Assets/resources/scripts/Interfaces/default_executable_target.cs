@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface default_executable_target
+{
+    Vector3 getCenterPos();
+    bool checkAlive();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface enternce
+{
+    void load(GameObject player);
+}

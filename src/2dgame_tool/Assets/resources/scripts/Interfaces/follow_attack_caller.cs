@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface follow_attack_caller
+{
+    void attack_at_dir();
+}

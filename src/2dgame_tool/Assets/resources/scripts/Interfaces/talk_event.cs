@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface talk_event
+{
+    void call_event(string para);
+}

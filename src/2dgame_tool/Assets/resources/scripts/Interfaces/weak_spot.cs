@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface weak_spot
+{
+    bool check_break();
+    void publish_break_signal();
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public interface enemy_states
+{
+    int GetPriority();
+    void OnEnter();
+    void OnUpdate();
+    void OnFixedUpdate();
+    void OnExit();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface launcher
+{
+    void shootAt(Vector3 dir);
+    void shoot(Vector3 start, Vector3 end);
+}

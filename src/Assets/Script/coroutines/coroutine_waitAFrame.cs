@@ -1,0 +1,16 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+// c++ struct 的道理
+public class coroutine_waitAFrame : coroutine_component
+{
+    public float time;
+    // make it as simple as possible
+    public override IEnumerator action(Action callback){
+        yield return null;
+        if(blocking)
+            callback();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DamgeTester_hitManager : simpleHitManager
+{
+    public override void effectAfterHit()
+    {
+        
+    }
+}

@@ -1,0 +1,47 @@
+using alice;
+using UnityEngine;
+
+
+namespace Aya{
+    public class attack4_take_picture_start: Aya_states, enemy_states{
+        Aya_AI manager;
+        Aya_Parameter parameter;
+        Aya_static_Parameter static_parameter;
+
+        float timer;
+        public attack4_take_picture_start(Aya_AI in_manager){
+            manager = in_manager;
+            parameter = in_manager.parameter;
+            static_parameter = in_manager.static_parameter;
+        }
+
+        public int GetPriority(){
+            return manager.priority_list["attack4_take_picture_start"];
+        }
+
+        
+        public void OnEnter(){
+            timer = 0;
+        }
+
+        public void OnUpdate(){
+            if (timer >= parameter.attack4_take_picture_start_time){
+                manager.TransitionState("attack4_take_picture");
+                return;
+            }
+            timer += Time.deltaTime;
+
+        }
+
+        public void OnFixedUpdate(){
+
+        }
+
+        public void OnExit(){
+
+        }
+
+
+
+    }
+}

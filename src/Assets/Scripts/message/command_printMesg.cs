@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class command_printMesg : MonoBehaviour, command
+{
+    public string mesg;
+
+    public void execute(){
+        Debug.Log(mesg);
+    }
+
+}

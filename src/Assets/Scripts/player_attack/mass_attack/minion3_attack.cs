@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class minion3_attack : player_attack_base
+{
+}

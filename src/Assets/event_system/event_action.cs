@@ -1,0 +1,5 @@
+public abstract class event_action : UnityEngine.MonoBehaviour
+{
+    public abstract void act();
+   
+}

@@ -1,0 +1,4 @@
+public class minion2_attack : player_attack_base
+{
+    
+}

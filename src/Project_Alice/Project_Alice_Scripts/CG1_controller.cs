@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class CG1_controller : MonoBehaviour
+{
+}

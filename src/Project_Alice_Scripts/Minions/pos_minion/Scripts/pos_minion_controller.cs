@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class pos_minion_controller : MonoBehaviour
+{
+}

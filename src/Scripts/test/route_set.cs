@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class route_set : MonoBehaviour
+{
+    public Route route_scripts;
+    public void set_points(Vector3 pos1,Vector3 pos2 ,Vector3 pos3,Vector3 pos4)
+    {
+    }
+    public void set_point(int idx, Vector3 pos)
+    {
+    }
+    public Vector3 get_route(float y)
+    {
+        return (route_scripts.get_route(y));
+    }
+}
