@@ -1,4 +1,3 @@
-using alice.StateMachine;
 using UnityEngine;
 
 //fall_into_pit

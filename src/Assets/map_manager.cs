@@ -9,7 +9,7 @@ public class map_manager : MonoBehaviour {
 
     public Transform map_root;
     public GameObject player_pos_indicator;
-    public menu UI_root;
+    public UI_with_fade_ver2 UI_root;
 
     public static map_manager _instance;
     public static map_manager instance

@@ -2,17 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 using alice;
-using alice_equipment;
-using alice_instruction;
-using debug;
-using IntervalRB;
-using level_system;
-using pathfind;
-using skill_system;
-using sound;
-using tool_box;
-using UI_related;
-using world_space;
 public abstract class quick_cast_use : MonoBehaviour
 {
     public abstract void use_skill();

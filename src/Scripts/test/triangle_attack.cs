@@ -4,24 +4,13 @@ using UnityEngine;
 
 
 using alice;
-using alice_equipment;
-using alice_instruction;
-using debug;
-using IntervalRB;
-using level_system;
-using pathfind;
-using skill_system;
-using sound;
-using tool_box;
-using UI_related;
-using world_space;
 using DataStructures.PriorityQueue;
 
 public class triangle_attack :quick_cast_use
 {
     public GameObject pool;
     public minion_pool pool_script;
-    public FSM alice_script;
+    public alice.FSM alice_script;
     public MP_bar MP_script;
     public int num_of_attack;
     public float distance;
@@ -38,7 +27,7 @@ public class triangle_attack :quick_cast_use
     // Start is called before the first frame update
     void Start()
     {
-        alice_script = alice_reference.instance.GetComponent<FSM>();
+        alice_script = alice_reference.instance.GetComponent<alice.FSM>();
         MP_script = alice_script.static_parameter.MP_script;
     }
 
@@ -87,13 +76,13 @@ public class triangle_attack :quick_cast_use
         }
 
 
-        FSM alice_FSM_script = world_reference.get_player().GetComponent<FSM>();
+        alice.FSM alice_FSM_script = world_reference.get_player().GetComponent<alice.FSM>();
         Debug.Log(alice_FSM_script.currentState_name);
-        if (alice_FSM_script.check_in_state(StateType.idle_and_walk))
+        if (alice_FSM_script.check_in_state(alice.StateType.idle_and_walk))
         {
             Debug.Log("jump!");
             alice_FSM_script.gameObject.transform.position += new Vector3(0, 0.2f, 0);
-            alice_FSM_script.TransitionState(StateType.triangle_attack_state);
+            alice_FSM_script.TransitionState(alice.StateType.triangle_attack_state);
             Debug.Log(attack_end_pos.x > attack_start_pos.x);
             if (attack_end_pos.x>attack_start_pos.x)
             {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using player_status_control;
 using System;
   
 using Random = UnityEngine.Random;

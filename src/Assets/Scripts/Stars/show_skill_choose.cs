@@ -83,9 +83,9 @@ public class show_skill_choose : MonoBehaviour
     IEnumerator showingChoosed()
     {
         transform.GetChild(0).gameObject.SetActive(true);
-        transform.GetChild(0).GetComponent<UI_with_fades>().open_UI();
+        transform.GetChild(0).GetComponent<UI_with_fade_ver2>().open_UI();
         yield return new WaitForSeconds(persist_time);
-        transform.GetChild(0).GetComponent<UI_with_fades>().close_UI();
+        transform.GetChild(0).GetComponent<UI_with_fade_ver2>().close_UI();
     }
 
     IEnumerator UIcomingIn()

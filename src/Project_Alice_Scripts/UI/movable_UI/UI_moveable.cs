@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UI_moveable : MonoBehaviour
+public class UI_moveable : MonoBehaviour, two_state_UI
 {
     Vector3 vel = Vector3.zero; // making sure each UI has its own velocity. and they are fixed when start moving
 
@@ -19,7 +19,7 @@ public class UI_moveable : MonoBehaviour
         rt = UI.GetComponent<RectTransform>();
         rt.anchoredPosition = start_pos;
     }
-    void openUI()
+    public void openUI()
     {
         if (moving_coroutine != null)
         {
@@ -29,7 +29,7 @@ public class UI_moveable : MonoBehaviour
         activated = true;
         moving_coroutine = StartCoroutine(UIcomingIn());
     }
-    void closeUI() // also turn off the game object safely after done moving out. 
+    public void closeUI() // also turn off the game object safely after done moving out. 
     {
         if (moving_coroutine != null)
         {

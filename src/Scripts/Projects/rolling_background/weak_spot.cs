@@ -1,6 +1,6 @@
 using UnityEngine;
 
-interface weak_spot
+partial interface weak_spot
 {
     public void set_angle(Vector2 new_angle_center, float new_max_angle_from_center);
     public void set_angle(Vector2 new_angle_center);

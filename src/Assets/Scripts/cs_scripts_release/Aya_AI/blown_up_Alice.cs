@@ -145,7 +145,7 @@ namespace alice{
         private Parameter parameter;
         private Static_Parameter static_parameter;
 
-        private execute_default execute_manager;
+        private default_executable_target execute_manager;
         private execute_helper execute_manager_root;
 
         //alice在execute1和execute2中, 与敌人的水平距离
@@ -159,7 +159,7 @@ namespace alice{
         private float timer;
         public float move_t = 0.4f;
         private bool move_to_left;
-        public void alice_execute_states_assign(FSM in_manager, execute_default in_execute_manager, execute_helper in_execute_manager_root){
+        public void alice_execute_states_assign(FSM in_manager, default_executable_target in_execute_manager, execute_helper in_execute_manager_root){
             manager = in_manager;
             parameter = manager.parameter;
             static_parameter = manager.static_parameter;

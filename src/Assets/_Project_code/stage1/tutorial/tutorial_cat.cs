@@ -2,10 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-interface minion_pickable {
-    void PickUp_Event(pos_minion_states_manager in_minion);
-}
-
 public class tutorial_cat : MonoBehaviour, minion_pickable
 {
     public enum picked_states{un_picked, picked, picked_and_retrieved}

@@ -12,7 +12,7 @@ public class marisa_conversation_starter : MonoBehaviour
     public ConversationData first_conversationData;
     public command_use_cam_control cam_control;//摄像机锁定角色，但是角色的位置会被允许修改？
 
-    public movingUI_twoPosition popup_window_UI_script;
+    public UI_moveable popup_window_UI_script;
     private float last_shift_pressed_t;
     public bool in_use = false;
 

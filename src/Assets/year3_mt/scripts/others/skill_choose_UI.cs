@@ -110,13 +110,13 @@ public class skill_choose_UI : MonoBehaviour
             if (name == child.gameObject.name)
             {
                 child.GetChild(2).gameObject.SetActive(true);
-                child.GetChild(2).gameObject.GetComponent<UI_with_fades>().close_UI();
+                child.GetChild(2).gameObject.GetComponent<UI_with_fade_ver2>().close_UI();
             }
             //否则让阴影浮现出来
             else
             {
                 child.GetChild(2).gameObject.SetActive(true);
-                child.GetChild(2).gameObject.GetComponent<UI_with_fades>().open_UI();
+                child.GetChild(2).gameObject.GetComponent<UI_with_fade_ver2>().open_UI();
             }
         }
     }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public interface weak_spot
+public partial interface weak_spot
 {
     bool check_break();
     void publish_break_signal();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Command;
 namespace Chen{
     public class block:enemy_states
     {

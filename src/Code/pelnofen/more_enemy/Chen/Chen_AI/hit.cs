@@ -1,5 +1,4 @@
 using UnityEngine;
-using Command;
 namespace Chen{
     public class hit:enemy_states
     {
