@@ -101,6 +101,8 @@ public class GameManager : MonoBehaviour
 
         map_manager.instance.loadSerialized(save_data.map_records);
 
+        FindObjectOfType<alice.FSM>().Load(JsonUtility.FromJson<alice.Parameter>(save_data.player_data));
+
         //load checkpoint
         var temp_data = JsonUtility.FromJson<check_point_data>(save_data.checkpoint_data);
         if (temp_data != null)

@@ -28,7 +28,11 @@ namespace UnityEngine
         // forgets every object, scene, key and second: a new player
         public static void Reset()
         {
-            foreach (var g in objects) g.destroyed = true;
+            foreach (var g in objects)
+            {
+                g.destroyed = true;
+                foreach (var c in g.components) c.destroyed = true;
+            }
             objects.Clear();
             destroy_queue.Clear();
             scenes.Clear();
@@ -333,13 +337,35 @@ namespace UnityEngine
 
         static readonly object skip = new object();
 
+        static bool serialized(FieldInfo f) => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized;
+
+        // Unity never leaves a serialized string, list, array or [Serializable] class empty: it makes one
+        internal static void fill_serialized(object o, Type type, int depth)
+        {
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!serialized(f) || f.GetValue(o) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(o, "");
+                    else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+                    else if (depth < 7 && ft.IsClass && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false)
+                             && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        var v = Activator.CreateInstance(ft);
+                        fill_serialized(v, ft, depth + 1);
+                        f.SetValue(o, v);
+                    }
+                }
+        }
+
         static void copy_fields(object src, object dst, Type type, Dictionary<Object, Object> map, int depth)
         {
             for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized;
-                    if (!serialized) continue;
+                    if (!serialized(f)) continue;
                     var v = copy_value(f.GetValue(src), f.FieldType, map, depth);
                     if (v != skip) f.SetValue(dst, v);
                 }

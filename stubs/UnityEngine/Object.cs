@@ -90,6 +90,7 @@ namespace UnityEngine
         {
             if (type == typeof(RectTransform)) return transform as RectTransform ?? transform.become_rect();
             var c = (Component)Activator.CreateInstance(type, true);
+            if (c is MonoBehaviour) Host.fill_serialized(c, type, 0);
             c.attach(this);
             Host.Refresh(this);
             return c;

@@ -7,7 +7,7 @@ public class boss_end : MonoBehaviour
     public GameObject Chen;
     public GameObject health_bar;
     public void end() {
-        common_sound_reference.instance.play_music("forest BGM");
+        common_sound_reference.instance.play_music("forest_BGM");
         Chen_s_music_player.stop_music("boss_BGM");
         room.SetActive(false);
         health_bar.SetActive(false);

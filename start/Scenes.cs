@@ -1,0 +1,227 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+// what Unity's scenes and the save package prefab hold: the objects, names, tags, layers and Inspector fields the scripts read
+public static class Scenes
+{
+    public const string first_level = "Level1-0";
+
+    public static GameObject child(GameObject parent, string name, params Type[] components)
+    {
+        var g = new GameObject(name, components);
+        if (parent != null) g.transform.SetParent(parent.transform, false);
+        return g;
+    }
+
+    public static BoxCollider2D box(GameObject g, float width, float height, bool trigger = false)
+    {
+        var b = g.AddComponent<BoxCollider2D>();
+        b.size = new Vector2(width, height);
+        b.isTrigger = trigger;
+        return b;
+    }
+
+    public static GameObject at(this GameObject g, float x, float y)
+    {
+        g.transform.localPosition = new Vector3(x, y, 0);
+        return g;
+    }
+
+    static Image image(GameObject parent, string name) => child(parent, name, typeof(RectTransform)).AddComponent<Image>();
+
+    // the project's physics settings: Alice's body passes one-way platforms, her feet stand on them
+    public static void layers()
+    {
+        Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("player"), LayerMask.NameToLayer("one_way_platform"));
+    }
+
+    // the save package prefab: the managers, the camera, Alice and the UI, kept across scenes
+    public static GameObject save_package()
+    {
+        GameObject package = null;
+        Host.Build(() =>
+        {
+            package = Host.Prefab("save_package");
+            package.AddComponent<save_package>();
+            child(package, "GameManager", typeof(GameManager));
+            child(package, "event_recorder", typeof(event_recorder));
+            child(package, "deathRecorder", typeof(deathRecorder));
+
+            var world = child(package, "world", typeof(world_reference));
+            child(world, "last_check_point", typeof(last_check_point));
+            var effects = child(world, "effects", typeof(RectTransform), typeof(Canvas));
+            var effect_manager = effects.AddComponent<GlobalEffectManager>();
+            effect_manager.show_time = 0.2f;
+            effect_manager.fade_out_time = 0.3f;
+            world.GetComponent<world_reference>().globalEffectManager = effect_manager;
+            var black = image(effects, "black_screen");
+            black.color = Color.black;
+            black.gameObject.AddComponent<CanvasGroup>();
+            black.gameObject.SetActive(false);
+            var ui = child(world, "UI", typeof(RectTransform), typeof(Canvas), typeof(UI_reference));
+            ui.GetComponent<UI_reference>().dead_scene = child(ui, "dead_scene", typeof(RectTransform));
+            ui.GetComponent<UI_reference>().dead_scene.SetActive(false);
+            child(world, "minions");
+
+            var alice_fsm = alice(package);
+            var mp = child(ui, "MP_bar", typeof(RectTransform)).AddComponent<MP_bar>();
+            mp.alice_script = alice_fsm;
+            mp.mp_image = image(mp.gameObject, "mp");
+            mp.mp_refill_image = image(mp.gameObject, "mp_refill");
+            mp.refill_amount_per_sec = 10;
+            mp.refill_interval = 0.1f;
+            alice_fsm.static_parameter.MP_script = mp;
+            var hp = child(ui, "health_bar", typeof(RectTransform)).AddComponent<health_bar>();
+            hp.player_script = alice_fsm;
+            hp.hp_image = image(hp.gameObject, "hp");
+            hp.hp_effect_image = image(hp.gameObject, "hp_effect");
+            var retrieve = child(package, "retrieve_minion", typeof(skill_retreive_minion)).GetComponent<skill_retreive_minion>();
+            retrieve.pool_parent = world.transform.GetChild(3).gameObject;
+            alice_fsm.static_parameter.retrieve_minion_script = retrieve;
+
+            camera(package, alice_fsm.transform);
+            sounds(package);
+            map(package);
+            backgrounds(package);
+        });
+        return package;
+    }
+
+    // Alice as her prefab holds her: child 0 her centre and hurtbox, child 3 the switch helpers, child 4 the attack launchers
+    public static alice.FSM alice(GameObject parent)
+    {
+        var body = child(parent, "alice", typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(Animator), typeof(alice_reference));
+        body.layer = LayerMask.NameToLayer("player");
+        body.transform.localScale = new Vector3(3, 3, 0);
+        box(body, 0.3f, 0.5f);
+        body.GetComponent<Rigidbody2D>().drag = 1;
+        var fsm = body.AddComponent<alice.FSM>();
+
+        var center = child(body, "center").at(0, 0);
+        center.tag = "player";
+        box(center, 0.2f, 0.4f, true);
+        center.AddComponent<playerCollider>().alice_AI = fsm;
+        var check1 = child(body, "ground_check1").at(0, -0.2f);
+        var check2 = child(body, "ground_check2").at(0, -0.3f);
+        child(body, "switch");
+        child(body, "launchers");
+        var feet = child(body, "one_way_platform_check").at(0, -0.2f);
+        feet.layer = LayerMask.NameToLayer("one_way_platform_check");
+        box(feet, 0.3f, 0.1f);
+        var mark = child(body, "mark_adder");
+        body.AddComponent<interact>().center = center.transform;
+
+        var p = fsm.parameter;
+        p.max_health = p.health = 100;
+        p.max_MP = p.MP = 100;
+        p.walk_speed = 5;
+        p.jump_height = 12;
+        p.jump_add_g = 30;
+        p.fall_add_g = 10;
+        p.min_attack_interval = 0.2f;
+        p.attack_move_speed = 2;
+        p.attackModeResetTime = 1;
+        p.min_skill_cast_interval = 0.2f;
+        p.invincible_time = 1;
+        p.invincible_flash_interval = 0.1f;
+        p.back_speed_after_hit = 5;
+        p.still_time = 0.3f;
+        p.blow_up_time = 0.5f;
+
+        var s = fsm.static_parameter;
+        s.ground_layer_mask = LayerMask.GetMask("ground", "one_way_platform");
+        s.ground_check1 = check1.transform;
+        s.ground_check2 = check2.transform;
+        s.alice_center = center.transform;
+        s.mark_adder = mark;
+        s.animator = body.GetComponent<Animator>();
+        s.one_way_platform_check = feet;
+        return fsm;
+    }
+
+    // the camera follows Alice; its child 1 loads scenes behind a fading panel
+    static void camera(GameObject package, Transform player)
+    {
+        var cam = child(package, "camera", typeof(Camera), typeof(camera_reference));
+        cam.tag = "MainCamera";
+        var follow = cam.AddComponent<simple_follow>();
+        follow.player = player;
+        follow.max_jump_height = 3;
+        follow.camera_offset = 1;
+        child(cam, "background");
+        var loader = child(cam, "scene_load", typeof(scene_load));
+        loader.GetComponent<scene_load>().fade_time = 0.3f;
+        child(loader, "fade", typeof(RectTransform), typeof(CanvasGroup)).GetComponent<CanvasGroup>().alpha = 0;
+    }
+
+    static void sounds(GameObject package)
+    {
+        var sound = child(package, "sound", typeof(common_sound_reference));
+        var reference = sound.GetComponent<common_sound_reference>();
+        reference.persist_time = 2;
+        child(sound, "alice_hurt", typeof(AudioSource), typeof(sound_simple)).GetComponent<AudioSource>().clip = new AudioClip { length = 0.5f };
+        var bgm = child(sound, "forest_BGM", typeof(AudioSource), typeof(music_info_container));
+        bgm.GetComponent<AudioSource>().clip = new AudioClip { length = 90, name = "forest" };
+        bgm.GetComponent<AudioSource>().loop = true;
+        bgm.GetComponent<music_info_container>().music_name = "forest";
+        bgm.AddComponent<SceneSound>();
+
+        var music_UI = child(sound, "music_UI", typeof(UI_moveable)).GetComponent<UI_moveable>();
+        music_UI.UI = child(music_UI.gameObject, "panel", typeof(RectTransform));
+        music_UI.damp_t = 0.1f;
+        music_UI.start_pos = new Vector3(0, 100, 0);
+        music_UI.end_pos = Vector3.zero;
+        reference.music_UI = music_UI;
+        reference.music_image = image(music_UI.UI, "music_image");
+        reference.music_name = child(music_UI.UI, "music_name", typeof(RectTransform)).AddComponent<Text>();
+        reference.author_name = child(music_UI.UI, "author_name", typeof(RectTransform)).AddComponent<Text>();
+        reference.license = child(music_UI.UI, "license", typeof(RectTransform)).AddComponent<Text>();
+    }
+
+    // the map shows a floor for each visited level and the player's marker on the current one
+    static void map(GameObject package)
+    {
+        var map = child(package, "map", typeof(map_manager)).GetComponent<map_manager>();
+        var panel = child(map.gameObject, "map_UI", typeof(RectTransform), typeof(UI_with_fade_ver2));
+        panel.GetComponent<UI_with_fade_ver2>().fade_time = 0.2f;
+        panel.SetActive(false);
+        map.UI_root = panel.GetComponent<UI_with_fade_ver2>();
+        map.map_root = child(panel, "map_root", typeof(RectTransform)).transform;
+        child(map.map_root.gameObject, "Level1-0", typeof(RectTransform)).at(-50, 0);
+        child(map.map_root.gameObject, "Level1-1", typeof(RectTransform)).at(50, 0);
+        map.player_pos_indicator = child(panel, "player_pos_indicator", typeof(RectTransform));
+    }
+
+    static void backgrounds(GameObject package)
+    {
+        var manager = child(package, "rolling_background", typeof(rolling_background_Manager));
+        foreach (var name in new[] { "forest", "mountains" })
+        {
+            var fades = child(manager, name, typeof(rolling_background_fades)).GetComponent<rolling_background_fades>();
+            fades.fade_time = 0.5f;
+            var picture = child(fades.gameObject, name + "_picture", typeof(SpriteRenderer));
+            picture.SetActive(false);
+            fades.gameobject_list.Add(picture);
+        }
+    }
+
+    // the first scene: the main menu, whose Start button brings in the save package
+    public static main_menu main_menu(GameObject package)
+    {
+        main_menu menu = null;
+        Host.Build(() => menu = child(null, "main_menu", typeof(main_menu)).GetComponent<main_menu>());
+        menu.save_package = package;
+        return menu;
+    }
+
+    // the first level: ground and the entry that a new game starts at
+    public static void level1()
+    {
+        var ground = child(null, "ground").at(0, -0.5f);
+        ground.layer = LayerMask.NameToLayer("ground");
+        box(ground, 60, 1);
+        var entry = child(null, "enter_by_CG1").at(0, 1);
+        entry.tag = "entrence";
+    }
+}
