@@ -135,6 +135,35 @@ public class StartTests
     }
 
     [Fact]
+    public void entry_runs_its_command_then_its_save_point_which_records_the_entry()
+    {
+        var alice = World.new_game();
+        GameObject gate = null;
+        Host.Scene("house", () =>
+        {
+            Scenes.level1();
+            gate = Scenes.child(null, "house_gate");
+            var command = Scenes.child(null, "open_gate", typeof(command_set_active)).GetComponent<command_set_active>();
+            command.targe_object = gate;
+            var entry = Scenes.child(null, "house_entry", typeof(scene0_1_enternce)).at(-4, 1);
+            entry.tag = "entrence";
+            var point = Scenes.child(null, "house_save", typeof(SpriteRenderer)).at(-3, 1);
+            var s = point.AddComponent<save_from_inactive>();
+            s.enterence = entry;
+            entry.GetComponent<scene0_1_enternce>().house_gate_command = command.gameObject;
+            entry.GetComponent<scene0_1_enternce>().check_point = s;
+        });
+        world_reference.instance.transform.GetChild(0).GetComponent<last_check_point>().data = new check_point_data { scene_name = "house", check_point_name = "house_entry" };
+        world_reference.instance.transform.GetChild(0).GetComponent<last_check_point>().Load_last_checkpoint();
+        Host.Run(1.5f);
+
+        Assert.False(gate.activeSelf);
+        Assert.Equal(State.hiding, alice.currentState_name);
+        Assert.Equal(-3, alice.transform.position.x, 2);
+        Assert.Contains("house_entry", File.ReadAllText(World.save_file));
+    }
+
+    [Fact]
     public void door_loads_the_next_scene_at_its_entry_and_the_map_shows_it()
     {
         var alice = World.new_game();
