@@ -11,7 +11,7 @@ public static class World
         deathRecorder.death_data = new SerializableDictionary<string, int>();
         map_manager.map_recorder = new SerializableDictionary<string, int>();
         world_reference.interact_lock = 0;
-        Application.dataPath = Path.Combine(Path.GetTempPath(), "alice_tests");
+        Application.dataPath = Path.Combine(Path.GetTempPath(), "alice_tests_" + System.Environment.ProcessId);
         Directory.CreateDirectory(Application.dataPath);
         if (!keep_save) File.Delete(save_file);
         Scenes.layers();

@@ -108,27 +108,39 @@ namespace UnityEngine
     // no clips exist: a state lasts one second of normalized time and fires no events
     public class Animator : Behaviour
     {
+        // layers by index; a name's layer is told by its "Layer.state" path, "Base Layer" being 0
+        List<string> layer_names = new List<string> { "Base Layer" };
         Dictionary<int, (string state, float started)> layers = new Dictionary<int, (string, float)>();
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         public float speed = 1;
 
         internal override void after_copy()
         {
+            layer_names = new List<string>(layer_names);
             layers = new Dictionary<int, (string, float)>(layers);
             parameters = new Dictionary<string, object>(parameters);
         }
 
-        public void Play(string state) => Play(state, 0, 0);
+        public void Play(string state) => Play(state, -1, 0);
         public void Play(string state, int layer) => Play(state, layer, 0);
         public void Play(string state, int layer, float normalizedTime)
         {
+            int dot = state.IndexOf('.');
+            if (dot >= 0)
+            {
+                string layer_name = state.Substring(0, dot);
+                if (!layer_names.Contains(layer_name)) layer_names.Add(layer_name);
+                if (layer < 0) layer = layer_names.IndexOf(layer_name);
+                state = state.Substring(dot + 1);
+            }
             if (layer < 0) layer = 0;
             layers[layer] = (state, Time.time - normalizedTime / (speed == 0 ? 1 : speed));
         }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
-            if (!layers.TryGetValue(layer, out var s)) return new AnimatorStateInfo { layer_name = "Base Layer", state = "" };
-            return new AnimatorStateInfo { layer_name = layer == 0 ? "Base Layer" : "Layer " + layer, state = s.state, normalizedTime = (Time.time - s.started) * speed };
+            string layer_name = layer < layer_names.Count ? layer_names[layer] : "Layer " + layer;
+            if (!layers.TryGetValue(layer, out var s)) return new AnimatorStateInfo { layer_name = layer_name, state = "" };
+            return new AnimatorStateInfo { layer_name = layer_name, state = s.state, normalizedTime = (Time.time - s.started) * speed };
         }
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
