@@ -81,7 +81,9 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1;
+        float fill = 1;
+        // Unity keeps the amount shown between 0 and 1
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 
     public class Text : Graphic
