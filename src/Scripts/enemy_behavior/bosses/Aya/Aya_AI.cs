@@ -353,7 +353,7 @@ public class Aya_AI : enemy_AI
     public override void was_hit(one_time_damage_return damage_info, Collider2D col)
     {
         Debug.Log(damage_info.bullet_name);
-        if (superclass_base_static_parameter.player_bullet_ls.Exists(x => x == damage_info.bullet_name) || parameter.invinciable)
+        if (superclass_base_static_parameter.player_bullet_ls.Exists(x => x == damage_info.bullet_name) || parameter.invinciable || parameter.ignore_player_bullet)
         {
             return;
         }
