@@ -74,12 +74,12 @@ public class bullet_wind_blow : MonoBehaviour, enemy_attack
         else if (speed.x > 0)
         {
             float angle = Vector2.Angle(Vector2.right, speed);
-            transform.rotation = Quaternion.Euler(0, 0, -1f * angle);
+            transform.rotation = Quaternion.Euler(0, 0, speed.y > 0 ? angle : -1f * angle);
         }
         else
         {
             float angle = Vector2.Angle(Vector2.left, speed);
-            transform.rotation = Quaternion.Euler(0, 0, angle);
+            transform.rotation = Quaternion.Euler(0, 0, speed.y > 0 ? -1f * angle : angle);
         }
     }
     IEnumerator trajatory(Vector2 dir, float speed)
