@@ -189,6 +189,7 @@ namespace Aya{
             static_parameter.animator.Play("Base Layer.Aya_cam_shot");
             static_parameter.camera.transform.position = manager.transform.position;
             state_of_cam = 0;
+            timer = 0;
             static_parameter.animator.Play("effects.Aya_camera_start");
             blocked = false;
             
