@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class MarisaTopicInfo : MonoBehaviour
+public class MarisaTopicInfo : MonoBehaviour, command
 {
     public string button_text;
 
