@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -66,6 +67,79 @@ public class ConversationTests
     }
 
     static ConversationData box(Component root, string name) => root.transform.Find(name).GetComponent<ConversationData>();
+
+    // Marisa as the scene holds her: the starter with its progress bar, popup, camera hold and her jump along a curve of four
+    // control points; Marisa hidden; her conversation root, whose boxes may call back "end", "back" (she jumps back) and "cam"
+    static marisa_conversation_starter marisa(params (string box, string[] lines)[] boxes)
+    {
+        marisa_conversation_starter starter = null;
+        Host.Build(() =>
+        {
+            starter = Scenes.child(null, "marisa_conversation", typeof(marisa_conversation_starter), typeof(MarisaJumpingOut)).GetComponent<marisa_conversation_starter>();
+            var go = starter.gameObject;
+            starter.marisa = Scenes.child(go, "marisa", typeof(SpriteRenderer), typeof(Animator), typeof(flip_helper));
+            starter.marisa.SetActive(false);
+            var jump = starter.marisa_jump_script = go.GetComponent<MarisaJumpingOut>();
+            jump.marisa = starter.marisa;
+            jump.marisa_jump_t = 0.5f;
+            jump.marisa_curve_helper = Scenes.child(go, "curve", typeof(Route)).GetComponent<Route>();
+            var points = new[] { (0, 0), (1, 2), (2, 2), (2, 0) };
+            typeof(Route).GetField("controlPoints", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(jump.marisa_curve_helper,
+                System.Array.ConvertAll(points, p => Scenes.child(jump.marisa_curve_helper.gameObject, "point").at(p.Item1, p.Item2).transform));
+            var cam = Scenes.child(go, "cam", typeof(command_use_cam_control), typeof(camera_controller_direct));
+            Scenes.box(cam, 8, 4.5f, true);
+            starter.cam_control = cam.GetComponent<command_use_cam_control>();
+            starter.center = alice_reference.instance.transform.GetChild(0);
+            starter.marisa_check_layermasks = LayerMask.GetMask("ground");
+
+            var ui = Scenes.child(go, "marisa_UI", typeof(RectTransform), typeof(Canvas));
+            starter.press_progressBar = Scenes.child(ui, "press_bar", typeof(RectTransform)).AddComponent<Image>();
+            starter.press_progressBar.fillAmount = 0;
+            var popup = starter.popup_window_UI_script = Scenes.child(ui, "popup", typeof(RectTransform), typeof(UI_moveable)).GetComponent<UI_moveable>();
+            popup.UI = Scenes.child(popup.gameObject, "panel", typeof(RectTransform));
+            popup.UI.SetActive(false);
+            popup.damp_t = 0.05f;
+            popup.start_pos = new Vector3(0, -100, 0);
+
+            var root = starter.conversation_root = talk<MarisaConversationData_Root>("marisa_talk", -20, boxes);
+            root.firstData = root.first_conversation_data;
+            root.replacable_dialoglineNum = new List<int>();
+            root.usable_idx_in_list = new List<int>();
+            var end = Scenes.child(go, "end", typeof(marisa_conversation_end));
+            end.GetComponent<marisa_conversation_end>().manager = starter;
+            var back = Scenes.child(go, "back", typeof(command_marisaJumpAdapter));
+            back.GetComponent<command_marisaJumpAdapter>().jump_state = command_marisaJumpAdapter.state.jump_in;
+            foreach (Transform b in root.transform) b.GetComponent<ConversationData>().callback_funcs.AddRange(new[] { end, back, cam });
+            root.gameObject.SetActive(false);
+        });
+        return starter;
+    }
+
+    static string[] lines(string box, params string[] text) => text.Concat(bye.Select(l => string.Format(l, box))).ToArray();
+
+    // Marisa's opening and her options box: three free lines for topics, then Bye, the question and a lock until a choice
+    static (string, string[])[] marisa_boxes(params string[] opening) => new (string, string[])[] {
+        ("marisa_start", new[] { "inbuild-skip-None" }.Concat(opening).Concat(new[] { "inbuild-jump_box-marisa_options-0" }).ToArray()),
+        ("marisa_options", new[] { "inbuild-clear_buttons", "inbuild-skip-None", "inbuild-skip-None", "inbuild-skip-None",
+            "inbuild-append_button-Bye-marisa_bye-0", "What shall we talk about?", "inbuild-add_talk_lock" }),
+        ("marisa_bye", lines("marisa_bye", "See you")) };
+
+    static List<Text> buttons(ConversationManager manager) => manager.buttonManager.Button_root.transform.GetChild(0).GetComponentsInChildren<Text>().ToList();
+
+    static void choose(ConversationManager manager, string label)
+    {
+        manager.buttonManager.detected_button_press(buttons(manager).FindIndex(t => t.text == label).ToString());
+        Host.Run(2);
+        Host.Press(KeyCode.C);
+    }
+
+    static void put(alice.FSM alice, float x)
+    {
+        alice.transform.position = new Vector3(x, 0.75f, 0);
+        Host.Run(0.5f);
+    }
+
+    static readonly string[] bye = { "callback-{0}-end-x", "callback-{0}-back-x", "callback-{0}-cam-x", "inbuild-start_player" };
 
     [Fact]
     public void c_beside_a_conversation_types_each_line_and_c_goes_on_until_it_closes()
@@ -169,5 +243,150 @@ public class ConversationTests
         Host.Run(2);
         Assert.Equal("Cake it is", manager.dialogueText.text);
         Assert.All(new[] { 0, 1, 2, 3 }, i => Assert.False(list.GetChild(i).gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void holding_shift_fills_the_bar_and_calls_marisa_out_beside_alice_until_bye_sends_her_back()
+    {
+        var alice = World.new_game();
+        var manager = dialogue();
+        var starter = marisa(("hello", lines("hello", "inbuild-skip-None", "Hi Alice")));
+        Host.Build(() =>
+        {
+            var wall = Scenes.child(null, "wall").at(2.5f, 1);
+            wall.layer = LayerMask.NameToLayer("ground");
+            Scenes.box(wall, 1, 4);
+        });
+        var marisa_body = starter.marisa;
+        var follow = camera_reference.instance.GetComponent<simple_follow>();
+
+        // released early: Alice plays on
+        Host.Hold(KeyCode.LeftShift);
+        Host.Run(0.5f);
+        Assert.Equal(0.5f, starter.press_progressBar.fillAmount, 1);
+        Assert.Equal(State.pause, alice.currentState_name);
+        Host.Release(KeyCode.LeftShift);
+        Host.Run(0.1f);
+        Assert.Equal(0, starter.press_progressBar.fillAmount);
+        Assert.NotEqual(State.pause, alice.currentState_name);
+        Assert.False(marisa_body.activeSelf);
+
+        // held long enough: the wall on the right sends her out on the left, facing Alice, and she talks
+        Host.Hold(KeyCode.LeftShift);
+        Host.Run(1.2f);
+        Host.Release(KeyCode.LeftShift);
+        Assert.True(marisa_body.activeSelf);
+        Assert.True(marisa_body.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Base Layer.marisa_jump_out"));
+        Assert.True(marisa_body.transform.position.y > 1);
+        Assert.False(follow.follow_character);
+        Host.Run(1);
+        Vector3 center = alice.transform.GetChild(0).position;
+        Assert.Equal(center.x - 2, marisa_body.transform.position.x, 2);
+        Assert.Equal(center.y, marisa_body.transform.position.y, 2);
+        Assert.True(marisa_body.transform.localScale.x < 0);
+        Assert.True(marisa_body.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Base Layer.marisa_talk"));
+        Assert.Equal("Hi Alice", manager.dialogueText.text);
+        Assert.Equal(State.pause, alice.currentState_name);
+
+        Host.Press(KeyCode.C);
+        Host.Run(0.3f);
+        Assert.True(marisa_body.activeSelf);
+        Host.Run(0.5f);
+        Assert.False(marisa_body.activeSelf);
+        Assert.False(manager.dialogueBox.activeSelf);
+        Assert.True(follow.follow_character);
+        Assert.NotEqual(State.pause, alice.currentState_name);
+        Assert.True(starter.checkIfCanTalk());
+    }
+
+    [Fact]
+    public void marisa_offers_the_unlocked_topics_greys_the_finished_and_records_a_chosen_one()
+    {
+        World.new_game();
+        var manager = dialogue();
+        var starter = marisa(marisa_boxes("callback-marisa_start-topics-x"));
+        Host.Build(() =>
+        {
+            var chooser = Scenes.child(starter.gameObject, "topics", typeof(MarisaTopicChooser)).GetComponent<MarisaTopicChooser>();
+            chooser.select_topic_box = box(starter.conversation_root, "marisa_options");
+            chooser.avaiable_indexes = new List<int> { 1, 2, 3 };
+            chooser.topic_roots = new List<Transform>();
+            MarisaTopicContainer former = null;
+            foreach (var level in new[] { new[] { "Rain", "Sun" }, new[] { "Moon" } })
+            {
+                var container = Scenes.child(chooser.gameObject, "level", typeof(MarisaTopicContainer)).GetComponent<MarisaTopicContainer>();
+                container.formerContainer = former;
+                container.least_TopicUnlockNeeded = 1;
+                chooser.topic_roots.Add((former = container).transform);
+                foreach (var name in level)
+                {
+                    var topic = Scenes.child(container.gameObject, "topic_" + name, typeof(MarisaTopicInfo), typeof(ConversationData));
+                    topic.GetComponent<MarisaTopicInfo>().button_text = name;
+                    topic.GetComponent<ConversationData>().dialogueLines = new[] { name + " talk", $"callback-topic_{name}-topic_{name}-x", "inbuild-jump_box-marisa_start-1" };
+                    topic.GetComponent<ConversationData>().callback_funcs = new List<GameObject> { topic };
+                }
+            }
+            starter.conversation_root.random_talk_loader = chooser;
+            box(starter.conversation_root, "marisa_start").callback_funcs.Add(chooser.gameObject);
+        });
+
+        Host.Hold(KeyCode.LeftShift);
+        Host.Run(1.1f);
+        Host.Release(KeyCode.LeftShift);
+        Host.Run(2);
+        Assert.Equal(new[] { "Bye", "Rain", "Sun" }, buttons(manager).Where(t => t.gameObject.activeInHierarchy).Select(t => t.text).OrderBy(t => t));
+
+        choose(manager, "Rain");
+        Assert.Equal(1, event_recorder.getEventStatus("topic_Rain"));
+        Assert.Equal(-1, event_recorder.getEventStatus("topic_Sun"));
+        var shown = buttons(manager).Where(t => t.gameObject.activeInHierarchy).ToList();
+        Assert.Equal(new[] { "Bye", "Moon", "Rain", "Sun" }, shown.Select(t => t.text).OrderBy(t => t));
+        Assert.All(shown, t => Assert.Equal(t.text == "Rain" ? 0.5f : 1, t.color.r));
+    }
+
+    [Fact]
+    public void a_spot_with_an_extra_topic_slides_the_popup_and_adds_its_button_until_the_talk_ends()
+    {
+        var alice = World.new_game();
+        var manager = dialogue();
+        var starter = marisa(marisa_boxes());
+        var root = starter.conversation_root;
+        root.optionData = box(root, "marisa_options");
+        root.replacable_dialoglineNum.Add(3);
+        root.usable_idx_in_list.Add(0);
+        Host.Build(() =>
+        {
+            var spot = Scenes.child(null, "ghost_story", typeof(extra_conversation_with_marisa), typeof(MarisaExtenalConversation_button)).at(3, 1);
+            Scenes.box(spot, 2, 2, true);
+            var data = spot.GetComponent<extra_conversation_with_marisa>();
+            data.dialogueLines = lines("ghost_story", "Ghosts are real");
+            data.callback_funcs = box(root, "marisa_bye").callback_funcs;
+            var button = spot.GetComponent<MarisaExtenalConversation_button>();
+            button.button_text = "Ghosts";
+            button.all_data = new List<ConversationData> { data };
+            button.starting_data = data;
+        });
+        var popup = starter.popup_window_UI_script.UI;
+
+        put(alice, 3);
+        Assert.True(popup.activeSelf);
+        Assert.Equal(0, ((RectTransform)popup.transform).anchoredPosition.y, 0);
+        put(alice, 6);
+        Assert.False(popup.activeSelf);
+        put(alice, 3);
+        Assert.True(popup.activeSelf);
+
+        Host.Hold(KeyCode.LeftShift);
+        Host.Run(1.1f);
+        Host.Release(KeyCode.LeftShift);
+        Host.Run(2);
+        Assert.False(popup.activeSelf);
+        Assert.Equal(new[] { "Ghosts", "Bye" }, buttons(manager).Where(t => t.gameObject.activeInHierarchy).Select(t => t.text));
+        choose(manager, "Ghosts");
+        Assert.Equal("Ghosts are real", manager.dialogueText.text);
+        Host.Run(1);
+        Assert.False(manager.dialogueBox.activeSelf);
+        Assert.Equal("inbuild-skip-None", root.optionData.dialogueLines[3]);
+        Assert.Empty(root.conversationBoxIndexer);
     }
 }
