@@ -172,8 +172,11 @@ public class ConversationTests
         var alice = World.new_game();
         var manager = dialogue();
         ConversationData_Root root = null;
+        command_talk_lock release = null;
         Host.Build(() =>
         {
+            release = Scenes.child(null, "release", typeof(command_talk_lock)).GetComponent<command_talk_lock>();
+            release.unlock = true;
             root = talk<ConversationData_Root>("sign", 5, ("start", new[] {
                 "inbuild-change_speaker_name-Marisa", "inbuild-pause_player", "inbuild-jump_direct-4", "never", "inbuild-jump_box-second-1" }),
                 ("second", new[] { "never", "callback-second-flag-x", "Line two", "inbuild-add_talk_lock", "inbuild-release_talk_lock",
@@ -199,8 +202,7 @@ public class ConversationTests
         Host.Press(KeyCode.C);
         Host.Press(KeyCode.C);
         Assert.Equal("Line two", manager.dialogueText.text);
-        Host.Build(() => Scenes.child(null, "unlock", typeof(command_talk_lock)).GetComponent<command_talk_lock>().unlock = true);
-        Object.FindObjectOfType<command_talk_lock>().execute();
+        release.execute();
         Host.Press(KeyCode.C);
         Assert.NotEqual(State.pause, alice.currentState_name);
         Assert.True(manager.in_use);
@@ -388,5 +390,84 @@ public class ConversationTests
         Assert.False(manager.dialogueBox.activeSelf);
         Assert.Equal("inbuild-skip-None", root.optionData.dialogueLines[3]);
         Assert.Empty(root.conversationBoxIndexer);
+    }
+
+    [Fact]
+    public void a_command_calls_marisa_out_for_another_conversation_and_her_adapter_jumps_her_back_and_out()
+    {
+        var alice = World.new_game();
+        var manager = dialogue();
+        var starter = marisa(marisa_boxes());
+        command_marisaJumpAdapter out_left = null;
+        marisa_conversation_external call = null;
+        Host.Build(() =>
+        {
+            var root = talk<ConversationData_Root>("shout", 10, ("shout", new[] { "Over here!", "callback-shout-back-x" }));
+            box(root, "shout").callback_funcs.Add(starter.transform.Find("back").gameObject);
+            call = Scenes.child(null, "call_marisa", typeof(marisa_conversation_external)).GetComponent<marisa_conversation_external>();
+            call.replaced_stater = root;
+            out_left = Scenes.child(null, "marisa_out", typeof(command_marisaJumpAdapter)).GetComponent<command_marisaJumpAdapter>();
+            out_left.jump_out_dir = -1;
+            out_left.flip_to_left = true;
+        });
+        var marisa_body = starter.marisa.transform;
+        Host.Step();
+
+        call.execute();
+        Host.Run(1.5f);
+        Assert.Equal(alice.transform.GetChild(0).position.x + 2, marisa_body.position.x, 2);
+        Assert.Equal("Over here!", manager.dialogueText.text);
+        Host.Press(KeyCode.C);
+        Host.Run(1);
+        Assert.False(marisa_body.gameObject.activeSelf);
+        Assert.False(manager.dialogueBox.activeSelf);
+
+        out_left.execute();
+        Host.Run(1);
+        Assert.Equal(alice.transform.GetChild(0).position.x - 2, marisa_body.position.x, 2);
+        Assert.True(marisa_body.localScale.x > 0);
+    }
+
+    [Fact]
+    public void progress_flags_only_go_up_read_minus_one_unknown_and_load_back_from_their_record()
+    {
+        var alice = World.new_game();
+        command_add_event gate = null;
+        command_unlockSkill unlock = null;
+        Host.Build(() =>
+        {
+            var note = Scenes.child(null, "note", typeof(add_event_interact)).at(0.3f, 1).GetComponent<add_event_interact>();
+            Scenes.box(note.gameObject, 1, 2, true);
+            note.event_name = "gate";
+            note.event_status = 1;
+            gate = Scenes.child(null, "open_gate", typeof(command_add_event)).GetComponent<command_add_event>();
+            gate.event_name = "gate";
+            gate.event_fin_state = 2;
+            unlock = Scenes.child(null, "learn", typeof(command_unlockSkill)).GetComponent<command_unlockSkill>();
+            unlock.new_skill_name = "switch_attack";
+            // the skill packs Alice reloads, holding no skills here, and their choosing UI
+            var ui = Scenes.child(null, "skill_UI", typeof(RectTransform), typeof(skill_choose_UI));
+            Scenes.child(ui, "skills", typeof(RectTransform));
+            var packs = Scenes.child(null, "skill_packs");
+            alice.static_parameter.minion_cast_script = Scenes.child(packs, "minion", typeof(skill_pack)).GetComponent<skill_pack>();
+            alice.static_parameter.skill_cast_script = Scenes.child(packs, "quick", typeof(quick_cast_pack)).GetComponent<quick_cast_pack>();
+            alice.static_parameter.minion_cast_script.UI_controller = alice.static_parameter.skill_cast_script.UI_controller = ui.GetComponent<skill_choose_UI>();
+        });
+
+        Assert.Equal(-1, event_recorder.getEventStatus("gate"));
+        Host.Press(KeyCode.C);
+        Assert.Equal(1, event_recorder.getEventStatus("gate"));
+        gate.execute();
+        Host.Press(KeyCode.C);
+        Assert.Equal(2, event_recorder.getEventStatus("gate"));
+        Assert.False(alice.parameter.switch_attack_unlocked);
+        unlock.execute();
+        Assert.True(alice.parameter.switch_attack_unlocked);
+
+        string record = event_recorder.instance_script.getSerialized();
+        event_recorder.event_data = new SerializableDictionary<string, int>();
+        event_recorder.instance_script.loadSerialized(record);
+        Assert.Equal(2, event_recorder.getEventStatus("gate"));
+        Assert.Equal(1, event_recorder.getEventStatus("switch_attack"));
     }
 }
