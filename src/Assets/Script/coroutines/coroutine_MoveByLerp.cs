@@ -23,6 +23,7 @@ public class coroutine_MoveByLerp : coroutine_component
     public override IEnumerator action(Action callback)
     {
         getParams();
+        timer = 0;
 
         // 想像sin(x)
         // using other object's transform for reference, t: [0~move_t]

@@ -85,7 +85,7 @@ public class coroutine_root : MonoBehaviour, command, talk_event
                 coroutine_component_step.start_coroutine(MoveNext);
             }
             else{
-                coroutine_component_step.start_coroutine(null); // b_b
+                coroutine_component_step.start_coroutine(() => {}); // b_b
                 MoveNext();
             }
             return;

@@ -46,6 +46,7 @@ public class coroutine_container : coroutine_component
     public override void start_coroutine(System.Action callback)
     {
         final_callback = callback;
+        cur_loop_time = 0;
         start_coroutine_at_idx(0);
     }
 
@@ -70,7 +71,7 @@ public class coroutine_container : coroutine_component
                 }
             }
             else{
-                child.start_coroutine(null);
+                child.start_coroutine(() => {});
                 MoveNext();
 
             }
