@@ -243,6 +243,7 @@ namespace UnityEngine
             var g = (GameObject)obj;
             var all = g.transform.subtree().Select(t => t.gameObject).ToList();
             gone(all.SelectMany(x => x.components.OfType<MonoBehaviour>()).ToList());
+            Physics2D.forget(all.SelectMany(x => x.components.OfType<Collider2D>()).ToList());
             g.transform.SetParent(null, true);
             foreach (var x in all)
             {

@@ -225,12 +225,26 @@ namespace UnityEngine
 
         static void tell((Collider2D a, Collider2D b) p, string message)
         {
-            foreach (var (self, other) in new[] { (p.a, p.b), (p.b, p.a) })
+            tell(p.a, p.b, message);
+            tell(p.b, p.a, message);
+        }
+
+        static void tell(Collider2D self, Collider2D other, string message)
+        {
+            if (self.destroyed || self.gameObject.destroyed) return;
+            Host.send_to_object(self.gameObject, message, other);
+            var body = self.attachedRigidbody;
+            if (body != null && body.gameObject != self.gameObject) Host.send_to_object(body.gameObject, message, other);
+        }
+
+        // the other side of a destroyed collider is told at once that it has left
+        internal static void forget(ICollection<Collider2D> gone)
+        {
+            foreach (var p in overlapping.Where(p => gone.Contains(p.Item1) || gone.Contains(p.Item2)).ToList())
             {
-                if (self.destroyed || self.gameObject.destroyed) continue;
-                Host.send_to_object(self.gameObject, message, other);
-                var body = self.attachedRigidbody;
-                if (body != null && body.gameObject != self.gameObject) Host.send_to_object(body.gameObject, message, other);
+                overlapping.Remove(p);
+                if (!gone.Contains(p.Item1)) tell(p.Item1, p.Item2, "OnTriggerExit2D");
+                if (!gone.Contains(p.Item2)) tell(p.Item2, p.Item1, "OnTriggerExit2D");
             }
         }
 
