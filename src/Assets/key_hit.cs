@@ -18,6 +18,7 @@ public class key_hit : keys
             if (!disappeared)
             {
                 disappeared = true;
+                StartCoroutine(disappear());
             }
         }
     }
