@@ -109,4 +109,112 @@ public class WorldPartsTests
         Assert.Same(holder.unlock_sprite, holder.GetComponent<SpriteRenderer>().sprite);
         Assert.Equal(6, held.controlled_door.transform.position.y, 0.15f);
     }
+
+    static Transform cam => camera_reference.instance.transform;
+    static float cam_size => camera_reference.instance.GetComponent<Camera>().orthographicSize;
+
+    static T room<T>(float x, float width, int priority) where T : Component
+    {
+        T r = null;
+        Host.Build(() =>
+        {
+            r = obj(typeof(T).Name, x, 3, typeof(T)).GetComponent<T>();
+            Scenes.box(r.gameObject, width, 8, true);
+            typeof(T).GetField("priority").SetValue(r, priority);
+        });
+        return r;
+    }
+
+    static void walk_to(alice.FSM alice, float x)
+    {
+        var key = x > alice.transform.position.x ? KeyCode.D : KeyCode.A;
+        Host.Hold(key);
+        for (int i = 0; i < 600 && Mathf.Abs(alice.transform.position.x - x) > 0.1f; i++) Host.Step();
+        Host.Release(key);
+        Host.Step();
+    }
+
+    static void near(Vector2 expected, Vector2 actual) => Assert.True((expected - actual).magnitude < 0.05f, $"{actual} is not {expected}");
+
+    static void put(alice.FSM alice, float x, float y = 0.75f)
+    {
+        alice.transform.position = new Vector3(x, y, 0);
+        Host.Step();
+    }
+
+    [Fact]
+    public void room_cameras_take_the_camera_by_priority_and_give_it_back_with_a_blend()
+    {
+        var alice = World.new_game();
+        room<camera_controller_puzzel_room_ver2>(14, 12, 1);
+        room<camera_controller_puzzel_room2_following_y_ver2>(18, 4, 2);
+
+        put(alice, 10);
+        Host.Run(2);
+        near(new Vector2(14, 3), cam.position);
+        Assert.Equal(3.375f, cam_size, 1);
+
+        // the higher room follows Alice's ground in y: 0.75 above the ground, less the offset scaled down with the size
+        put(alice, 18);
+        Host.Run(2);
+        Assert.Equal(18, cam.position.x, 1);
+        Assert.Equal(0.225f, cam.position.y, 1);
+        Assert.Equal(1.125f, cam_size, 1);
+
+        put(alice, 10);
+        Host.Run(2);
+        near(new Vector2(14, 3), cam.position);
+
+        put(alice, 0);
+        Host.Run(0.3f);
+        Assert.InRange(cam.position.x, 3, 12);
+        Assert.InRange(cam_size, 3.5f, 4.8f);
+        Host.Run(2);
+        Assert.Equal(0, cam.position.x, 1);
+        Assert.Equal(1, cam.position.y, 1);
+        Assert.Equal(5, cam_size, 1);
+    }
+
+    [Fact]
+    public void camera_follows_alice_x_directly_and_y_smoothly_over_the_ground_and_a_command_hands_it_over()
+    {
+        var alice = World.new_game();
+        command_use_cam_control command = null;
+        Host.Build(() =>
+        {
+            var platform = obj("platform", 12, 1.5f);
+            platform.layer = LayerMask.NameToLayer("ground");
+            Scenes.box(platform, 4, 1);
+            var view = obj("cutscene_view", 30, 4, typeof(camera_controller_direct), typeof(command_use_cam_control));
+            Scenes.box(view, 8, 4, true);
+            command = view.GetComponent<command_use_cam_control>();
+            command.priority = 5;
+        });
+        Host.Hold(KeyCode.D);
+        Host.Run(2);
+        Assert.Equal(alice.transform.position.x, cam.position.x, 3);
+        Assert.Equal(1, cam.position.y, 2);
+
+        // a jump leaves the camera on the ground line
+        Host.Release(KeyCode.D);
+        Host.Press(KeyCode.W);
+        Host.Run(0.2f);
+        Assert.True(alice.transform.position.y > 2);
+        Assert.Equal(1, cam.position.y, 2);
+
+        // ground 2 higher: the camera rises there smoothly
+        put(alice, 12, 2.75f);
+        Assert.InRange(cam.position.y, 1.01f, 2.9f);
+        Host.Run(1);
+        Assert.Equal(3, cam.position.y, 1);
+
+        command.execute();
+        Host.Run(2);
+        near(new Vector2(30, 4), cam.position);
+        Assert.Equal(2.25f, cam_size, 1);
+        command.execute();
+        Host.Run(3);
+        Assert.Equal(alice.transform.position.x, cam.position.x, 1);
+        Assert.Equal(5, cam_size, 1);
+    }
 }
