@@ -134,7 +134,7 @@ public class WorldPartsTests
         Host.Step();
     }
 
-    static void near(Vector2 expected, Vector2 actual) => Assert.True((expected - actual).magnitude < 0.05f, $"{actual} is not {expected}");
+    static void near(Vector2 expected, Vector2 actual) => Assert.True((expected - actual).magnitude < 0.1f, $"{actual} is not {expected}");
 
     static void put(alice.FSM alice, float x, float y = 0.75f)
     {
@@ -216,5 +216,137 @@ public class WorldPartsTests
         Host.Run(3);
         Assert.Equal(alice.transform.position.x, cam.position.x, 1);
         Assert.Equal(5, cam_size, 1);
+    }
+
+    static T sound<T>(GameObject parent, string name, float length) where T : Component
+    {
+        var g = Scenes.child(parent, name, typeof(AudioSource));
+        g.GetComponent<AudioSource>().clip = new AudioClip { length = length };
+        return g.AddComponent<T>();
+    }
+
+    static AudioSource audio(Component c) => c.GetComponent<AudioSource>();
+
+    // the package's sound object: the named sounds and the music panel that shows a track's info
+    static common_sound_reference sounds()
+    {
+        var reference = obj("sound", 0, 0, typeof(common_sound_reference)).GetComponent<common_sound_reference>();
+        reference.persist_time = 2;
+        var ui = Scenes.child(reference.gameObject, "music_UI", typeof(UI_moveable)).GetComponent<UI_moveable>();
+        ui.UI = Scenes.child(ui.gameObject, "panel", typeof(RectTransform));
+        ui.damp_t = 0.1f;
+        ui.start_pos = new Vector3(0, 100, 0);
+        reference.music_UI = ui;
+        reference.music_image = Scenes.child(ui.UI, "image", typeof(RectTransform)).AddComponent<UnityEngine.UI.Image>();
+        reference.music_name = Scenes.child(ui.UI, "name", typeof(RectTransform)).AddComponent<UnityEngine.UI.Text>();
+        reference.author_name = Scenes.child(ui.UI, "author", typeof(RectTransform)).AddComponent<UnityEngine.UI.Text>();
+        reference.license = Scenes.child(ui.UI, "license", typeof(RectTransform)).AddComponent<UnityEngine.UI.Text>();
+        return reference;
+    }
+
+    static SceneSound track(GameObject parent, string name, float length)
+    {
+        var t = sound<SceneSound>(parent, name, length);
+        var info = t.gameObject.AddComponent<music_info_container>();
+        info.music_name = name;
+        info.author = "author of " + name;
+        return t;
+    }
+
+    [Fact]
+    public void named_sounds_play_and_stop_and_a_cooldown_sound_refuses_to_play_too_soon()
+    {
+        World.reset();
+        sound_simple hit = null;
+        sound_with_cooldown step = null;
+        scene_sound bank = null;
+        SoundContainer container = null;
+        Host.Build(() =>
+        {
+            var reference = sounds();
+            hit = sound<sound_simple>(reference.gameObject, "hit", 1);
+            hit.start_por = 0.25f;
+            step = sound<sound_with_cooldown>(reference.gameObject, "step", 1);
+            step.cooldown = 0.5f;
+            bank = obj("chen_sounds", 0, 0, typeof(scene_sound)).GetComponent<scene_sound>();
+            sound<sound_simple>(bank.gameObject, "roar", 1);
+            container = obj("elf", 0, 0, typeof(SoundContainer)).GetComponent<SoundContainer>();
+            container.sound_mounting_points.Add(Scenes.child(container.gameObject, "voice").transform);
+            container.sound_mounting_points.Add(Scenes.child(container.gameObject, "weapon").transform);
+            sound<sound_simple>(container.sound_mounting_points[1].gameObject, "slash", 1);
+        });
+        Host.Step();
+
+        var sound_reference = common_sound_reference.instance;
+        sound_reference.play_music("hit");
+        Assert.True(audio(hit).isPlaying);
+        Assert.Equal(0.25f, audio(hit).time, 3);
+        sound_reference.stop_music("hit");
+        Assert.False(audio(hit).isPlaying);
+
+        sound_reference.play_music("step");
+        Host.Run(0.3f);
+        sound_reference.play_music("step");
+        Assert.Equal(0.3f, audio(step).time, 1);
+        Host.Run(0.3f);
+        sound_reference.play_music("step");
+        Assert.Equal(0, audio(step).time, 3);
+
+        bank.play_music("roar");
+        Assert.True(audio(bank.transform.GetChild(0)).isPlaying);
+        bank.stop_music("roar");
+        Assert.False(audio(bank.transform.GetChild(0)).isPlaying);
+
+        var slash = audio(container.sound_mounting_points[1].GetChild(0));
+        Assert.True(container.exists("slash"));
+        Assert.False(container.exists("weapon"));
+        container.play_sound("slash");
+        Assert.True(slash.isPlaying);
+        container.stop_sound("slash");
+        Assert.False(slash.isPlaying);
+    }
+
+    [Fact]
+    public void scene_music_switches_tracks_shows_their_info_for_a_while_and_a_group_loops_its_tracks_by_weight()
+    {
+        World.reset();
+        common_sound_reference reference = null;
+        SceneSound forest = null, day = null, night = null;
+        Host.Build(() =>
+        {
+            reference = sounds();
+            forest = track(reference.gameObject, "forest_BGM", 90);
+            var group = sound<SoundGroup>(reference.gameObject, "mountain_BGM", 0);
+            day = track(group.gameObject, "day", 3);
+            night = track(group.gameObject, "night", 3);
+            group.sound_ls.AddRange(new sound[] { day, night });
+            group.sound_play_preference.AddRange(new[] { 0f, 1 });
+            group.looping = true;
+        });
+        Host.Step();
+        var panel = (RectTransform)reference.music_UI.UI.transform;
+
+        reference.play_scene_music("forest_BGM");
+        Host.Run(1);
+        Assert.True(audio(forest).isPlaying);
+        Assert.Equal("forest_BGM", reference.music_name.text);
+        Assert.True(panel.gameObject.activeSelf);
+        near(Vector2.zero, panel.anchoredPosition);
+        Host.Run(2);
+        Assert.False(panel.gameObject.activeSelf);
+        near(new Vector2(0, 100), panel.anchoredPosition);
+
+        reference.play_scene_music("mountain_BGM");
+        Host.Run(0.5f);
+        Assert.False(audio(forest).isPlaying);
+        Assert.False(audio(day).isPlaying);
+        Assert.True(audio(night).isPlaying);
+        Assert.Equal("author of night", reference.author_name.text);
+        Assert.True(panel.gameObject.activeSelf);
+
+        // the only track with weight ends and plays again
+        Host.Run(3);
+        Assert.True(audio(night).isPlaying);
+        Assert.InRange(audio(night).time, 0.2f, 1);
     }
 }

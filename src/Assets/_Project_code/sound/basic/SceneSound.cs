@@ -24,8 +24,8 @@ public class SceneSound : sound
     IEnumerator waitForSongEnd() {
         yield return new WaitForSecondsRealtime(aud_clip.length);
         if (transform.parent.GetComponent<SoundGroup>() != null) {
-            transform.parent.GetComponent<SoundGroup>().childFinPlaying();
             Stop_music();
+            transform.parent.GetComponent<SoundGroup>().childFinPlaying();
         }
         
     }
