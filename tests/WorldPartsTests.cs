@@ -349,4 +349,54 @@ public class WorldPartsTests
         Assert.True(audio(night).isPlaying);
         Assert.InRange(audio(night).time, 0.2f, 1);
     }
+
+    [Fact]
+    public void background_tiles_scroll_with_the_camera_and_drift_on_their_own()
+    {
+        World.reset();
+        GameObject camera = null, tile = null;
+        Host.Build(() =>
+        {
+            camera = obj("camera", 0, 0);
+            tile = obj("tile", 0, 2, typeof(SpriteRenderer));
+            tile.transform.localScale = new Vector3(4, 1, 1);
+            var rolling = tile.AddComponent<rolling_background>();
+            rolling.cam = camera;
+            rolling.parallelEffect = 0.5f;
+            rolling.self_move_speed = 1;
+        });
+        Host.Run(1);
+        Assert.Equal(Time.time, tile.transform.position.x, 3);
+        Assert.Equal(2, tile.transform.position.y);
+
+        camera.transform.position = new Vector3(3, 0, 0);
+        Host.Step();
+        Assert.Equal(1.5f + Time.time, tile.transform.position.x, 3);
+
+        // far off, the tile steps by its length until it is back around the camera
+        camera.transform.position = new Vector3(40, 0, 0);
+        Host.Run(0.2f);
+        Assert.InRange(tile.transform.position.x - 40, -4, 4);
+    }
+
+    [Fact]
+    public void a_scene_of_another_set_fades_its_background_in_and_the_other_out()
+    {
+        World.new_game();
+        var manager = rolling_background_Manager.instance.transform;
+        SpriteRenderer forest = manager.Find("forest").GetChild(0).GetComponent<SpriteRenderer>(),
+            mountains = manager.Find("mountains").GetChild(0).GetComponent<SpriteRenderer>();
+        Assert.True(forest.gameObject.activeSelf);
+        Assert.False(mountains.gameObject.activeSelf);
+
+        Host.Scene("Level2-1", Scenes.level1);
+        camera_reference.instance.transform.GetChild(1).GetComponent<scene_load>().changeScene("Level2-1", "enter_by_CG1");
+        Host.Run(0.6f);
+        Assert.True(mountains.gameObject.activeSelf);
+        Assert.InRange(mountains.color.a, 0.05f, 0.95f);
+        Assert.InRange(forest.color.a, 0.05f, 0.95f);
+        Host.Run(1);
+        Assert.Equal(1, mountains.color.a);
+        Assert.False(forest.gameObject.activeSelf);
+    }
 }
