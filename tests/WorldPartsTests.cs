@@ -399,4 +399,160 @@ public class WorldPartsTests
         Assert.Equal(1, mountains.color.a);
         Assert.False(forest.gameObject.activeSelf);
     }
+
+    // a private [SerializeField] as the Inspector sets it
+    static void serialized(object o, string field, object value)
+        => o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, value);
+
+    [Fact]
+    public void video_bar_shows_the_progress_and_seeks_where_it_is_clicked_or_dragged()
+    {
+        World.reset();
+        UnityEngine.Video.VideoPlayer video = null;
+        VideoProgressBar bar = null;
+        Host.Build(() =>
+        {
+            video = obj("video", 0, 0, typeof(UnityEngine.Video.VideoPlayer)).GetComponent<UnityEngine.Video.VideoPlayer>();
+            video.frameCount = 200;
+            video.frame = 50;
+            var canvas = obj("canvas", 960, 540, typeof(RectTransform), typeof(Canvas));
+            var g = Scenes.child(canvas, "progress", typeof(RectTransform)).at(0, -400);
+            ((RectTransform)g.transform).sizeDelta = new Vector2(800, 20);
+            g.AddComponent<UnityEngine.UI.Image>();
+            bar = g.AddComponent<VideoProgressBar>();
+            serialized(bar, "videoPlayer", video);
+        });
+        Host.Step();
+        Assert.Equal(0.25f, bar.GetComponent<UnityEngine.UI.Image>().fillAmount);
+
+        bar.OnPointerDown(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(1160, 140) });
+        Assert.Equal(150, video.frame);
+        bar.OnDrag(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(560, 140) });
+        Assert.Equal(0, video.frame);
+        bar.OnDrag(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(1000, 140) });
+        Host.Step();
+        Assert.Equal(0.55f, bar.GetComponent<UnityEngine.UI.Image>().fillAmount, 3);
+    }
+
+    [Fact]
+    public void world_helpers_give_the_player_angles_distances_the_mouse_the_interact_lock_and_random_numbers()
+    {
+        World.reset();
+        GameObject alice = null;
+        Host.Build(() =>
+        {
+            obj("world", 0, 0, typeof(world_reference));
+            alice = obj("alice", 2, 1, typeof(alice_reference));
+            Scenes.child(alice, "center").at(0, 0.5f);
+            obj("camera", 10, 0, typeof(Camera)).tag = "MainCamera";
+        });
+        Host.Step();
+
+        Assert.Same(alice, world_reference.get_player());
+        Assert.Equal(new Vector3(2, 1.5f, 0), world_reference.get_player_pos());
+
+        Assert.Equal(45, world_reference.get_angle_by_vec(new Vector2(1, 1)), 3);
+        Assert.Equal(180, world_reference.get_angle_by_vec(new Vector2(-2, 0)), 3);
+        Assert.Equal(315, world_reference.get_angle_by_vec(new Vector2(1, -1)), 3);
+        Assert.Equal(225, world_reference.get_angle_by_vec(new Vector2(-1, -1)), 3);
+        Assert.Equal(30, world_reference.get_rotation_by_vel(new Vector2(Mathf.Sqrt(3), 1), true).eulerAngles.z, 3);
+        Assert.Equal(330, world_reference.get_rotation_by_vel(new Vector2(-Mathf.Sqrt(3), 1), true).eulerAngles.z, 3);
+        Assert.Equal(Quaternion.identity, world_reference.get_rotation_by_vel(new Vector2(1, 1), false));
+
+        Assert.Equal(5, world_reference.dis_of_two(new Vector3(0, 0, 5), new Vector3(3, 4, -5)), 5);
+        Assert.Equal(3, world_reference.dis_of_x(new Vector3(1, 9, 0), new Vector3(4, 0, 0)));
+        Assert.Equal(-3, world_reference.offset_of_x(new Vector3(1, 9, 0), new Vector3(4, 0, 0)));
+
+        // 108 pixels right and 216 up of the screen's middle: 1 and 2 units off the camera at size 5
+        Host.mouse_position = new Vector3(1068, 756, 0);
+        Assert.Equal(new Vector3(11, 2, 0), world_reference.get_mouse_position());
+
+        Assert.True(world_reference.availableForInteract());
+        world_reference.addInteractLock();
+        world_reference.addInteractLock();
+        world_reference.removeInteractLock();
+        Assert.False(world_reference.availableForInteract());
+        world_reference.removeInteractLock();
+        Assert.True(world_reference.availableForInteract());
+
+        Assert.NotEqual(world_reference.getRandomInt(), world_reference.getRandomInt());
+    }
+
+    [Fact]
+    public void a_body_moved_by_testMoveRotation_turns_along_its_velocity()
+    {
+        World.reset();
+        GameObject body = null;
+        Host.Build(() =>
+        {
+            obj("world", 0, 0, typeof(world_reference));
+            body = obj("projectile", 0, 0, typeof(Rigidbody2D), typeof(testMoveRotation));
+            body.GetComponent<Rigidbody2D>().gravityScale = 0;
+            body.transform.localScale = new Vector3(-2, 2, 1);
+            body.GetComponent<testMoveRotation>().wanted_vel = new Vector2(1, -1);
+        });
+        Host.Run(1);
+        Assert.Equal(315, body.transform.eulerAngles.z, 2);
+        near(new Vector2(1, -1), body.transform.position);
+        Assert.Equal(new Vector3(2, 2, 1), body.transform.localScale);
+    }
+
+    [Fact]
+    public void flip_helpers_face_their_target_the_way_asked_under_a_flipped_parent_too()
+    {
+        World.reset();
+        GameObject parent = null;
+        AutoFlipHelper auto = null;
+        flip_helper helper = null;
+        Host.Build(() =>
+        {
+            parent = obj("enemy", 0, 0);
+            auto = Scenes.child(parent, "arrow", typeof(AutoFlipHelper)).GetComponent<AutoFlipHelper>();
+            auto.transform.localScale = new Vector3(2, 2, 1);
+            auto.originally_face_right = true;
+            // this sprite faces left at a positive scale
+            helper = Scenes.child(parent, "hit_effect", typeof(flip_helper)).GetComponent<flip_helper>();
+        });
+        Host.Step();
+
+        foreach (float parent_x in new[] { 1f, -1 })
+        {
+            parent.transform.localScale = new Vector3(parent_x, 1, 1);
+            foreach (bool to_left in new[] { true, false })
+            {
+                auto.flip(to_left);
+                helper.flip(to_left);
+                Assert.Equal(to_left ? -2 : 2, auto.transform.lossyScale.x);
+                Assert.Equal(to_left ? 1 : -1, helper.transform.lossyScale.x);
+            }
+        }
+    }
+
+    [Fact]
+    public void names_made_unique_on_awake_and_the_console_overlay_keeps_the_newest_log_first()
+    {
+        World.reset();
+        GameObject a = null, b = null, console = null;
+        Host.Build(() =>
+        {
+            obj("world", 0, 0, typeof(world_reference));
+            a = obj("clip", 0, 0, typeof(RenameOnAwake));
+            b = obj("clip", 0, 0, typeof(RenameOnAwake));
+            console = obj("console", 0, 0, typeof(DebugStuff.ConsoleToGUI));
+        });
+        Assert.StartsWith("clip_", a.name);
+        Assert.StartsWith("clip_", b.name);
+        Assert.NotEqual(a.name, b.name);
+
+        var shown = typeof(DebugStuff.ConsoleToGUI).GetField("myLog", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        Debug.Log("first");
+        Debug.Log("second");
+        Host.Step();
+        Assert.StartsWith("second\nfirst\n", (string)shown.GetValue(null));
+        Debug.Log(new string('x', 6000));
+        Assert.Equal(4000, ((string)shown.GetValue(null)).Length);
+        console.SetActive(false);
+        Debug.Log("hidden");
+        Assert.DoesNotContain("hidden", (string)shown.GetValue(null));
+    }
 }

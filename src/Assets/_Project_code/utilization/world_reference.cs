@@ -87,7 +87,7 @@ public class world_reference : MonoBehaviour
             return (dir.x > 0)? 0: 180;
         }
         else {
-            return Vector2.Angle(Vector2.right, dir) + 180;
+            return 360 - Vector2.Angle(Vector2.right, dir);
         }
     }
     public static Vector3 get_mouse_position() {
