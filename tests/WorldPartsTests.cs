@@ -113,25 +113,15 @@ public class WorldPartsTests
     static Transform cam => camera_reference.instance.transform;
     static float cam_size => camera_reference.instance.GetComponent<Camera>().orthographicSize;
 
-    static T room<T>(float x, float width, int priority) where T : Component
+    // a room camera: a trigger as wide as the view it shows
+    static void room<T>(float x, float width, int priority) where T : Component
     {
-        T r = null;
         Host.Build(() =>
         {
-            r = obj(typeof(T).Name, x, 3, typeof(T)).GetComponent<T>();
+            var r = obj(typeof(T).Name, x, 3, typeof(T)).GetComponent<T>();
             Scenes.box(r.gameObject, width, 8, true);
             typeof(T).GetField("priority").SetValue(r, priority);
         });
-        return r;
-    }
-
-    static void walk_to(alice.FSM alice, float x)
-    {
-        var key = x > alice.transform.position.x ? KeyCode.D : KeyCode.A;
-        Host.Hold(key);
-        for (int i = 0; i < 600 && Mathf.Abs(alice.transform.position.x - x) > 0.1f; i++) Host.Step();
-        Host.Release(key);
-        Host.Step();
     }
 
     static void near(Vector2 expected, Vector2 actual) => Assert.True((expected - actual).magnitude < 0.1f, $"{actual} is not {expected}");
@@ -154,7 +144,7 @@ public class WorldPartsTests
         near(new Vector2(14, 3), cam.position);
         Assert.Equal(3.375f, cam_size, 1);
 
-        // the higher room follows Alice's ground in y: 0.75 above the ground, less the offset scaled down with the size
+        // the higher room takes over and follows the ground under Alice in y, its offset scaled with the view: 1 * 1.125 / 5
         put(alice, 18);
         Host.Run(2);
         Assert.Equal(18, cam.position.x, 1);
