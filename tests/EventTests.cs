@@ -306,6 +306,45 @@ public class EventTests
     }
 
     [Fact]
+    public void marisa_popup_counts_its_spots_afresh_in_each_scene()
+    {
+        var alice = World.new_game();
+        GameObject hint = null;
+        Host.Build(() =>
+        {
+            // the popup goes with Alice through scene loads; the talk spots belong to the levels
+            var popup = add<Marisa_PopupUI>(alice.gameObject, "marisa_popup");
+            Scenes.box(popup.gameObject, 0.3f, 0.3f, true);
+            popup.unlockable_tags = new List<string> { "talk_spot" };
+            var on = add<command_set_active>(popup.gameObject, "on");
+            var off = add<command_set_active>(popup.gameObject, "off");
+            hint = Scenes.child(alice.gameObject, "hint");
+            hint.SetActive(false);
+            on.targe_object = off.targe_object = hint;
+            on.toggle = off.toggle = false;
+            on.active = true;
+            popup.activating_commands = on.transform;
+            popup.deactivating_commands = off.transform;
+            obj("talk_spot", 0, 1).tag = "talk_spot";
+            Scenes.box(GameObject.Find("talk_spot"), 2, 2, true);
+        });
+        Host.Scene("Level1-1", () =>
+        {
+            Scenes.level1();
+            obj("talk_spot", 0, 1).tag = "talk_spot";
+            Scenes.box(GameObject.Find("talk_spot"), 2, 2, true);
+        });
+        Host.Run(0.1f);
+        Assert.True(hint.activeSelf);
+
+        camera_reference.instance.transform.GetChild(1).GetComponent<scene_load>().changeScene("Level1-1", "enter_by_CG1");
+        Host.Run(1.5f);
+        Assert.True(hint.activeSelf);
+        put(alice, 5);
+        Assert.False(hint.activeSelf);
+    }
+
+    [Fact]
     public void sequence_waits_for_blocking_steps_runs_others_alongside_loops_and_stops()
     {
         World.reset();
