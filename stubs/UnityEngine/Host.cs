@@ -345,8 +345,16 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!serialized(f) || f.GetValue(o) != null) continue;
+                    if (!serialized(f)) continue;
+                    object now = f.GetValue(o);
                     Type ft = f.FieldType;
+                    // a [Serializable] class the script made itself is filled in too
+                    if (now != null)
+                    {
+                        if (depth < 7 && ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft))
+                            fill_serialized(now, now.GetType(), depth + 1);
+                        continue;
+                    }
                     if (ft == typeof(string)) f.SetValue(o, "");
                     else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));

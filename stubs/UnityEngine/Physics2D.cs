@@ -35,6 +35,7 @@ namespace UnityEngine
         public RigidbodyType2D bodyType;
         public bool simulated = true;
         internal Vector2? move_to;
+        internal Vector2 force;
         internal float? rotate_to;
 
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
@@ -45,7 +46,9 @@ namespace UnityEngine
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
             if (bodyType != RigidbodyType2D.Dynamic) return;
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+            // an impulse changes the velocity now, a force at the next simulation step
+            if (mode == ForceMode2D.Impulse) velocity += force / mass;
+            else this.force += force;
         }
         public void MovePosition(Vector2 p) => move_to = p;
         public void MoveRotation(float angle) => rotate_to = angle;
@@ -154,6 +157,8 @@ namespace UnityEngine
             foreach (var b in bodies)
             {
                 if (b.bodyType == RigidbodyType2D.Static) continue;
+                b.velocity += b.force / b.mass * dt;
+                b.force = Vector2.zero;
                 if (b.rotate_to.HasValue) b.rotation = b.rotate_to.Value;
                 else if (b.angularVelocity != 0) b.rotation += b.angularVelocity * dt;
                 b.rotate_to = null;

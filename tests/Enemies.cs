@@ -1,0 +1,237 @@
+using System;
+using UnityEngine;
+
+// the other enemies as their prefabs hold them: the children, tags, layers and Inspector fields their scripts read
+public static class Enemies
+{
+    static int bullets;
+
+    public static void put(alice.FSM alice, float x)
+    {
+        alice.transform.position = new Vector3(x, 0.75f, 0);
+        Host.Step();
+    }
+
+    // a player's slash on the player_bullet layer, facing right (1) or left (-1): it lands, then it is gone
+    public static void slash(Vector3 at, float damage, float facing = 1)
+    {
+        GameObject b = null;
+        Host.Build(() =>
+        {
+            b = Scenes.child(null, "slash" + bullets++, typeof(player_attack_base), typeof(attack_dir_scale)).at(at.x, at.y);
+            b.layer = LayerMask.NameToLayer("player_bullet");
+            b.transform.localScale = new Vector3(facing, 1, 1);
+            Scenes.box(b, 0.5f, 0.5f, true);
+            b.GetComponent<player_attack_base>().damage = damage;
+            b.GetComponent<player_attack_base>().damage_cooldown = 1;
+        });
+        for (int i = 0; i < 3; i++) Host.Step();
+        b.SetActive(false);
+    }
+
+    static GameObject body(string name, float x, float y, params Type[] components)
+    {
+        var g = Scenes.child(null, name, components).at(x, y);
+        g.AddComponent<Rigidbody2D>();
+        g.AddComponent<Animator>();
+        g.AddComponent<SpriteRenderer>().material.SetFloat("_float_as_bool", 1);
+        return g;
+    }
+
+    static GameObject trigger(GameObject parent, string name, float x, float width, float height, params Type[] components)
+    {
+        var g = Scenes.child(parent, name, components).at(x, 0);
+        Scenes.box(g, width, height, true);
+        return g;
+    }
+
+    // the level 1 katana elf: 0 eye, 1 death effect, 2 hurt box, 3 hit sound, 4 block sound, 5 what does not flip
+    public static Elf_lv1_katana_AI elf(float x)
+    {
+        Elf_lv1_katana_AI elf = null;
+        Host.Build(() =>
+        {
+            Scenes.child(null, "attack_scene", typeof(attack_scene));
+            var pool = Scenes.child(null, "card_pool", typeof(bullet_pool_base));
+            for (int i = 0; i < 2; i++)
+            {
+                var card = trigger(pool, "card" + i, 0, 0.3f, 0.3f, typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(bullet_card));
+                card.layer = LayerMask.NameToLayer("enemy_bullet");
+                card.GetComponent<Rigidbody2D>().isKinematic = true;
+                card.GetComponent<bullet_card>().damage = 10;
+                card.GetComponent<bullet_card>().destroy_time = 3;
+            }
+            var g = body("elf", x, 0.75f);
+            Scenes.box(g, 1, 1.5f);
+            elf = g.AddComponent<Elf_lv1_katana_AI>();
+            trigger(g, "eye", 0, 4, 2, typeof(enemy_eye)).GetComponent<enemy_eye>().manager = elf;
+            Scenes.child(g, "death_effect").SetActive(false);
+            trigger(g, "hurtbox", 0, 1, 1.5f, typeof(Chen_HitBox)).GetComponent<Chen_HitBox>().state_manager = elf;
+            foreach (var name in new[] { "hit_sound", "block_sound" })
+                Scenes.child(g, name, typeof(AudioSource), typeof(sound_simple)).GetComponent<AudioSource>().clip = new AudioClip { length = 0.3f };
+            elf.static_parameter.scale_unaffected = Scenes.child(g, "health_bar").transform;
+            elf.static_parameter.card_pool = pool;
+            var p = elf.parameter;
+            p.health = p.max_health = 100;
+            p.idle_time = 10;
+            p.chase_speed = 2;
+            p.charge_speed = 6;
+            p.card_speed = 8;
+            p.block_time = 1;
+            p.max_hit_in_block = 2;
+            p.hit_time_to_enter_hit_state = 2;
+            p.max_hit_in_hit_state = 4;
+            p.sliding_window_time_hit_in_hit_state = 2;
+            p.pause_frame = 3;
+            p.mask_end_time = 0.2f;
+            p.hit_speed = 3;
+            p.still_time_after_hit = 1;
+            p.death_time = 0.5f;
+        });
+        return elf;
+    }
+
+    // the katana minion between two patrol points in its area: 0 hit box, 1 death effect, 2 hurt box, 3/0 the tell, 4 eye, 5 back eye
+    public static enemy_minion_takana_FSM takana(float x, float left, float right)
+    {
+        enemy_minion_takana_FSM t = null;
+        Host.Build(() =>
+        {
+            var area = Scenes.child(null, "patrol_area").at((left + right) / 2, 1);
+            Scenes.box(area, right - left + 2, 4, true);
+            var g = body("takana", x, 0.5f);
+            Scenes.box(g, 1, 1);
+            t = g.AddComponent<enemy_minion_takana_FSM>();
+            trigger(g, "hit_box", -1, 1, 1);
+            Scenes.child(g, "death_effect");
+            trigger(g, "hurtbox", 0, 1, 1, typeof(Chen_HitBox)).GetComponent<Chen_HitBox>().state_manager = t;
+            Scenes.child(Scenes.child(g, "tell"), "tell_effect").SetActive(false);
+            trigger(g, "eye", -2, 3, 1.5f, typeof(enemy_eye)).GetComponent<enemy_eye>().manager = t;
+            trigger(g, "back_eye", 1.5f, 1, 1.5f, typeof(back_eye)).GetComponent<back_eye>().manager = t;
+            var s = t.static_parameter;
+            s.animator = g.GetComponent<Animator>();
+            s.scale_unaffected = Scenes.child(g, "health_bar").transform;
+            s.patrol_points = new[] { Scenes.child(null, "point_a").at(left, 0.5f).transform, Scenes.child(null, "point_b").at(right, 0.5f).transform };
+            s.patrol_points_count = 2;
+            s.patrol_area = area.GetComponent<Collider2D>();
+            var p = t.parameter;
+            p.health = 30;
+            p.idle_time = 0.3f;
+            p.patrol_speed = 2;
+            p.turning_time = 0.3f;
+            p.chase_speed = 2;
+            p.attack_area = 1;
+            p.attack_start_time = 0.1f;
+            p.attack_presist_time = 0.2f;
+            p.attack_time = 0.5f;
+            p.hit_force = 100;
+            p.still_time_after_hit = 0.5f;
+            p.death_time = 0.5f;
+        });
+        return t;
+    }
+
+    // a mounted-state enemy: its managers on the root, child 0 "states" (one object a state), 1 its hurt box
+    // with the hit manager and the white mask, 2 the hit effect that plays on the side a hit came from
+    public static T enemy<T>(float x, Type physics, Type hits, float health) where T : EnemyAI
+    {
+        T ai = null;
+        Host.Build(() =>
+        {
+            var g = body(typeof(T).Name, x, 0.5f, typeof(simpleEffectManager), physics);
+            Scenes.box(g, 1, 1);
+            g.GetComponent<Rigidbody2D>().isKinematic = true;
+            ai = g.AddComponent<T>();
+            ai.root = g.transform;
+            ai.shared_parameter.health = ai.shared_parameter.max_health = health;
+            ai.default_starting_state = "idle";
+            ai.states_mounting_points.Add(Scenes.child(g, "states").transform);
+            ai.physicsManager = g.GetComponent<PhysicsManager>();
+            var fx = g.GetComponent<simpleEffectManager>();
+            fx.animator = g.GetComponent<Animator>();
+            fx.enemyAI = ai;
+            fx.flip_target = g.transform;
+            ai.effectManager = fx;
+
+            var hurt = trigger(g, "hurtbox", 0, 1, 1, hits, typeof(HitEffect_whiteMask));
+            var mask = hurt.GetComponent<HitEffect_whiteMask>();
+            mask.mat_container = g.GetComponent<SpriteRenderer>();
+            mask.show_time = 0.1f;
+            var hm = hurt.GetComponent<simpleHitManager>();
+            hm.enemy_AI = ai;
+            hm.playerBulletLayer = LayerMask.GetMask("player_bullet");
+            hm.record_period_hitTimesCheck = 1;
+            hm.hit_time_to_enter_hit_state = 1;
+            hm.hit_effect_container = hurt.transform;
+            hm.animation_script = Scenes.child(g, "hit_effect", typeof(Animator), typeof(flip_helper), typeof(playHitAnim)).GetComponent<playHitAnim>();
+            hm.animation_script.animator = hm.animation_script.GetComponent<Animator>();
+            hm.animation_script.flip_script = hm.animation_script.GetComponent<flip_helper>();
+            hm.animation_script.animation_name = "hit_effect";
+            ai.hitManager = hm;
+            state<SimpleStateIdle>(ai, "idle").idle_time = 100;
+        });
+        return ai;
+    }
+
+    public static S state<S>(EnemyAI ai, string name, int priority = 10, string next = "attack_root") where S : Component
+    {
+        var s = Scenes.child(ai.transform.GetChild(0).gameObject, name, typeof(S)).GetComponent<S>();
+        foreach (var f in new[] { "priority", "next_state_name", "strong_transit" })
+            typeof(S).GetField(f)?.SetValue(s, f == "priority" ? priority : f == "next_state_name" ? (object)next : true);
+        return s;
+    }
+
+    public static command_transitState transit(GameObject parent, EnemyAI ai, string next, bool strong)
+    {
+        var c = Scenes.child(parent, "to_" + next, typeof(command_transitState)).GetComponent<command_transitState>();
+        c.enemyAI = ai;
+        c.next_state = next;
+        c.strong = strong;
+        return c;
+    }
+
+    // the walker: it idles, walks on the ground at Alice once its sight finds her, attacks once she is in reach,
+    // and fades out backing away when it dies
+    public static Lv1Katana_AI walker(float x)
+    {
+        Lv1Katana_AI ai = null;
+        Host.Build(() =>
+        {
+            ai = enemy<Lv1Katana_AI>(x, typeof(PhysicsManager_Platform), typeof(simpleHitManager), 10);
+            var g = ai.gameObject;
+            var ground = (PhysicsManager_Platform)ai.physicsManager;
+            ground.rig = g.GetComponent<Rigidbody2D>();
+            ground.floating_dis = 0.5f;
+            ground.ground_LayerMask = LayerMask.GetMask("ground");
+            ground.ground_check_point_front = Scenes.child(g, "front").at(-0.5f, 0).transform;
+            ground.ground_check_point_back = Scenes.child(g, "back").at(0.5f, 0).transform;
+
+            var sight = trigger(g, "sight", 0, 8, 2, typeof(enemyView_BiTransit)).GetComponent<enemyView_BiTransit>();
+            sight.entering_command = transit(sight.gameObject, ai, "attack_root", true).transform;
+            sight.exiting_command = transit(sight.gameObject, ai, "idle", true).transform;
+            var reach = trigger(g, "reach", 0, 2, 2, typeof(simpleEnemyView)).GetComponent<simpleEnemyView>();
+            reach.command = transit(reach.gameObject, ai, "attack", false).transform;
+
+            var root = state<SimpleState_intermediate>(ai, "attack_root", 0);
+            root.view = reach;
+            root.move_state_name = "move";
+            root.attack_state_name = "attack";
+            var move = state<simpleStateMoveAtPlayer>(ai, "move", 20);
+            move.animation_name = "walk";
+            move.speed = 2;
+            move.lock_y = move.continous = true;
+            state<simpleState_attackByAnim>(ai, "attack", 20).max_attack_time = 1;
+            var hit = state<SimpleStateIdle>(ai, "hit", 30);
+            hit.animation_name = "hit";
+            hit.idle_time = 0.3f;
+            var death = state<State_Fadingdeath>(ai, "death", 50);
+            death.death_animation_name = "death";
+            death.wait_time_to_set_inactive = 1;
+            death.move_away_speed = 1;
+            death.lock_y = true;
+            death.fade_script = g.AddComponent<sprite_with_fade>();
+            death.fade_script.fade_time = 0.8f;
+        });
+        return ai;
+    }
+}

@@ -1,0 +1,295 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Enemies;
+
+// the other enemies: the katana elf and minion, the mounted-state enemies and their damage, arrows, the old shooter, helpers
+public class EnemyTests
+{
+    static bool playing(Component c, string state) => c.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
+
+    [Fact]
+    public void elf_sees_alice_and_runs_its_sequence_of_slash_chase_block_and_cards_at_her()
+    {
+        var alice = World.new_game();
+        var elf = Enemies.elf(4);
+        Host.Run(0.5f);
+        Assert.Equal(4, elf.transform.position.x, 2);
+
+        put(alice, 3);
+        Assert.Equal("attack", elf.current_state_name);
+        Assert.True(playing(elf, "Base Layer.lv1_katana"));
+        elf.anim_event_charge();
+        Assert.True(elf.rig.velocity.x < 0);
+        elf.anim_event_stop_charge();
+
+        put(alice, -4);
+        elf.anim_event_to_attack_root();
+        Host.Run(0.5f);
+        Assert.Equal("chase", elf.current_state_name);
+        Assert.True(elf.transform.position.x < 3.5f);
+
+        put(alice, elf.transform.position.x - 1);
+        Assert.Equal("attack", elf.current_state_name);
+        var seen = new List<string>();
+        for (int i = 0; i < 5; i++)
+        {
+            elf.anim_event_to_attack_root();
+            seen.Add(elf.current_state_name);
+            Host.Step();
+        }
+        Assert.Equal(new[] { "chase", "block", "chase", "card_attack", "card_attack" }, seen);
+
+        elf.shoot_card_at_player();
+        var card = elf.static_parameter.card_pool.transform.GetChild(0).gameObject;
+        Assert.True(card.activeSelf);
+        Host.Run(0.5f);
+        Assert.Equal(90, alice.parameter.health);
+        Assert.False(card.activeSelf);
+    }
+
+    [Fact]
+    public void elf_hits_flash_pause_and_push_it_into_hit_then_block_a_counter_and_death()
+    {
+        World.new_game();
+        var elf = Enemies.elf(6);
+        Host.Step();
+        var mat = elf.GetComponent<SpriteRenderer>().material;
+
+        slash(elf.transform.position, 10);
+        Assert.Equal(90, elf.parameter.health);
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(elf.transform.GetChild(3).GetComponent<AudioSource>().isPlaying);
+        Host.Run(0.1f);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(0, mat.GetFloat("_float_as_bool"));
+        Host.Run(0.3f);
+        Assert.Equal(1, mat.GetFloat("_float_as_bool"));
+
+        slash(elf.transform.position, 10);
+        Assert.Equal("hit", elf.current_state_name);
+        Assert.Equal(3, elf.rig.velocity.x, 2);
+        Host.Run(0.1f);
+        slash(elf.transform.position, 10);
+        Host.Run(0.1f);
+        slash(elf.transform.position, 10);
+        Assert.Equal("block", elf.current_state_name);
+        Assert.Equal(70, elf.parameter.health);
+
+        Host.Run(0.1f);
+        slash(elf.transform.position, 10);
+        slash(elf.transform.position, 10);
+        Assert.True(elf.transform.GetChild(4).GetComponent<AudioSource>().isPlaying);
+        Host.Step();
+        Assert.Equal("attack_after_block", elf.current_state_name);
+        Assert.True(playing(elf, "Base Layer.lv1_katana_counter_attack"));
+        Assert.Equal(70, elf.parameter.health);
+
+        elf.anim_event_to_idle();
+        Host.Run(0.1f);
+        slash(elf.transform.position, 100);
+        Assert.Equal("death", elf.current_state_name);
+        Assert.True(elf.transform.GetChild(1).gameObject.activeSelf);
+        Host.Run(0.6f);
+        Assert.False(elf.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void takana_patrols_turns_to_the_back_eye_chases_and_slashes()
+    {
+        var alice = World.new_game();
+        put(alice, -10);
+        var t = takana(4, 2, 6);
+        Host.Run(1.5f);
+        Assert.Equal(2, t.transform.position.x, 1);
+        Host.Run(2);
+        Assert.True(t.is_face_right());
+        Assert.True(t.transform.position.x > 3);
+
+        put(alice, t.transform.position.x - 1.5f);
+        Assert.Equal("turning", t.current_state_name);
+        Host.Run(0.4f);
+        Assert.False(t.is_face_right());
+        Assert.Equal("chase", t.current_state_name);
+        for (int i = 0; i < 60 && t.current_state_name == "chase"; i++) Host.Step();
+        Assert.Equal("attack", t.current_state_name);
+        Assert.True(playing(t, "Base Layer.katana_attack"));
+        Assert.True(t.transform.GetChild(3).GetChild(0).gameObject.activeSelf);
+        Host.Run(0.15f);
+        Assert.True(t.transform.GetChild(0).gameObject.activeSelf);
+        Host.Run(0.25f);
+        Assert.False(t.transform.GetChild(0).gameObject.activeSelf);
+
+        put(alice, -4);
+        Host.Run(1.5f);
+        Assert.NotEqual("chase", t.current_state_name);
+        Assert.True(t.transform.position.x > 0);
+    }
+
+    [Fact]
+    public void takana_is_knocked_back_when_hit_and_dies_at_zero()
+    {
+        World.new_game();
+        var t = takana(4, 2, 6);
+        t.parameter.idle_time = 100;
+        Host.Step();
+        slash(t.transform.position - Vector3.right * 0.3f, 10);
+        Assert.Equal(20, t.parameter.health);
+        Assert.Equal("hit", t.current_state_name);
+        Assert.True(playing(t, "Base Layer.death"));
+        Host.Run(0.3f);
+        Assert.True(t.transform.position.x > 4.3f);
+
+        slash(t.transform.position, 30);
+        Assert.Equal("death", t.current_state_name);
+        Assert.True(t.transform.GetChild(1).gameObject.activeSelf);
+        Host.Run(0.6f);
+        Assert.False(t.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void walker_idles_walks_at_alice_attacks_and_fades_out_backing_away()
+    {
+        var alice = World.new_game();
+        var w = walker(6);
+        GameObject slash_box = null;
+        AnimatorContoller clip = null;
+        Host.Build(() =>
+        {
+            slash_box = Scenes.child(w.gameObject, "slash_box");
+            slash_box.SetActive(false);
+            var events = Scenes.child(w.gameObject, "anim_events", typeof(AnimatorContoller), typeof(CommandCaller_list));
+            var show = Scenes.child(events, "slash", typeof(command_set_active)).GetComponent<command_set_active>();
+            show.targe_object = slash_box;
+            typeof(CommandCaller_list).GetField("commands", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(events.GetComponent<CommandCaller_list>(), new List<Transform> { show.transform });
+            clip = events.GetComponent<AnimatorContoller>();
+            clip.enemyAI = w;
+            clip.command_caller = events.GetComponent<CommandCaller_list>();
+        });
+        Host.Run(1);
+        Assert.Equal("idle", w.current_state_name);
+        Assert.Equal(6, w.transform.position.x, 2);
+
+        put(alice, 3);
+        Assert.Equal("move", w.current_state_name);
+        Assert.True(playing(w, "walk"));
+        for (int i = 0; i < 120 && w.current_state_name == "move"; i++) Host.Step();
+        Assert.Equal("attack", w.current_state_name);
+        Assert.True(w.transform.position.x < 4.5f);
+        Assert.Equal(0.5f, w.transform.position.y, 2);
+        clip.call_command("slash");
+        Assert.True(slash_box.activeSelf);
+        clip.TransitionState("attack_root-true");
+        Assert.Equal("attack", w.current_state_name);
+
+        float x = w.transform.position.x;
+        slash(w.transform.position, 10);
+        Assert.Equal("death", w.current_state_name);
+        Host.Run(0.4f);
+        float alpha = w.GetComponent<SpriteRenderer>().color.a;
+        Assert.InRange(alpha, 0.1f, 0.9f);
+        Assert.True(w.transform.position.x > x + 0.2f);
+        Host.Run(0.8f);
+        Assert.True(w == null);
+    }
+
+    [Fact]
+    public void player_bullet_takes_hp_once_flashes_shows_the_hit_on_its_side_and_goes_to_hit_then_death()
+    {
+        World.new_game();
+        var e = enemy<Lv1Katana_AI>(4, typeof(simplePhysicsManager), typeof(simpleHitManager), 30);
+        Host.Build(() =>
+        {
+            state<SimpleStateIdle>(e, "hit", 30, "idle").idle_time = 0.5f;
+            state<SimpleStateIdle>(e, "death", 50).idle_time = 100;
+        });
+        Host.Step();
+        var mat = e.GetComponent<SpriteRenderer>().material;
+        var effect = e.transform.GetChild(2);
+
+        slash(e.transform.position, 10);
+        Assert.Equal(20, e.shared_parameter.health);
+        Assert.Equal(0, mat.GetFloat("_float_as_bool"));
+        Assert.True(playing(effect, "hit_effect"));
+        Assert.True(effect.localScale.x > 0);
+        Assert.Equal("idle", e.current_state_name);
+        Host.Run(0.2f);
+        Assert.Equal(1, mat.GetFloat("_float_as_bool"));
+
+        slash(e.transform.position, 10, -1);
+        Assert.Equal(10, e.shared_parameter.health);
+        Assert.True(effect.localScale.x < 0);
+        Assert.Equal("hit", e.current_state_name);
+        slash(e.transform.position, 10);
+        Assert.Equal(0, e.shared_parameter.health);
+        Assert.Equal("death", e.current_state_name);
+    }
+
+    [Fact]
+    public void weak_spot_blocks_the_wrong_side_hurts_from_the_right_one_and_breaks()
+    {
+        World.new_game();
+        var e = enemy<Lv1Katana_AI>(4, typeof(simplePhysicsManager), typeof(HitManger_WithWeakSpot), 100);
+        var hm = (HitManger_WithWeakSpot)e.hitManager;
+        var effects = new GameObject[3];
+        Host.Build(() =>
+        {
+            var spot = Scenes.child(e.gameObject, "weak_spot", typeof(SingleWeakSpot_InHitManager)).GetComponent<SingleWeakSpot_InHitManager>();
+            spot.angle_target = Scenes.child(spot.gameObject, "from_left", typeof(scale_affected_vector)).at(1, 0).GetComponent<scale_affected_vector>();
+            spot.max_angle_from_center = 45;
+            spot.hit_times_required = 2;
+            spot.record_time = 2;
+            hm.weak_spot_container = spot.transform;
+            hm.only_weak_spot = true;
+            hm.hit_time_to_enter_hit_state = 10;
+            var shows = new Transform[3];
+            for (int i = 0; i < 3; i++)
+            {
+                effects[i] = Scenes.child(e.gameObject, "effect" + i);
+                effects[i].SetActive(false);
+                shows[i] = Scenes.child(e.gameObject, "show" + i, typeof(command_set_active)).transform;
+                shows[i].GetComponent<command_set_active>().targe_object = effects[i];
+            }
+            hm.blocked_effect_container = shows[0];
+            hm.hitButNotBroke_effect_container = shows[1];
+            hm.broke_effect_container = shows[2];
+        });
+        Host.Step();
+
+        slash(e.transform.position, 10, -1);
+        Assert.Equal(100, e.shared_parameter.health);
+        Assert.True(effects[0].activeSelf);
+        slash(e.transform.position, 10);
+        Assert.Equal(90, e.shared_parameter.health);
+        Assert.True(effects[1].activeSelf);
+        Assert.False(effects[2].activeSelf);
+        slash(e.transform.position, 10);
+        Assert.Equal(80, e.shared_parameter.health);
+        Assert.True(effects[2].activeSelf);
+
+        hm.disableWeakSpot();
+        slash(e.transform.position, 10, -1);
+        Assert.Equal(70, e.shared_parameter.health);
+    }
+
+    [Fact]
+    public void damage_dummy_shows_the_damage_taken_and_t_resets_it()
+    {
+        World.new_game();
+        var dummy = enemy<DamageTester_enemyAI>(4, typeof(simplePhysicsManager), typeof(DamgeTester_hitManager), 1000);
+        Host.Build(() =>
+        {
+            dummy.damage_text = Scenes.child(null, "damage", typeof(RectTransform)).AddComponent<Text>();
+            dummy.hitManager.GetComponent<DamgeTester_hitManager>().hit_time_to_enter_hit_state = 100;
+        });
+        Host.Step();
+        slash(dummy.transform.position, 10);
+        slash(dummy.transform.position, 25);
+        Assert.Equal("damge: 35", dummy.damage_text.text);
+        Host.Press(KeyCode.T);
+        Assert.Equal("damge: 0", dummy.damage_text.text);
+    }
+}
