@@ -234,4 +234,94 @@ public static class Enemies
         });
         return ai;
     }
+
+    // the archer: a charge bar over its head, an aim line from its centre, and the launcher its attack clip switches on
+    public static Lv1Katana_AI archer(float x, float y, bool downward)
+    {
+        Lv1Katana_AI ai = null;
+        Host.Build(() =>
+        {
+            ai = enemy<Lv1Katana_AI>(x, typeof(simplePhysicsManager), typeof(simpleHitManager), 30);
+            var g = ai.gameObject.at(x, y);
+            var bar = Scenes.child(g, "charge_bar", typeof(SpriteRenderer), typeof(ChargingIndicator)).at(0, 1).GetComponent<ChargingIndicator>();
+            bar.spriteRenderer = bar.GetComponent<SpriteRenderer>();
+            bar.mask_container = Scenes.child(bar.gameObject, "mask").transform;
+            bar.empty_pos = Scenes.child(bar.gameObject, "empty").at(-0.5f, 0).transform;
+            bar.full_pos = Scenes.child(bar.gameObject, "full").at(0.5f, 0).transform;
+            var aim = Scenes.child(g, "aim", typeof(StraightLineAttack_Indicator)).GetComponent<StraightLineAttack_Indicator>();
+            aim.lineRenderer_holder = Scenes.child(aim.gameObject, "line", typeof(LineRenderer));
+            aim.center = g.transform;
+            aim.length_constraint = 10;
+            aim.blocking_layers = LayerMask.GetMask("ground");
+            bar.charging_color = aim.charging_color = Color.red;
+            bar.full_charged_color = aim.full_charged_color = Color.white;
+
+            var arrows = Scenes.child(null, "arrows", typeof(pool));
+            for (int i = 0; i < 2; i++)
+            {
+                var arrow = trigger(arrows, "arrow" + i, 0, 0.4f, 0.2f, typeof(Rigidbody2D), typeof(Arrow));
+                arrow.layer = LayerMask.NameToLayer("enemy_bullet");
+                arrow.GetComponent<Rigidbody2D>().isKinematic = true;
+                arrow.GetComponent<Arrow>().destroy_time = 2;
+                arrow.GetComponent<Arrow>().damage = 10;
+                arrow.SetActive(false);
+            }
+            var launcher = (ArrowLauncher)Scenes.child(g, "launcher", downward ? typeof(ArrowLauncher2) : typeof(ArrowLauncher)).GetComponent<ArrowLauncher>();
+            launcher.pool_script = arrows.GetComponent<pool>();
+            launcher.shoot_center = launcher.transform;
+            launcher.speed = 8;
+            launcher.shoot_onEnable = true;
+            launcher.gameObject.SetActive(false);
+
+            var idle = ai.transform.GetChild(0).GetChild(0).GetComponent<SimpleStateIdle>();
+            idle.idle_time = 0.5f;
+            idle.next_state_name = "arrow";
+            if (downward)
+            {
+                ((ArrowLauncher2)launcher).awake_shoot_dir = Vector2.down;
+                var a = state<DownwardArrowAttackState>(ai, "arrow", 20, "idle");
+                a.attack_dir = Vector2.down;
+                (a.charging_time, a.showing_time, a.attacking_time) = (1, 0.3f, 0.5f);
+                (a.chargingIndicator, a.straightLineAttack_Indicator, a.arrowLauncher) = (bar, aim, (ArrowLauncher2)launcher);
+            }
+            else
+            {
+                var a = state<SimpleStateArrowAttack>(ai, "arrow", 20, "idle");
+                (a.charging_time, a.showing_time, a.attacking_time) = (1, 0.3f, 0.5f);
+                (a.chargingIndicator, a.straightLineAttack_Indicator, a.arrowLauncher) = (bar, aim, launcher);
+            }
+        });
+        return ai;
+    }
+
+    // the old shooter, drawn three times its size: it flies near home inside its range box, its eye on child 0, its bullets in bullet1_pool
+    public static FSM shooter(float x, float y)
+    {
+        FSM fsm = null;
+        Host.Build(() =>
+        {
+            var pool = Scenes.child(null, "bullet1_pool", typeof(bullet1_pool));
+            for (int i = 0; i < 2; i++)
+                Scenes.child(pool, "bullet1_" + i, typeof(Rigidbody2D), typeof(bullet1)).GetComponent<Rigidbody2D>().isKinematic = true;
+            var g = Scenes.child(null, "shooter", typeof(Rigidbody2D), typeof(Animator)).at(x, y);
+            g.GetComponent<Rigidbody2D>().gravityScale = 0;
+            g.transform.localScale = new Vector3(3, 3, 3);
+            Scenes.box(g, 0.3f, 0.3f, true);
+            trigger(g, "eye", 0, 2.7f, 2, typeof(eye));
+            fsm = g.AddComponent<FSM>();
+            var p = fsm.parameter;
+            p.health = 20;
+            p.idleSpeed = 0.5f;
+            p.idleTime = 1;
+            p.limitDistanceInIdle = 1;
+            p.chaseSpeed = 2;
+            p.attackArea = 2;
+            p.attackInterval = 1;
+            p.defaultPosition = Scenes.child(null, "home").at(x, y).transform;
+            // the box's top left corner, then its bottom right one
+            p.range = new[] { Scenes.child(null, "range0").at(x - 6, y + 3).transform, Scenes.child(null, "range1").at(x + 6, y - 3).transform };
+            p.pool = pool;
+        });
+        return fsm;
+    }
 }

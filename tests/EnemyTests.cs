@@ -292,4 +292,142 @@ public class EnemyTests
         Host.Press(KeyCode.T);
         Assert.Equal("damge: 0", dummy.damage_text.text);
     }
+
+    [Fact]
+    public void archer_charges_shows_its_aim_and_its_arrow_hurts_alice_and_goes_back_to_the_pool()
+    {
+        var alice = World.new_game();
+        var a = archer(6, 0.5f, false);
+        var bar = a.GetComponentInChildren<ChargingIndicator>();
+        var line = a.GetComponentsInChildren<LineRenderer>(true)[0];
+        var arrows = Object.FindObjectOfType<pool>();
+        Host.Run(1);
+        Assert.Equal("arrow", a.current_state_name);
+        Assert.InRange(bar.mask_container.position.x, 5.7f, 6.3f);
+        Assert.Equal(Color.red, bar.spriteRenderer.color);
+        Assert.True(line.gameObject.activeSelf);
+        Assert.Equal(-4, line.GetPosition(1).x, 2);
+        Host.Run(0.6f);
+        Assert.Equal(6.5f, bar.mask_container.position.x, 2);
+        Assert.Equal(Color.white, line.startColor);
+        Host.Run(0.4f);
+        Assert.False(line.gameObject.activeSelf);
+        Assert.False(bar.mask_container.gameObject.activeSelf);
+
+        a.GetComponentsInChildren<ArrowLauncher>(true)[0].gameObject.SetActive(true);
+        var arrow = arrows.transform.GetChild(0).gameObject;
+        Assert.True(arrow.activeSelf);
+        Host.Run(1);
+        Assert.Equal(90, alice.parameter.health);
+        Assert.False(arrow.activeSelf);
+        Assert.Contains(arrow, arrows.pool_contents);
+    }
+
+    [Fact]
+    public void downward_arrow_aims_at_the_ground_under_it_sticks_there_and_rides_with_it()
+    {
+        World.new_game();
+        GameObject platform = null;
+        Host.Build(() =>
+        {
+            platform = Scenes.child(null, "moving_platform", typeof(Rigidbody2D)).at(10, 1);
+            platform.tag = "ground";
+            platform.layer = LayerMask.NameToLayer("ground");
+            Scenes.box(platform, 8, 0.5f);
+            platform.GetComponent<Rigidbody2D>().isKinematic = true;
+            platform.GetComponent<Rigidbody2D>().velocity = new Vector2(1, 0);
+        });
+        var a = archer(10, 4, true);
+        Host.Run(1);
+        Assert.Equal(1.25f, a.GetComponentsInChildren<LineRenderer>(true)[0].GetPosition(1).y, 2);
+        Host.Run(0.9f);
+        a.GetComponentsInChildren<ArrowLauncher2>(true)[0].gameObject.SetActive(true);
+        var arrow = Object.FindObjectOfType<pool>().transform.GetChild(0);
+        Host.Run(0.5f);
+        Vector3 on_platform = arrow.position - platform.transform.position;
+        Assert.InRange(arrow.position.y, 1.2f, 1.6f);
+        Host.Run(0.5f);
+        Assert.Equal(on_platform, arrow.position - platform.transform.position);
+        Assert.True(arrow.position.x > 10.4f);
+        Host.Run(1.2f);
+        Assert.False(arrow.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void old_shooter_drifts_near_home_chases_shoots_bullet1_at_alice_is_hit_and_dies()
+    {
+        var alice = World.new_game();
+        var s = shooter(10, 3);
+        Host.Run(3);
+        Assert.InRange((s.transform.position - new Vector3(10, 3, 0)).magnitude, 0.01f, 1.5f);
+
+        put(alice, 7);
+        Assert.IsType<Chase>(s.currentState);
+        for (int i = 0; i < 120 && !(s.currentState is Attack); i++) Host.Step();
+        Assert.True(playing(s, "Base Layer.attack"));
+        Host.Run(0.6f);
+        var bullet = s.parameter.pool.transform.GetChild(0);
+        Assert.True(bullet.gameObject.activeSelf);
+        Vector3 aim = (alice.transform.GetChild(0).position + Vector3.up - s.transform.position).normalized * 2;
+        Assert.Equal(aim.x, bullet.GetComponent<Rigidbody2D>().velocity.x, 2);
+        Assert.Equal(aim.y, bullet.GetComponent<Rigidbody2D>().velocity.y, 2);
+
+        slash(s.transform.position, 10);
+        Assert.IsType<Hit>(s.currentState);
+        Assert.True(playing(s, "Base Layer.hit"));
+        slash(s.transform.position, 10);
+        Assert.IsType<Death>(s.currentState);
+        Host.Run(1.1f);
+        Assert.False(s.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void projectile_turns_and_flips_along_its_motion()
+    {
+        World.reset();
+        GameObject leaf = null;
+        Host.Build(() =>
+        {
+            leaf = Scenes.child(null, "leaf", typeof(Rigidbody2D), typeof(RotateBySpeed)).at(0, 3);
+            leaf.GetComponent<Rigidbody2D>().isKinematic = true;
+            leaf.GetComponent<Rigidbody2D>().velocity = new Vector2(-3, 3);
+            leaf.GetComponent<RotateBySpeed>().auto_assign = true;
+            var turn = Scenes.child(null, "leaf_turn", typeof(RotateByPositionChange)).GetComponent<RotateByPositionChange>();
+            turn.target = leaf.transform;
+            turn.auto_rotate = true;
+        });
+        Host.Run(0.2f);
+        Assert.Equal(-1, leaf.transform.localScale.x);
+        Assert.Equal(315, leaf.transform.eulerAngles.z, 1);
+    }
+
+    [Fact]
+    public void monitor_holds_its_sequence_until_its_enemies_are_gone()
+    {
+        World.new_game();
+        var w = walker(6);
+        GameObject gate = null;
+        coroutine_root sequence = null;
+        Host.Build(() =>
+        {
+            gate = Scenes.child(null, "gate");
+            sequence = Scenes.child(null, "after_the_fight", typeof(coroutine_root)).GetComponent<coroutine_root>();
+            var steps = Scenes.child(sequence.gameObject, "steps");
+            var monitor = Scenes.child(steps, "enemies_gone", typeof(coroutines_enemy_monitor)).GetComponent<coroutines_enemy_monitor>();
+            monitor.enemyAI_ls.Add(w);
+            Scenes.child(steps, "open_gate", typeof(command_set_active)).GetComponent<command_set_active>().targe_object = gate;
+            var observer = w.gameObject.AddComponent<enemyDeathObserver>();
+            observer.monitor = monitor;
+            observer.enemy = w;
+        });
+        Host.Step();
+        sequence.execute();
+        Host.Run(1.5f);
+        Assert.True(gate.activeSelf);
+
+        slash(w.transform.position, 10);
+        Host.Run(1.2f);
+        Assert.True(w == null);
+        Assert.False(gate.activeSelf);
+    }
 }
