@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 // the other enemies as their prefabs hold them: the children, tags, layers and Inspector fields their scripts read
@@ -71,22 +73,13 @@ public static class Enemies
                 Scenes.child(g, name, typeof(AudioSource), typeof(sound_simple)).GetComponent<AudioSource>().clip = new AudioClip { length = 0.3f };
             elf.static_parameter.scale_unaffected = Scenes.child(g, "health_bar").transform;
             elf.static_parameter.card_pool = pool;
-            var p = elf.parameter;
-            p.health = p.max_health = 100;
-            p.idle_time = 10;
-            p.chase_speed = 2;
-            p.charge_speed = 6;
-            p.card_speed = 8;
-            p.block_time = 1;
-            p.max_hit_in_block = 2;
-            p.hit_time_to_enter_hit_state = 2;
-            p.max_hit_in_hit_state = 4;
-            p.sliding_window_time_hit_in_hit_state = 2;
-            p.pause_frame = 3;
-            p.mask_end_time = 0.2f;
-            p.hit_speed = 3;
-            p.still_time_after_hit = 1;
-            p.death_time = 0.5f;
+            elf.parameter = new Elf_lv1_katana_Parameter
+            {
+                health = 100, max_health = 100, idle_time = 10, chase_speed = 2, charge_speed = 6, card_speed = 8,
+                block_time = 1, max_hit_in_block = 2, hit_time_to_enter_hit_state = 2, max_hit_in_hit_state = 4,
+                sliding_window_time_hit_in_hit_state = 2, pause_frame = 3, mask_end_time = 0.2f, hit_speed = 3,
+                still_time_after_hit = 1, death_time = 0.5f
+            };
         });
         return elf;
     }
@@ -114,19 +107,12 @@ public static class Enemies
             s.patrol_points = new[] { Scenes.child(null, "point_a").at(left, 0.5f).transform, Scenes.child(null, "point_b").at(right, 0.5f).transform };
             s.patrol_points_count = 2;
             s.patrol_area = area.GetComponent<Collider2D>();
-            var p = t.parameter;
-            p.health = 30;
-            p.idle_time = 0.3f;
-            p.patrol_speed = 2;
-            p.turning_time = 0.3f;
-            p.chase_speed = 2;
-            p.attack_area = 1;
-            p.attack_start_time = 0.1f;
-            p.attack_presist_time = 0.2f;
-            p.attack_time = 0.5f;
-            p.hit_force = 100;
-            p.still_time_after_hit = 0.5f;
-            p.death_time = 0.5f;
+            t.parameter = new enemy_minion_takana_Parameter
+            {
+                health = 30, idle_time = 0.3f, patrol_speed = 2, turning_time = 0.3f, chase_speed = 2, attack_area = 1,
+                attack_start_time = 0.1f, attack_presist_time = 0.2f, attack_time = 0.5f, hit_force = 100,
+                still_time_after_hit = 0.5f, death_time = 0.5f
+            };
         });
         return t;
     }
@@ -173,13 +159,24 @@ public static class Enemies
         return ai;
     }
 
-    public static S state<S>(EnemyAI ai, string name, int priority = 10, string next = "attack_root") where S : Component
+    // sets fields as the Inspector does, by name, private serialized ones too
+    public static T set<T>(T o, params (string field, object value)[] fields)
     {
-        var s = Scenes.child(ai.transform.GetChild(0).gameObject, name, typeof(S)).GetComponent<S>();
-        foreach (var f in new[] { "priority", "next_state_name", "strong_transit" })
-            typeof(S).GetField(f)?.SetValue(s, f == "priority" ? priority : f == "next_state_name" ? (object)next : true);
+        foreach (var (field, value) in fields)
+            o.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
+        return o;
+    }
+
+    public static Component state(EnemyAI ai, Type type, string name, int priority, string next)
+    {
+        var s = Scenes.child(ai.transform.GetChild(0).gameObject, name, type).GetComponent(type);
+        set(s, ("priority", priority));
+        if (type.GetField("next_state_name") != null) set(s, ("next_state_name", next), ("strong_transit", true));
         return s;
     }
+
+    public static S state<S>(EnemyAI ai, string name, int priority = 10, string next = "attack_root") where S : Component
+        => (S)state(ai, typeof(S), name, priority, next);
 
     public static command_transitState transit(GameObject parent, EnemyAI ai, string next, bool strong)
     {
@@ -190,8 +187,8 @@ public static class Enemies
         return c;
     }
 
-    // the walker: it idles, walks on the ground at Alice once its sight finds her, attacks once she is in reach,
-    // and fades out backing away when it dies
+    // the walker: it idles, walks on the ground at Alice once its sight finds her, attacks once she is in reach
+    // (its clip shows a slash box), and fades out backing away when it dies
     public static Lv1Katana_AI walker(float x)
     {
         Lv1Katana_AI ai = null;
@@ -231,6 +228,15 @@ public static class Enemies
             death.lock_y = true;
             death.fade_script = g.AddComponent<sprite_with_fade>();
             death.fade_script.fade_time = 0.8f;
+
+            // the attack clip's events: one shows the slash box, one ends the attack
+            var slash_box = Scenes.child(g, "slash_box");
+            slash_box.SetActive(false);
+            var events = Scenes.child(g, "anim_events", typeof(AnimatorContoller), typeof(CommandCaller_list));
+            var show = Scenes.child(events, "slash", typeof(command_set_active)).GetComponent<command_set_active>();
+            show.targe_object = slash_box;
+            set(events.GetComponent<CommandCaller_list>(), ("commands", new List<Transform> { show.transform }));
+            set(events.GetComponent<AnimatorContoller>(), ("enemyAI", ai), ("command_caller", events.GetComponent<CommandCaller_list>()));
         });
         return ai;
     }
@@ -276,19 +282,13 @@ public static class Enemies
             var idle = ai.transform.GetChild(0).GetChild(0).GetComponent<SimpleStateIdle>();
             idle.idle_time = 0.5f;
             idle.next_state_name = "arrow";
+            var arrow_state = state(ai, downward ? typeof(DownwardArrowAttackState) : typeof(SimpleStateArrowAttack), "arrow", 20, "idle");
+            set(arrow_state, ("charging_time", 1f), ("showing_time", 0.3f), ("attacking_time", 0.5f),
+                ("chargingIndicator", bar), ("straightLineAttack_Indicator", aim), ("arrowLauncher", launcher));
             if (downward)
             {
                 ((ArrowLauncher2)launcher).awake_shoot_dir = Vector2.down;
-                var a = state<DownwardArrowAttackState>(ai, "arrow", 20, "idle");
-                a.attack_dir = Vector2.down;
-                (a.charging_time, a.showing_time, a.attacking_time) = (1, 0.3f, 0.5f);
-                (a.chargingIndicator, a.straightLineAttack_Indicator, a.arrowLauncher) = (bar, aim, (ArrowLauncher2)launcher);
-            }
-            else
-            {
-                var a = state<SimpleStateArrowAttack>(ai, "arrow", 20, "idle");
-                (a.charging_time, a.showing_time, a.attacking_time) = (1, 0.3f, 0.5f);
-                (a.chargingIndicator, a.straightLineAttack_Indicator, a.arrowLauncher) = (bar, aim, launcher);
+                ((DownwardArrowAttackState)arrow_state).attack_dir = Vector2.down;
             }
         });
         return ai;

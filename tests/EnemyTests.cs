@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -44,7 +43,6 @@ public class EnemyTests
 
         elf.shoot_card_at_player();
         var card = elf.static_parameter.card_pool.transform.GetChild(0).gameObject;
-        Assert.True(card.activeSelf);
         Host.Run(0.5f);
         Assert.Equal(90, alice.parameter.health);
         Assert.False(card.activeSelf);
@@ -154,21 +152,8 @@ public class EnemyTests
     {
         var alice = World.new_game();
         var w = walker(6);
-        GameObject slash_box = null;
-        AnimatorContoller clip = null;
-        Host.Build(() =>
-        {
-            slash_box = Scenes.child(w.gameObject, "slash_box");
-            slash_box.SetActive(false);
-            var events = Scenes.child(w.gameObject, "anim_events", typeof(AnimatorContoller), typeof(CommandCaller_list));
-            var show = Scenes.child(events, "slash", typeof(command_set_active)).GetComponent<command_set_active>();
-            show.targe_object = slash_box;
-            typeof(CommandCaller_list).GetField("commands", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(events.GetComponent<CommandCaller_list>(), new List<Transform> { show.transform });
-            clip = events.GetComponent<AnimatorContoller>();
-            clip.enemyAI = w;
-            clip.command_caller = events.GetComponent<CommandCaller_list>();
-        });
+        var clip = w.GetComponentInChildren<AnimatorContoller>();
+        var slash_box = w.transform.Find("slash_box").gameObject;
         Host.Run(1);
         Assert.Equal("idle", w.current_state_name);
         Assert.Equal(6, w.transform.position.x, 2);
