@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -62,9 +63,11 @@ public static class Scenes
             var ui = child(world, "UI", typeof(RectTransform), typeof(Canvas), typeof(UI_reference));
             ui.GetComponent<UI_reference>().dead_scene = child(ui, "dead_scene", typeof(RectTransform));
             ui.GetComponent<UI_reference>().dead_scene.SetActive(false);
-            child(world, "minions");
+            var pos_pool = child(child(world, "minions"), "pos_minion_pool", typeof(pos_minion_pool)).GetComponent<pos_minion_pool>();
+            pos_pool.debug_default_num = 0;
 
             var alice_fsm = alice(package);
+            minion_follow(alice_fsm.gameObject, pos_pool);
             var mp = child(ui, "MP_bar", typeof(RectTransform)).AddComponent<MP_bar>();
             mp.alice_script = alice_fsm;
             mp.mp_image = image(mp.gameObject, "mp");
@@ -72,6 +75,7 @@ public static class Scenes
             mp.refill_amount_per_sec = 10;
             mp.refill_interval = 0.1f;
             alice_fsm.static_parameter.MP_script = mp;
+            child(package, "hit_manager", typeof(hit_manager)).GetComponent<hit_manager>().MP_script = mp;
             var hp = child(ui, "health_bar", typeof(RectTransform)).AddComponent<health_bar>();
             hp.player_script = alice_fsm;
             hp.hp_image = image(hp.gameObject, "hp");
@@ -128,6 +132,15 @@ public static class Scenes
         p.back_speed_after_hit = 5;
         p.still_time = 0.3f;
         p.blow_up_time = 0.5f;
+        p.attack_fall_speed = 0.5f;
+        p.float_portion = 0.3f;
+        p.triangle_attack_time = 0.5f;
+        p.switch_attack_time = 0.5f;
+        p.switch_attack_max_speed = 15;
+        p.max_vel_after_switch = 10;
+        p.float_time_after_switch = 0.3f;
+        p.overspeed_add_force = 10;
+        p.overspeed_reduce_force = 30;
 
         var s = fsm.static_parameter;
         s.ground_layer_mask = LayerMask.GetMask("ground", "one_way_platform");
@@ -137,7 +150,83 @@ public static class Scenes
         s.mark_adder = mark;
         s.animator = body.GetComponent<Animator>();
         s.one_way_platform_check = feet;
+        s.jump_attack_launcher = launchers(body.transform.GetChild(4).gameObject, minion3_pool(parent));
         return fsm;
+    }
+
+    // the basic attacks' minions: each a player bullet that gives MP back when it hits an enemy
+    static GameObject minion3_pool(GameObject parent)
+    {
+        var pool = child(parent, "minion3_pool", typeof(minion3_pool));
+        for (int i = 0; i < 6; i++)
+        {
+            var minion = child(pool, "minion3_" + i, typeof(SpriteRenderer), typeof(Animator), typeof(Rigidbody2D), typeof(minion3_attack));
+            minion.layer = LayerMask.NameToLayer("player_bullet");
+            minion.GetComponent<Rigidbody2D>().isKinematic = true;
+            box(minion, 0.5f, 0.5f, true);
+            var attack = minion.GetComponent<minion3_attack>();
+            attack.damage = 5;
+            attack.MP_recharge = 5;
+            attack.damage_cooldown = 0.3f;
+        }
+        return pool;
+    }
+
+    // Alice's child 4: the combo's launchers, then the jump attack's (the combo counts all children but the last)
+    static JumpAttackLauncher launchers(GameObject parent, GameObject pool)
+    {
+        for (int i = 1; i <= 2; i++)
+        {
+            var launcher = child(parent, "basic_attack2_" + i, typeof(basic_attack2)).GetComponent<basic_attack2>();
+            launcher.Minion3_pool = pool;
+            launcher.minion_num = i + 1;
+            launcher.exit_time_next_attack = 0.25f;
+            launcher.exit_time_move = 0.35f;
+            launcher.exit_time_normal_exit = 0.6f;
+            launcher.attack_time_20 = 0.05f;
+            launcher.attack_time_80 = 0.2f;
+            launcher.hold_time = 0.05f;
+            launcher.retreive_time = 0.1f;
+            var route = child(launcher.gameObject, "route", typeof(Route));
+            var points = new Transform[] { child(route, "p0").transform, child(route, "p1").at(1, 2).transform, child(route, "p2").at(3, 2).transform, child(route, "p3").at(4, 0).transform };
+            typeof(Route).GetField("controlPoints", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(route.GetComponent<Route>(), points);
+        }
+        var jump = child(parent, "jump_attack", typeof(JumpAttackLauncher)).GetComponent<JumpAttackLauncher>();
+        jump.Minion_pool = pool;
+        jump.minion_num = 3;
+        jump.attack_distance = 2;
+        jump.attack_time = 0.2f;
+        jump.retreive_time = 0.1f;
+        return jump;
+    }
+
+    // the follow layer: on each ground attack with an enemy in the detector, the pos minions left in their pool call
+    // the three follow minions, whose coroutine shows each one's attacker for a while
+    static void minion_follow(GameObject body, pos_minion_pool pos_pool)
+    {
+        var follow = child(body, "minion_follow", typeof(follow_attack_detector), typeof(follow_attack_way1), typeof(minion_follow_attack_manager));
+        box(follow, 2, 1, true);
+        var way = follow.GetComponent<follow_attack_way1>();
+        var curves = new minion_move_by_curve[3];
+        for (int i = 0; i < 3; i++)
+        {
+            curves[i] = child(follow, "follow_minion" + i, typeof(coroutine_root), typeof(minion_move_by_curve)).GetComponent<minion_move_by_curve>();
+            curves[i].coroutine_helper = curves[i].GetComponent<coroutine_root>();
+            curves[i].scaled_point = curves[i].gameObject;
+            curves[i].starting_point = curves[i].transform;
+            var steps = child(curves[i].gameObject, "steps");
+            curves[i].attacker = child(curves[i].gameObject, "attacker", typeof(SpriteRenderer));
+            child(steps, "show", typeof(command_set_active)).GetComponent<command_set_active>().targe_object = curves[i].attacker;
+            child(steps, "strike", typeof(coroutine_component));
+            child(steps, "hide", typeof(command_set_active)).GetComponent<command_set_active>().targe_object = curves[i].attacker;
+        }
+        way.minion1_script = curves[0];
+        way.minion2_script = curves[1];
+        way.minion3_script = curves[2];
+        var manager = follow.GetComponent<minion_follow_attack_manager>();
+        manager.detector = follow.GetComponent<follow_attack_detector>();
+        manager.follow_attack = way;
+        manager.pos_pool = pos_pool;
     }
 
     // the camera follows Alice; its child 1 loads scenes behind a fading panel
@@ -161,6 +250,7 @@ public static class Scenes
         var reference = sound.GetComponent<common_sound_reference>();
         reference.persist_time = 2;
         child(sound, "alice_hurt", typeof(AudioSource), typeof(sound_simple)).GetComponent<AudioSource>().clip = new AudioClip { length = 0.5f };
+        child(sound, "basic_attack2", typeof(AudioSource), typeof(sound_simple)).GetComponent<AudioSource>().clip = new AudioClip { length = 0.3f };
         var bgm = child(sound, "forest_BGM", typeof(AudioSource), typeof(music_info_container));
         bgm.GetComponent<AudioSource>().clip = new AudioClip { length = 90, name = "forest" };
         bgm.GetComponent<AudioSource>().loop = true;

@@ -1,0 +1,254 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using State = alice.StateType;
+
+// Alice: moving, attacking, taking damage, switching, and the states other scripts put her in
+public class AliceTests
+{
+    static bool playing(alice.FSM alice, string state) => alice.static_parameter.animator.GetCurrentAnimatorStateInfo(0).IsName(state);
+
+    static void no_exception() => Assert.DoesNotContain(Host.log, line => line.Contains("Exception"));
+
+    static void put(alice.FSM alice, float x, float y)
+    {
+        alice.transform.position = new Vector3(x, y, 0);
+        alice.rig.velocity = Vector2.zero;
+        Host.Run(0.2f);
+    }
+
+    // the basic attacks' minions that are out of their pool
+    static List<GameObject> minions_out()
+        => GameObject.Find("minion3_pool").transform.Cast<Transform>().Select(t => t.gameObject).Where(g => g.activeSelf).ToList();
+
+    static float highest_jump(alice.FSM alice, float hold)
+    {
+        float top = alice.transform.position.y;
+        Host.Hold(KeyCode.W);
+        Host.Run(hold);
+        Host.Release(KeyCode.W);
+        for (int i = 0; i < 150 && !(alice.ground() && alice.rig.velocity.y <= 0 && i > 5); i++)
+        {
+            Host.Step();
+            top = Math.Max(top, alice.transform.position.y);
+            if (alice.rig.velocity.y > 0) Assert.True(playing(alice, "Base Layer.jump"));
+        }
+        Host.Step();
+        return top;
+    }
+
+    // Aya as her scene holds her, standing before the fight, her hitbox told of player bullets
+    static Aya_AI aya(float x)
+    {
+        Aya_AI ai = null;
+        Host.Build(() =>
+        {
+            var body = Scenes.child(null, "Aya", typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(Animator)).at(x, 1);
+            body.tag = "enemy";
+            Scenes.box(body, 0.6f, 2);
+            ai = body.AddComponent<Aya_AI>();
+            ai.parameter.health = ai.parameter.max_health = 100;
+            ai.parameter.idle_time = 100;
+            ai.parameter.hit_time_to_enter_hit_state = 10;
+            ai.static_parameter.animator = body.GetComponent<Animator>();
+            ai.static_parameter.playerBulletLayer = LayerMask.GetMask("player_bullet");
+            ai.static_parameter.player_bullet_ls = new List<string>();
+            ai.static_parameter.camera = Scenes.child(null, "Aya_camera", typeof(Rigidbody2D));
+            var hitbox = Scenes.child(body, "hitbox", typeof(Chen_HitBox));
+            Scenes.box(hitbox, 0.6f, 2, true);
+            hitbox.GetComponent<Chen_HitBox>().state_manager = ai;
+        });
+        return ai;
+    }
+
+    [Fact]
+    public void she_walks_turns_jumps_crouches_and_drops_through_a_one_way_platform()
+    {
+        var alice = World.new_game();
+        Host.Hold(KeyCode.D);
+        Host.Run(0.6f);
+        Assert.True(alice.transform.position.x > 1);
+        Assert.InRange(alice.rig.velocity.x, 4.5f, alice.parameter.walk_speed);
+        Assert.True(playing(alice, "Base Layer.run"));
+        Assert.Equal(3, alice.transform.localScale.x);
+
+        Host.Release(KeyCode.D);
+        Host.Hold(KeyCode.A);
+        Host.Run(0.6f);
+        Host.Release(KeyCode.A);
+        Assert.True(alice.rig.velocity.x < 0);
+        Assert.Equal(-3, alice.transform.localScale.x);
+        Assert.False(alice.parameter.face_right);
+
+        put(alice, 0, 0.75f);
+        float full = highest_jump(alice, 0.6f);
+        Assert.Equal(State.idle_and_walk, alice.currentState_name);
+        Assert.Equal(0.75f, alice.transform.position.y, 1);
+        float cut = highest_jump(alice, 0.05f);
+        Assert.True(full > 4 && cut < full - 2, $"{full} {cut}");
+
+        Host.Hold(KeyCode.S);
+        Host.Hold(KeyCode.D);
+        Host.Run(0.3f);
+        Assert.Equal(State.squad, alice.currentState_name);
+        Assert.True(playing(alice, "Base Layer.squad"));
+        Assert.Equal(0, alice.rig.velocity.x);
+        Host.Release(KeyCode.S);
+        Host.Release(KeyCode.D);
+        Host.Run(0.5f);
+
+        Host.Build(() =>
+        {
+            var platform = Scenes.child(null, "platform").at(8, 2.9f);
+            platform.layer = LayerMask.NameToLayer("one_way_platform");
+            Scenes.box(platform, 4, 0.2f);
+        });
+        put(alice, 8, 3.8f);
+        Host.Run(0.5f);
+        Assert.Equal(3.75f, alice.transform.position.y, 1);
+        Assert.Equal(State.idle_and_walk, alice.currentState_name);
+        Host.Hold(KeyCode.S);
+        Host.Run(2.5f);
+        Assert.Equal(0.75f, alice.transform.position.y, 1);
+        Assert.True(alice.ground());
+        no_exception();
+    }
+
+    [Fact]
+    public void left_clicks_on_the_ground_run_the_combo_a_w_cancels_it_and_a_hit_on_aya_refills_mp()
+    {
+        var alice = World.new_game();
+        var target = aya(3);
+        // a pos minion waiting in its pool follows Alice's attacks
+        var pos_pool = UnityEngine.Object.FindObjectOfType<pos_minion_pool>();
+        Host.Build(() =>
+        {
+            var prototype = Host.Prefab("pos_minion");
+            prototype.AddComponent<Rigidbody2D>();
+            Scenes.box(prototype, 0.3f, 0.3f);
+            prototype.AddComponent<static_minion_pos_minion>().follow_attack_minion_script = prototype.AddComponent<follow_attack_minion>();
+            pos_pool.minion_prototype = prototype;
+        });
+        pos_pool.reload(1);
+        var follower = pos_pool.transform.GetChild(0).GetComponent<follow_attack_minion>();
+        var strikers = alice.GetComponentsInChildren<minion_move_by_curve>().Select(m => m.attacker).ToList();
+        alice.parameter.MP = 50;
+        Host.Run(0.5f);
+
+        Host.Press(KeyCode.Mouse0);
+        Assert.Equal(State.attack, alice.currentState_name);
+        Assert.True(playing(alice, "Base Layer.basic_attack2"));
+        Assert.Equal(2, minions_out().Count);
+        Assert.True(follower.get_next_attack_time() > Time.time);
+        Assert.All(strikers, s => Assert.True(s.activeSelf));
+
+        // the second click after the first window: the next launcher, whose hit has three minions
+        Host.Run(0.25f);
+        Host.Press(KeyCode.Mouse0);
+        Assert.Equal(5, minions_out().Count);
+        float farthest = 0;
+        for (int i = 0; i < 60; i++)
+        {
+            Host.Step();
+            farthest = minions_out().Select(m => m.transform.position.x).Append(farthest).Max();
+        }
+        Assert.True(farthest > 3, $"{farthest}");
+        Assert.Empty(minions_out());
+        Assert.Equal(State.idle_and_walk, alice.currentState_name);
+        Assert.True(target.parameter.health < 100);
+        Assert.True(alice.parameter.MP > 50);
+
+        // a pause longer than attackModeResetTime starts the combo again: two minions
+        Host.Run(1);
+        Host.Press(KeyCode.Mouse0);
+        Assert.Equal(2, minions_out().Count);
+        Host.Press(KeyCode.W);
+        Assert.Equal(State.jump_attack, alice.currentState_name);
+        Assert.True(alice.rig.velocity.y > 0);
+        Assert.Equal(alice.static_parameter.jump_attack_launcher.minion_num, minions_out().Count);
+        no_exception();
+    }
+
+    [Fact]
+    public void a_left_click_in_the_air_fires_the_jump_attack_until_she_lands()
+    {
+        var alice = World.new_game();
+        Host.Press(KeyCode.W, 0.2f);
+        Assert.Equal(State.jump_1, alice.currentState_name);
+        Host.Press(KeyCode.Mouse0);
+        Assert.Equal(State.jump_attack, alice.currentState_name);
+        Assert.True(playing(alice, "Base Layer.jump_attack"));
+        Assert.Equal(3, minions_out().Count);
+        Host.Run(0.1f);
+        var center = alice.static_parameter.alice_center.position;
+        Assert.All(minions_out(), m => Assert.True(m.transform.position.x - center.x > 0.5f));
+
+        Host.Run(0.4f);
+        Assert.Empty(minions_out());
+        Assert.Equal(State.jump_attack, alice.currentState_name);
+        for (int i = 0; i < 200 && !alice.ground(); i++) Host.Step();
+        Host.Step();
+        Assert.Equal(State.idle_and_walk, alice.currentState_name);
+        no_exception();
+    }
+
+    [Fact]
+    public void an_enemy_bullet_hurts_knocks_back_and_makes_her_flash_while_the_bars_show_hp_and_mp()
+    {
+        var alice = World.new_game();
+        Host.Build(() =>
+        {
+            var bullet = Scenes.child(null, "bullet", typeof(fall_damage)).at(2, 0.75f);
+            bullet.layer = LayerMask.NameToLayer("enemy_bullet");
+            bullet.GetComponent<fall_damage>().damage = 20;
+            Scenes.box(bullet, 0.5f, 0.5f, true);
+        });
+        put(alice, 1.5f, 0.75f);
+
+        Assert.Equal(80, alice.parameter.health);
+        Assert.Equal(State.hit, alice.currentState_name);
+        Assert.True(playing(alice, "Base Layer.hit"));
+        Assert.True(alice.rig.velocity.x < 0);
+        Assert.True(alice.parameter.face_right);
+        Assert.True(alice.parameter.invincible);
+        Assert.True(common_sound_reference.instance.string2music.dict["alice_hurt"].GetComponent<AudioSource>().isPlaying);
+        var ui = UnityEngine.Object.FindObjectOfType<UI_reference>().transform;
+        var hp = ui.Find("health_bar").GetComponent<health_bar>();
+        Assert.Equal(0.8f, hp.hp_image.fillAmount, 3);
+
+        var alphas = new HashSet<float>();
+        for (int i = 0; i < 40; i++)
+        {
+            Host.Step();
+            alphas.Add(alice.Sp.color.a);
+        }
+        Assert.Contains(0.5f, alphas);
+        Assert.Contains(1f, alphas);
+        Assert.True(alice.transform.position.x < 0.5f);
+        Host.Run(1);
+        Assert.False(alice.parameter.invincible);
+        Assert.Equal(1, alice.Sp.color.a);
+        Assert.Equal(80, alice.parameter.health);
+        Assert.Equal(State.idle_and_walk, alice.currentState_name);
+
+        var mp = alice.static_parameter.MP_script;
+        mp.minus_MP(30);
+        Host.Step();
+        Assert.Equal(0.7f, mp.mp_image.fillAmount, 3);
+        mp.add_refill_MP(20);
+        Host.Step();
+        Assert.Equal(0.9f, mp.mp_refill_image.fillAmount, 2);
+        Host.Run(1);
+        Assert.InRange(alice.parameter.MP, 75, 85);
+        Host.Run(1.5f);
+        Assert.Equal(90, alice.parameter.MP, 3);
+        Assert.Equal(0.9f, mp.mp_image.fillAmount, 2);
+        mp.add_MP(50);
+        Host.Step();
+        Assert.Equal(100, alice.parameter.MP);
+        Assert.Equal(1, mp.mp_image.fillAmount);
+        no_exception();
+    }
+}
