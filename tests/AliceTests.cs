@@ -63,6 +63,59 @@ public class AliceTests
         return ai;
     }
 
+    // the minion and quick-cast skill packs that Alice tells when a skill is unlocked, each with its skill UI;
+    // the quick-cast pack holds a slot for each skill: an icon and the skill's object
+    static quick_cast_pack skill_packs(alice.FSM alice)
+    {
+        quick_cast_pack quick = null;
+        Host.Build(() =>
+        {
+            skill_choose_UI ui(string name)
+            {
+                var root = Scenes.child(null, name, typeof(RectTransform), typeof(skill_choose_UI));
+                Scenes.child(root, "skills");
+                var shown = Scenes.child(root, "shown", typeof(RectTransform), typeof(show_skill_choose)).GetComponent<show_skill_choose>();
+                shown.root = root;
+                root.GetComponent<skill_choose_UI>().child_UI_for_inactive_situation = shown;
+                return root.GetComponent<skill_choose_UI>();
+            }
+            var minion = Scenes.child(null, "minion_skills").AddComponent<skill_pack>();
+            minion.UI_controller = ui("minion_skill_UI");
+            quick = Scenes.child(null, "quick_cast").AddComponent<quick_cast_pack>();
+            quick.UI_controller = ui("quick_cast_UI");
+            foreach (var name in new[] { "heal_magic", "triangle_attack", "laser_swing" })
+            {
+                var slot = Scenes.child(quick.gameObject, name);
+                Scenes.child(slot, "icon");
+                Scenes.child(slot, "skill");
+            }
+            alice.static_parameter.minion_cast_script = minion;
+            alice.static_parameter.skill_cast_script = quick;
+        });
+        return quick;
+    }
+
+    static void unlock(string skill)
+    {
+        GameObject g = null;
+        Host.Build(() => g = Scenes.child(null, "unlock_" + skill, typeof(command_unlockSkill)));
+        g.GetComponent<command_unlockSkill>().new_skill_name = skill;
+        g.GetComponent<command_unlockSkill>().execute();
+    }
+
+    // a minion pool of the given minions, each with the components it reads
+    static GameObject minion_pool(int count, params Type[] components)
+    {
+        var pool = Scenes.child(null, "minion_pool", typeof(minion_pool));
+        for (int i = 0; i < count; i++)
+        {
+            var minion = Scenes.child(pool, "minion" + i, new[] { typeof(Rigidbody2D), typeof(Animator), typeof(SpriteRenderer) }.Concat(components).ToArray());
+            minion.GetComponent<Rigidbody2D>().isKinematic = true;
+            Scenes.box(minion, 0.3f, 0.3f, true);
+        }
+        return pool;
+    }
+
     [Fact]
     public void she_walks_turns_jumps_crouches_and_drops_through_a_one_way_platform()
     {
@@ -249,6 +302,80 @@ public class AliceTests
         Host.Step();
         Assert.Equal(100, alice.parameter.MP);
         Assert.Equal(1, mp.mp_image.fillAmount);
+        no_exception();
+    }
+
+    [Fact]
+    public void using_a_placed_pos_minion_switches_places_and_a_click_once_unlocked_makes_the_switch_attack()
+    {
+        var alice = World.new_game();
+        skill_packs(alice);
+        switch_attack_helper helper = null;
+        static_minion_pos_minion crystal = null;
+        Host.Build(() =>
+        {
+            var helpers = alice.transform.GetChild(3).gameObject;
+            Scenes.child(helpers, "switch_mark");
+            helper = Scenes.child(helpers, "switch_attack_helper", typeof(switch_attack_helper)).GetComponent<switch_attack_helper>();
+            helper.pool = minion_pool(4, typeof(minion5_switch_attack));
+            helper.pool_script = helper.pool.GetComponent<minion_pool>();
+            foreach (var minion in helper.pool.GetComponentsInChildren<minion5_switch_attack>(true))
+            {
+                minion.tim1 = 0.1f;
+                minion.tim2 = 0.3f;
+                minion.tim3 = 0.1f;
+            }
+            helper.attack_num = 4;
+            helper.attack_time = 0.1f;
+            helper.individual_dis = 1.5f;
+            helper.forward_dis = 1;
+            helper.interval = 0.5f;
+
+            var placed = Scenes.child(null, "pos_minion", typeof(Rigidbody2D), typeof(SpriteRenderer)).at(4, 3);
+            placed.GetComponent<Rigidbody2D>().gravityScale = 0;
+            Scenes.box(placed, 0.3f, 0.3f, true);
+            crystal = placed.AddComponent<static_minion_pos_minion>();
+            crystal.alice_center = alice.static_parameter.alice_center.gameObject;
+            crystal.available_for_use = true;
+        });
+        Host.Step();
+
+        crystal.use_minion();
+        Assert.Equal(State.switching, alice.currentState_name);
+        Host.Press(KeyCode.Mouse0);
+        Assert.Equal(State.switching, alice.currentState_name);
+        Assert.True(alice.static_parameter.mark_adder.activeSelf);
+        Assert.True(playing(alice, "Base Layer.switch"));
+        for (int i = 0; i < 60 && alice.currentState_name == State.switching; i++) Host.Step();
+        Assert.True((alice.transform.position - new Vector3(4, 3, 0)).magnitude < 0.6f, $"{alice.transform.position}");
+        Assert.True((crystal.transform.position - new Vector3(0, 0.75f, 0)).magnitude < 0.6f, $"{crystal.transform.position}");
+        Assert.Equal(State.fly_after_switch, alice.currentState_name);
+        Assert.False(alice.static_parameter.mark_adder.activeSelf);
+        Host.Step();
+        Assert.Equal(alice.parameter.float_portion, alice.rig.gravityScale);
+        Host.Run(0.35f);
+        Assert.Equal(State.jump_1, alice.currentState_name);
+        Assert.Equal(1, alice.rig.gravityScale);
+        for (int i = 0; i < 300 && alice.currentState_name != State.idle_and_walk; i++) Host.Step();
+
+        // once unlocked, a click while switching is the switch attack; the minion is placed up ahead again
+        Assert.False(alice.parameter.switch_attack_unlocked);
+        unlock("switch_attack");
+        Assert.True(alice.parameter.switch_attack_unlocked);
+        crystal.transform.position = alice.transform.position + new Vector3(4, 2.25f, 0);
+        crystal.use_minion();
+        Host.Step();
+        Host.Press(KeyCode.Mouse0);
+        Assert.Equal(State.switch_attack, alice.currentState_name);
+        Assert.Equal(0, alice.rig.gravityScale);
+        Assert.True(alice.rig.velocity.magnitude <= alice.parameter.switch_attack_max_speed + 1e-3f);
+        var ring = helper.pool.GetComponentsInChildren<minion5_switch_attack>().ToList();
+        Assert.Equal(4, ring.Count);
+        Host.Run(0.1f);
+        var center = world_reference.get_player_pos();
+        Assert.All(ring, m => Assert.InRange((m.transform.position - center).magnitude, 1, 2.5f));
+        Host.Run(0.25f);
+        Assert.Equal(State.fly_after_switch, alice.currentState_name);
         no_exception();
     }
 }
