@@ -10,7 +10,7 @@ public class AliceTests
 {
     static bool playing(alice.FSM alice, string state) => alice.static_parameter.animator.GetCurrentAnimatorStateInfo(0).IsName(state);
 
-    static void no_exception() => Assert.DoesNotContain(Host.log, line => line.Contains("Exception"));
+    static void no_exception() { var e = Host.log.FirstOrDefault(line => line.Contains("Exception")); Assert.True(e == null, e); }
 
     static void put(alice.FSM alice, float x, float y)
     {
@@ -376,6 +376,128 @@ public class AliceTests
         Assert.All(ring, m => Assert.InRange((m.transform.position - center).magnitude, 1, 2.5f));
         Host.Run(0.25f);
         Assert.Equal(State.fly_after_switch, alice.currentState_name);
+        no_exception();
+    }
+
+    [Fact]
+    public void pause_wind_and_quick_cast_skills_put_her_in_their_states_and_take_her_out()
+    {
+        var alice = World.new_game();
+        var quick = skill_packs(alice);
+        GameObject skill(int slot) => quick.transform.GetChild(slot).GetChild(1).gameObject;
+        command_pause_player pause = null;
+        wind_field wind = null;
+        heal_skill_use_ver2 heal = null;
+        triangle_attack triangle = null;
+        Host.Build(() =>
+        {
+            pause = Scenes.child(null, "pause_player", typeof(command_pause_player)).GetComponent<command_pause_player>();
+            var room = Scenes.child(null, "wind_field", typeof(Animator)).at(0, 3);
+            Scenes.box(room, 30, 8, true);
+            wind = room.AddComponent<wind_field>();
+            wind.animator = room.GetComponent<Animator>();
+            wind.umbrella_minion = Scenes.child(null, "umbrella");
+            wind.special_state_for_alice = Scenes.child(room, "blown_up_Alice", typeof(Aya.blown_up_Alice)).GetComponent<Aya.blown_up_Alice>();
+            wind.special_state_for_alice.block_hint = Scenes.child(null, "block_hint");
+            wind.special_state_for_alice.wind_field_script = wind;
+            wind.special_state_for_alice.blown_up_tot_t = 0.4f;
+
+            triangle = skill(1).AddComponent<triangle_attack>();
+            triangle.pool = minion_pool(3, typeof(triangle_attack_minion));
+            triangle.pool_script = triangle.pool.GetComponent<minion_pool>();
+            foreach (var m in triangle.pool.GetComponentsInChildren<triangle_attack_minion>(true))
+            {
+                Scenes.child(m.gameObject, "sprite");
+                Scenes.child(m.gameObject, "route", typeof(Route));
+                m.animator = m.GetComponent<Animator>();
+                m.rig = m.GetComponent<Rigidbody2D>();
+                m.col = m.GetComponent<Collider2D>();
+                m.move_time = m.attack_time = m.move_back_time = 0.1f;
+                m.attack_dis = 1;
+            }
+            triangle.num_of_attack = 3;
+            triangle.skill_range = 1;
+            triangle.max_range = 5;
+            triangle.jump_speed = 5;
+            triangle.jump_dir = new Vector2(1, 1);
+            triangle.MP_consumed = 10;
+
+            heal = skill(0).AddComponent<heal_skill_use_ver2>();
+            heal.indicator = Scenes.child(null, "heal_indicator");
+            heal.animator_container = Scenes.child(null, "heal_effects", typeof(Animator));
+            heal.healing_animator = heal.animator_container.GetComponent<Animator>();
+            heal.heal_amount = 10;
+            heal.part1_pause_time = heal.part3_pause_time = 0.2f;
+            alice.static_parameter.healing_script = heal;
+        });
+        Host.Step();
+
+        // a conversation's command pauses her: the keys do nothing until it lets her go
+        pause.pause = true;
+        pause.execute();
+        Assert.Equal(State.pause, alice.currentState_name);
+        Host.Hold(KeyCode.D);
+        Host.Run(0.3f);
+        Assert.Equal(0, alice.transform.position.x, 2);
+        pause.pause = false;
+        pause.execute();
+        Host.Run(0.3f);
+        Assert.Equal(State.idle_and_walk, alice.currentState_name);
+        Assert.True(alice.transform.position.x > 0.1f);
+        Host.Release(KeyCode.D);
+        Host.Run(0.5f);
+
+        // Aya's wind: a weak blow floats her in blown_up, a strong one in Aya's own state, then blown_up
+        wind.blowPlayer(alice.gameObject, new Vector2(1, 1), 6, false);
+        Assert.Equal(State.blown_up, alice.currentState_name);
+        Host.Step();
+        Assert.Equal(alice.parameter.float_portion, alice.rig.gravityScale);
+        Host.Run(0.5f);
+        Assert.Equal(State.jump_1, alice.currentState_name);
+        for (int i = 0; i < 300 && !alice.ground(); i++) Host.Step();
+        wind.blowPlayer(alice.gameObject, new Vector2(-1, 1), 6, true);
+        Assert.Equal(State.extra, alice.currentState_name);
+        Assert.Same(wind.special_state_for_alice, alice.currentState);
+        Assert.True(wind.special_state_for_alice.block_hint.activeSelf);
+        Host.Run(0.45f);
+        Assert.Equal(State.blown_up, alice.currentState_name);
+        Assert.False(wind.special_state_for_alice.block_hint.activeSelf);
+        for (int i = 0; i < 300 && alice.currentState_name != State.idle_and_walk; i++) Host.Step();
+
+        // the triangle attack, cast with a right click toward the mouse: she leaps back, invincible, then falls
+        unlock("triangle_attack");
+        Host.Run(0.1f);
+        Host.mouse_position = Camera.main.WorldToScreenPoint(alice.transform.position + new Vector3(3, 0, 0));
+        Host.Press(KeyCode.Mouse1);
+        Assert.Equal(State.triangle_attack_state, alice.currentState_name);
+        Assert.True(alice.parameter.invincible);
+        Assert.True(alice.rig.velocity.x < 0 && alice.rig.velocity.y > 0);
+        Assert.Equal(90, alice.parameter.MP);
+        Assert.Equal(3, triangle.pool.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+        Host.Run(0.6f);
+        Assert.NotEqual(State.triangle_attack_state, alice.currentState_name);
+        Assert.False(alice.parameter.invincible);
+        for (int i = 0; i < 300 && alice.currentState_name != State.idle_and_walk; i++) Host.Step();
+
+        // healing: A or D cancels it with no heal; left alone it heals and lets her go
+        unlock("heal_magic");
+        Host.Run(0.1f);
+        alice.parameter.health = 50;
+        Host.Press(KeyCode.Mouse1);
+        Assert.Equal(State.healing, alice.currentState_name);
+        Assert.True(heal.indicator.activeSelf);
+        Host.Press(KeyCode.D);
+        Assert.Equal(State.idle_and_walk, alice.currentState_name);
+        Assert.False(heal.indicator.activeSelf);
+        Host.Run(0.5f);
+        Assert.Equal(50, alice.parameter.health);
+        Host.Press(KeyCode.Mouse1);
+        Assert.True(playing(alice, "healing"));
+        Host.Run(0.25f);
+        Assert.Equal(60, alice.parameter.health);
+        Assert.Equal(State.healing, alice.currentState_name);
+        Host.Run(0.25f);
+        Assert.Equal(State.idle_and_walk, alice.currentState_name);
         no_exception();
     }
 }
