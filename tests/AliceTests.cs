@@ -213,7 +213,9 @@ public class AliceTests
         Assert.True(target.parameter.health < 100);
         Assert.True(alice.parameter.MP > 50);
 
-        // a pause longer than attackModeResetTime starts the combo again: two minions
+        // a pause longer than attackModeResetTime starts the combo again: two minions each time
+        Host.Run(1);
+        Host.Press(KeyCode.Mouse0);
         Host.Run(1);
         Host.Press(KeyCode.Mouse0);
         Assert.Equal(2, minions_out().Count);
@@ -253,9 +255,9 @@ public class AliceTests
         var alice = World.new_game();
         Host.Build(() =>
         {
-            var bullet = Scenes.child(null, "bullet", typeof(fall_damage)).at(2, 0.75f);
+            var bullet = Scenes.child(null, "bullet", typeof(basic_bullet1)).at(2, 0.75f);
             bullet.layer = LayerMask.NameToLayer("enemy_bullet");
-            bullet.GetComponent<fall_damage>().damage = 20;
+            bullet.GetComponent<basic_bullet1>().damage = 20;
             Scenes.box(bullet, 0.5f, 0.5f, true);
         });
         put(alice, 1.5f, 0.75f);
