@@ -63,6 +63,7 @@ public static class Scenes
             var ui = child(world, "UI", typeof(RectTransform), typeof(Canvas), typeof(UI_reference));
             ui.GetComponent<UI_reference>().dead_scene = child(ui, "dead_scene", typeof(RectTransform));
             ui.GetComponent<UI_reference>().dead_scene.SetActive(false);
+            // world's child 3 holds the minion pools; the pos minions' pool starts empty here (no prototype yet)
             var pos_pool = child(child(world, "minions"), "pos_minion_pool", typeof(pos_minion_pool)).GetComponent<pos_minion_pool>();
             pos_pool.debug_default_num = 0;
 
