@@ -206,6 +206,7 @@ public static class Scenes
     static void minion_follow(GameObject body, pos_minion_pool pos_pool)
     {
         var follow = child(body, "minion_follow", typeof(follow_attack_detector), typeof(follow_attack_way1), typeof(minion_follow_attack_manager));
+        follow.tag = "enemy_detector";
         box(follow, 2, 1, true);
         var way = follow.GetComponent<follow_attack_way1>();
         var curves = new minion_move_by_curve[3];

@@ -123,7 +123,8 @@ public class AliceTests
         Host.Hold(KeyCode.D);
         Host.Run(0.6f);
         Assert.True(alice.transform.position.x > 1);
-        Assert.InRange(alice.rig.velocity.x, 4.5f, alice.parameter.walk_speed);
+        // capped at walk_speed in FixedUpdate, before the step adds that update's push
+        Assert.InRange(alice.rig.velocity.x, 4.5f, alice.parameter.walk_speed + 60 * Time.fixedDeltaTime);
         Assert.True(playing(alice, "Base Layer.run"));
         Assert.Equal(3, alice.transform.localScale.x);
 
