@@ -339,14 +339,22 @@ namespace UnityEngine
 
         static bool serialized(FieldInfo f) => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized;
 
-        // Unity never leaves a serialized string, list, array or [Serializable] class empty: it makes one
+        // Unity never leaves a serialized string, list, array or [Serializable] class empty: it makes one,
+        // inside the [Serializable] classes that field initializers made too
         internal static void fill_serialized(object o, Type type, int depth)
         {
             for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!serialized(f) || f.GetValue(o) != null) continue;
+                    if (!serialized(f)) continue;
                     Type ft = f.FieldType;
+                    object value = f.GetValue(o);
+                    if (value != null)
+                    {
+                        if (depth < 7 && ft.IsClass && ft != typeof(string) && !ft.IsGenericType && ft.IsDefined(typeof(SerializableAttribute), false)
+                            && !typeof(Object).IsAssignableFrom(ft)) fill_serialized(value, value.GetType(), depth + 1);
+                        continue;
+                    }
                     if (ft == typeof(string)) f.SetValue(o, "");
                     else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));

@@ -110,25 +110,35 @@ namespace UnityEngine
     {
         Dictionary<int, (string state, float started)> layers = new Dictionary<int, (string, float)>();
         Dictionary<string, object> parameters = new Dictionary<string, object>();
+        // the layers known by the "Layer.state" paths played so far
+        List<string> layer_names = new List<string> { "Base Layer" };
         public float speed = 1;
 
         internal override void after_copy()
         {
             layers = new Dictionary<int, (string, float)>(layers);
             parameters = new Dictionary<string, object>(parameters);
+            layer_names = new List<string>(layer_names);
         }
 
-        public void Play(string state) => Play(state, 0, 0);
+        public void Play(string state) => Play(state, -1, 0);
         public void Play(string state, int layer) => Play(state, layer, 0);
+        // layer -1: the state's own layer, named by its "Layer.state" path, else the base layer
         public void Play(string state, int layer, float normalizedTime)
         {
-            if (layer < 0) layer = 0;
+            if (layer < 0)
+            {
+                int dot = state.IndexOf('.');
+                string name = dot < 0 ? "Base Layer" : state.Substring(0, dot);
+                if (!layer_names.Contains(name)) layer_names.Add(name);
+                layer = layer_names.IndexOf(name);
+            }
             layers[layer] = (state, Time.time - normalizedTime / (speed == 0 ? 1 : speed));
         }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             if (!layers.TryGetValue(layer, out var s)) return new AnimatorStateInfo { layer_name = "Base Layer", state = "" };
-            return new AnimatorStateInfo { layer_name = layer == 0 ? "Base Layer" : "Layer " + layer, state = s.state, normalizedTime = (Time.time - s.started) * speed };
+            return new AnimatorStateInfo { layer_name = layer < layer_names.Count ? layer_names[layer] : "Layer " + layer, state = s.state, normalizedTime = (Time.time - s.started) * speed };
         }
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;

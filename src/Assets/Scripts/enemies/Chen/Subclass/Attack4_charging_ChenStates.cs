@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Chen
 {
-    public class Attack4_charging_ChenStates : MonoBehaviour, Chen_states
+    public class Attack4_charging_ChenStates : MonoBehaviour, Chen_states, MountableEnemyStates
     {
         public Chen_AI manager;
         private Chen_Parameter parameter;

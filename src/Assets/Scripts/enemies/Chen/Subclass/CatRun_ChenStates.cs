@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Chen
 {
-    public class CatRun_ChenStates : MonoBehaviour, Chen_states
+    public class CatRun_ChenStates : MonoBehaviour, Chen_states, MountableEnemyStates
     {
         public Chen_AI manager;
         private Chen_Parameter parameter;
