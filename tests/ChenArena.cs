@@ -15,10 +15,9 @@ public class ChenArena
     public boss_end end;
     public scene_sound music;
     public bullet_pool_base cards, delayed_cards, eggs;
-    public Transform[] egg_targets = new Transform[2];
     EggShoot_ChenStates egg_shoot;
 
-    public static void set(object o, string field, object value)
+    static void set(object o, string field, object value)
         => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
 
     static GameObject child(GameObject parent, string name, float x = 0, float y = 0, params Type[] types)
@@ -26,6 +25,12 @@ public class ChenArena
 
     static T add<T>(GameObject parent, string name, float x = 0, float y = 0) where T : Component
         => child(parent, name, x, y, typeof(T)).GetComponent<T>();
+
+    static GameObject hidden(GameObject g)
+    {
+        g.SetActive(false);
+        return g;
+    }
 
     static Route route(GameObject parent)
     {
@@ -90,7 +95,6 @@ public class ChenArena
         Scenes.box(body, 1, 1.5f);
         chen = body.AddComponent<Chen_AI>();
         chen.enabled = false;
-        var p = chen.parameter;
         var s = chen.static_parameter;
 
         Scenes.box(child(body, "hitbox"), 1, 1.5f, true).gameObject.AddComponent<Chen_HitBox>().state_manager = chen;
@@ -104,38 +108,26 @@ public class ChenArena
         s.ground_check1 = child(body, "ground_check1", 0, -0.7f).transform;
         s.ground_check2 = child(body, "ground_check2", 0, -0.85f).transform;
         s.ground_layer_mask = LayerMask.GetMask("ground");
-        s.dizzy_marker = child(body, "dizzy_marker", 0, 1);
-        s.execute_mark = child(body, "execute_mark", 0, 1.3f);
-        s.indicator_mask = child(body, "charge_mask").transform;
-        s.edge_indicator = child(body, "edge_indicator", 0, 0, typeof(SpriteRenderer)).transform;
-        s.dizzy_marker.SetActive(false);
-        s.execute_mark.SetActive(false);
-        s.indicator_mask.gameObject.SetActive(false);
-        s.edge_indicator.gameObject.SetActive(false);
+        s.dizzy_marker = hidden(child(body, "dizzy_marker", 0, 1));
+        s.execute_mark = hidden(child(body, "execute_mark", 0, 1.3f));
+        s.indicator_mask = hidden(child(body, "charge_mask")).transform;
+        s.edge_indicator = hidden(child(body, "edge_indicator", 0, 0, typeof(SpriteRenderer))).transform;
 
         // the weak spot on her back: hit toward angle_center, from farther than player_safe_dis
         s.weak_spot = child(body, "weak_spot", 0.4f, 0.2f);
         Scenes.box(s.weak_spot, 0.4f, 0.4f, true);
-        var center = child(s.weak_spot, "angle_center", -1, 0).transform;
-        if (old_weak_spot)
-        {
-            var w = s.weak_spot.AddComponent<weak_spot_lv0>();
-            w.weak_spot_owner = chen;
-            w.angle_center = Vector2.left;
-            w.max_angle_from_center = 45;
-            w.hittable_layer = LayerMask.GetMask("player_bullet");
-        }
+        var spot = s.weak_spot.AddComponent(old_weak_spot ? typeof(weak_spot_lv0) : typeof(weak_spot_lv0_ver2));
+        set(spot, "weak_spot_owner", chen);
+        set(spot, "max_angle_from_center", 45f);
+        set(spot, "hittable_layer", (LayerMask)LayerMask.GetMask("player_bullet"));
+        if (old_weak_spot) set(spot, "angle_center", Vector2.left);
         else
         {
-            var w = s.weak_spot.AddComponent<weak_spot_lv0_ver2>();
-            w.weak_spot_owner = chen;
-            w.angle_center = center;
-            w.max_angle_from_center = 45;
-            w.hittable_layer = LayerMask.GetMask("player_bullet");
-            w.center = body.transform;
-            w.player_safe_dis = 1;
+            set(spot, "angle_center", child(s.weak_spot, "angle_center", -1, 0).transform);
+            set(spot, "center", body.transform);
+            set(spot, "player_safe_dis", 1f);
         }
-        s.weak_spot.SetActive(false);
+        hidden(s.weak_spot);
 
         s.mark1 = child(room, "mark_left", -7, 0.75f).transform;
         s.mark2 = child(room, "mark_right", 9, 0.75f).transform;
@@ -153,14 +145,11 @@ public class ChenArena
         var indicator = child(room, "charge_indicator");
         s.charge_attack_indicator_root = indicator.transform;
         var curve = add<show_actual_curve>(indicator, "curve");
-        curve.lineRenderer = add<LineRenderer>(curve.gameObject, "line");
-        curve.lineRenderer.gameObject.SetActive(false);
+        curve.lineRenderer = hidden(child(curve.gameObject, "line", 0, 0, typeof(LineRenderer))).GetComponent<LineRenderer>();
         curve.curve_indicatior = route(curve.gameObject);
         curve.num_points = 11;
         curve.show_parent = body.transform;
-        var sign = child(indicator, "sign");
-        add<SpriteRenderer>(child(sign, "arrow"), "sprite");
-        sign.SetActive(false);
+        add<SpriteRenderer>(child(hidden(child(indicator, "sign")), "arrow"), "sprite");
 
         cards = add<bullet_pool_base>(room, "card_pool");
         for (int i = 0; i < 6; i++)
@@ -171,40 +160,24 @@ public class ChenArena
         }
         s.card_pool = cards.gameObject;
 
-        p.health = p.max_health = 100;
-        p.idle_time = 0.5f;
-        p.still_time_after_hit = 0.3f;
-        p.chase_speed = 4;
-        p.cat_vel = 8;
-        p.pause_frame = 3;
-        p.mask_end_time = 0.1f;
-        p.card_speed = 10;
-        p.dis_to_start_long_range_attack = 30;
-        p.hit_speed = 3;
-        p.block_time = 2;
-        p.max_hit_in_block = 2;
-        p.max_hit_in_hit_state = 4;
-        p.hit_time_to_enter_hit_state = 2;
-        p.sliding_window_time_hit_in_hit_state = 2;
-        p.max_random_shoot = 3;
-        p.max_angle = 15;
-        p.charge_attack_part0_jump_time = 0.5f;
-        p.charge_attack_aim_time = 1;
-        p.charge_attack_blink_time = 0.4f;
-        p.indicator_move_speed = 6;
-        p.line_indicator_height_close = p.line_indicator_height_far = 2;
-        p.line_indicator_por_close = p.line_indicator_por_far = 0.2f;
-        p.charge_attack_dash_speed = 12;
-        p.charge_attack2_pause1_time = p.charge_attack2_jump_time = p.charge_attack2_attack_time = p.charge_attack2_pause2_time = 0.1f;
-        p.blink_interval = 0.1f;
-        p.break_down_time = 1;
+        chen.parameter = new Chen_Parameter
+        {
+            health = 100, max_health = 100, idle_time = 0.5f, still_time_after_hit = 0.3f, chase_speed = 4, cat_vel = 8,
+            pause_frame = 3, mask_end_time = 0.1f, card_speed = 10, dis_to_start_long_range_attack = 30, hit_speed = 3,
+            block_time = 2, max_hit_in_block = 2, max_hit_in_hit_state = 4, hit_time_to_enter_hit_state = 2,
+            sliding_window_time_hit_in_hit_state = 2, max_random_shoot = 3, max_angle = 15,
+            charge_attack_part0_jump_time = 0.5f, charge_attack_aim_time = 1, charge_attack_blink_time = 0.4f,
+            indicator_move_speed = 6, line_indicator_height_close = 2, line_indicator_height_far = 2,
+            line_indicator_por_close = 0.2f, line_indicator_por_far = 0.2f, charge_attack_dash_speed = 12,
+            charge_attack2_pause1_time = 0.1f, charge_attack2_jump_time = 0.1f, charge_attack2_attack_time = 0.1f,
+            charge_attack2_pause2_time = 0.1f, blink_interval = 0.1f, break_down_time = 1
+        };
 
         mounted_states(body);
 
         // the animation events of her clips reach commands through the CommandCaller_list on her
         s.command_caller = body.AddComponent<CommandCaller_list>();
-        death_flag = child(room, "defeated_sign");
-        death_flag.SetActive(false);
+        death_flag = hidden(child(room, "defeated_sign"));
         var on_death = add<command_set_active>(body, "Chen_death_commands");
         on_death.targe_object = death_flag;
         set(s.command_caller, "commands", new System.Collections.Generic.List<Transform> { on_death.transform, egg_shoot.transform });
@@ -231,7 +204,6 @@ public class ChenArena
         end = add<boss_end>(null, "boss_end");
         end.Chen_s_music_player = music;
         end.room = room;
-        end.Chen = body;
         end.health_bar = bar_object;
     }
 
@@ -249,14 +221,14 @@ public class ChenArena
 
         var to_center = mount<TurnToCat_ChenStates>(states, "attack4_turn_to_cat", "attack4_cat_run", 0);
         to_center.run_to_center = true;
-        to_center.center = child(room, "center", 1, 0.75f).transform;
+        to_center.center = child(room, "center", 2, 0.75f).transform;
         mount<CatRun_ChenStates>(states, "attack4_cat_run", "attack4_charging", 0);
-        var charging = mount<Attack4_charging_ChenStates>(states, "attack4_charging", "attack4_rolling_shot", 30);
+        var charging = mount<Attack4_charging_ChenStates>(states, "attack4_charging", "attack4_rolling_shot", 33);
         charging.charge_attack_aim_time = 0.6f;
         charging.charge_attack_blink_time = 0.3f;
         charging.set_off_vec = add<scale_affected_vector>(charging.gameObject, "set_off", 1, 3);
         charging.landing_vec = add<scale_affected_vector>(charging.gameObject, "landing", 0, 3);
-        var rolling = mount<Attack4_rollingShot_ChenStates>(states, "attack4_rolling_shot", "attack_root", 30);
+        var rolling = mount<Attack4_rollingShot_ChenStates>(states, "attack4_rolling_shot", "attack_root", 34);
         rolling.rolling_time = 1;
         rolling.shoot_interval = 0.3f;
         rolling.shoot_at_player = true;
@@ -282,8 +254,7 @@ public class ChenArena
         egg_shoot.pool_script = eggs = add<bullet_pool_base>(room, "egg_pool");
         for (int i = 0; i < 2; i++)
         {
-            egg_targets[i] = child(room, "egg_target" + i, i == 0 ? 0 : -3, i == 0 ? 0.75f : 0).transform;
-            egg_shoot.shoot_destinations.Add(egg_targets[i]);
+            egg_shoot.shoot_destinations.Add(child(room, "egg_target" + i, i == 0 ? 0 : -3, i == 0 ? 0.75f : 0).transform);
             var egg = add<EggMain_Chen>(eggs.gameObject, "egg" + i);
             var mother = bullet(egg.gameObject, "egg_mother" + i, typeof(EggMother_Chen)).GetComponent<EggMother_Chen>();
             mother.root = mother.gameObject;
@@ -297,7 +268,7 @@ public class ChenArena
                 egg_child.damage = 10;
                 var split = child(mother.gameObject, "split" + k, k == 0 ? -2 : 2, 0).transform;
                 egg_child.flying_trajactory = flight(egg_child.gameObject, egg_child.gameObject, mother.transform, split, 2);
-                egg_child.gameObject.SetActive(false);
+                hidden(egg_child.gameObject);
                 if (k == 0) mother.child_bullet1 = egg_child; else mother.child_bullet2 = egg_child;
             }
         }

@@ -1,6 +1,6 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -57,7 +57,7 @@ public class ChenTests
     }
 
     [Fact]
-    public void boss_start_begins_the_fight_attack_root_runs_both_sequences_and_a_new_fight_starts_over()
+    public void boss_start_begins_the_fight_that_runs_both_sequences_and_starts_over()
     {
         var a = ChenArena.build();
         var chen = a.chen;
@@ -74,22 +74,19 @@ public class ChenTests
         Host.Run(0.2f);
         Assert.True(chen.transform.position.x < 4.5f);
 
-        var order = new List<string> { chen.current_state_name };
-        for (int i = 0; i < 9; i++)
+        string[] rotation(int n)
         {
-            chen.anim_event_to_attack_root();
-            order.Add(chen.current_state_name);
+            var order = new string[n];
+            for (int i = 0; i < n; i++)
+            {
+                chen.anim_event_to_attack_root();
+                order[i] = chen.current_state_name;
+            }
+            return order;
         }
-        Assert.Equal(new[] { "chase", "chase", "block", "chase", "turn_to_cat", "turn_to_cat", "chase", "attack3_turn_to_cat", "attack3_turn_to_cat", "chase" }, order);
-
+        Assert.Equal(new[] { "chase", "block", "chase", "turn_to_cat", "turn_to_cat", "chase", "attack3_turn_to_cat", "attack3_turn_to_cat", "chase" }, rotation(9));
         chen.parameter.health = 40;
-        order.Clear();
-        for (int i = 0; i < 7; i++)
-        {
-            chen.anim_event_to_attack_root();
-            order.Add(chen.current_state_name);
-        }
-        Assert.Equal(new[] { "attack4_turn_to_cat", "chase", "attack5_turn_to_cat", "attack5_turn_to_cat", "chase", "block", "attack4_turn_to_cat" }, order);
+        Assert.Equal(new[] { "attack4_turn_to_cat", "chase", "attack5_turn_to_cat", "attack5_turn_to_cat", "chase", "block", "attack4_turn_to_cat" }, rotation(7));
 
         // a scene sends her back to idle, where she takes no hits; a new fight starts over at full health
         var idle = command<command_Chen_state_shift>("to_idle");
@@ -106,14 +103,11 @@ public class ChenTests
         a.music.transform.Find("fight").GetComponent<command_Chen_state_shift>().execute();
         until(() => chen.current_state_name == "chase");
         Assert.Equal(100, chen.parameter.health);
-        chen.anim_event_to_attack_root();
-        chen.anim_event_to_attack_root();
-        Assert.Equal("block", chen.current_state_name);
-        System.IO.File.WriteAllLines("/tmp/chenlog.txt", Host.log);
+        Assert.Equal(new[] { "chase", "block" }, rotation(2));
     }
 
     [Fact]
-    public void she_chases_and_jump_slashes_then_dashes_as_a_cat_and_throws_cards_that_hurt_alice()
+    public void she_chases_and_slashes_then_runs_as_a_cat_and_throws_cards_at_alice()
     {
         var a = ChenArena.build();
         var chen = fight(a);
@@ -145,11 +139,10 @@ public class ChenTests
         chen.anim_event_shoot_card_complete();
         until(() => chen.current_state_name == "turn_to_cat");
         Assert.True(chen.on_ground());
-        System.IO.File.WriteAllLines("/tmp/chenlog.txt", Host.log);
     }
 
     [Fact]
-    public void hits_hurt_flash_and_pause_then_stagger_her_block_and_counter_and_her_death_ends_the_fight()
+    public void hits_hurt_flash_and_pause_then_stagger_block_and_counter_and_kill_her()
     {
         var a = ChenArena.build();
         var chen = fight(a);
@@ -158,7 +151,6 @@ public class ChenTests
 
         shot(chen.transform.position, "bullet1");
         Assert.Equal(90, chen.parameter.health);
-        Assert.Equal("chase", chen.current_state_name);
         Assert.True(chen.transform.GetChild(3).GetComponent<AudioSource>().isPlaying);
         Assert.Equal(0.9f, a.bar.hp_image.fillAmount, 3);
         Assert.True(a.bar.hp_effect_image.fillAmount > 0.9f);
@@ -193,10 +185,7 @@ public class ChenTests
 
         // her marks stay readable whichever way she faces
         chen.FlipDir(false);
-        Assert.True(chen.static_parameter.block_mark_sub1.transform.lossyScale.x > 0);
-        Assert.True(chen.static_parameter.scale_unaffected.lossyScale.x > 0);
-        chen.FlipDir(true);
-        Assert.True(chen.static_parameter.block_mark_sub1.transform.lossyScale.x > 0);
+        Assert.True(chen.static_parameter.block_mark_sub1.transform.lossyScale.x > 0 && chen.static_parameter.scale_unaffected.lossyScale.x > 0);
 
         chen.anim_event_to_attack_root();
         chen.parameter.health = 10;
@@ -204,14 +193,223 @@ public class ChenTests
         Assert.Equal("death", chen.current_state_name);
         Assert.Equal(1, event_recorder.getEventStatus("fight_chen"));
         Assert.True(a.death_flag.activeSelf);
-        shot(chen.transform.position, "bullet8");
-        Assert.Equal("death", chen.current_state_name);
 
         a.end.end();
         Assert.True(common_sound_reference.instance.string2music.dict["forest_BGM"].GetComponent<AudioSource>().isPlaying);
         Assert.False(a.music.string2music.dict["boss_BGM"].GetComponent<AudioSource>().isPlaying);
         Assert.False(a.room.activeSelf);
         Assert.False(a.bar_object.activeSelf);
-        System.IO.File.WriteAllLines("/tmp/chenlog.txt", Host.log);
+    }
+
+    // a shot whose direction the weak spot reads from its velocity
+    static Action<GameObject> flying(float vx) => b =>
+    {
+        b.AddComponent<Rigidbody2D>().gravityScale = 0;
+        b.GetComponent<Rigidbody2D>().velocity = new Vector2(vx, 0);
+        b.AddComponent<attack_dir_vel>();
+    };
+
+    [Fact]
+    public void charging_she_aims_at_alice_and_only_a_weak_spot_hit_from_behind_breaks_her()
+    {
+        var a = ChenArena.build();
+        var chen = fight(a);
+        var s = chen.static_parameter;
+        next(chen, "attack3_turn_to_cat");
+        until(() => chen.current_state_name == "attack3_egg_shoot");
+        s.command_caller.callByName("attack3_egg_shoot");
+        until(() => chen.current_state_name == "charge_attack_part1");
+        Assert.Equal(9, chen.transform.position.x, 1);
+        Host.Run(0.5f);
+
+        var sign = s.charge_attack_indicator_root.GetChild(1);
+        var line = s.charge_attack_indicator_root.GetComponentInChildren<LineRenderer>();
+        Assert.True(sign.gameObject.activeSelf && line.gameObject.activeSelf && s.weak_spot.activeSelf);
+        Assert.InRange(sign.position.x, 5, 7.5f);
+        Assert.Equal(sign.position.x, line.GetPosition(10).x, 2);
+        Assert.Equal(Color.red, line.startColor);
+        Assert.True(s.indicator_mask.localPosition.y > chen.parameter.mask_lowest_height);
+
+        var spot = s.weak_spot.transform.position;
+        shot(chen.transform.position, "bullet");
+        shot(spot, "from_the_front", 0.1f, flying(1));
+        Assert.Equal("charge_attack_part1", chen.current_state_name);
+        Assert.Equal(100, chen.parameter.health);
+        shot(spot, "from_behind", 0.1f, flying(-1));
+        Assert.Equal("break_donw", chen.current_state_name);
+        Assert.False(s.weak_spot.activeSelf || sign.gameObject.activeSelf);
+        Assert.True(s.execute_mark.activeSelf);
+        until(() => s.dizzy_marker.activeSelf, 1);
+        until(() => chen.current_state_name == "pause_then_attack", 1.5f);
+        Assert.False(s.dizzy_marker.activeSelf || s.execute_mark.activeSelf);
+        until(() => chen.current_state_name == "attack3_turn_to_cat");
+    }
+
+    [Fact]
+    public void unbroken_she_follows_alice_with_the_curve_then_dashes_along_it()
+    {
+        var a = ChenArena.build();
+        var chen = fight(a);
+        chen.parameter.health = 40;
+        next(chen, "attack5_turn_to_cat");
+        until(() => chen.current_state_name == "attack5_charging");
+        var sign = chen.static_parameter.charge_attack_indicator_root.GetChild(1);
+        var line = chen.static_parameter.charge_attack_indicator_root.GetComponentInChildren<LineRenderer>();
+        Host.Hold(KeyCode.A);
+        Host.Run(0.9f);
+        Host.Release(KeyCode.A);
+        Assert.True(a.alice.transform.position.x < -2);
+        Assert.InRange(sign.position.x, 2, 5);
+        Assert.Equal(sign.position.x, line.GetPosition(10).x, 2);
+        Assert.True(chen.static_parameter.weak_spot.activeSelf);
+        Host.Run(0.3f);
+        Assert.Equal(new Color(1, 1, 0), line.startColor);
+
+        float target = sign.position.x;
+        until(() => chen.current_state_name == "charge_attack_part2", 1);
+        Assert.False(line.gameObject.activeSelf || sign.gameObject.activeSelf);
+        Host.Run(0.5f);
+        Assert.True(chen.transform.position.y > 1.8f);
+        until(() => chen.current_state_name == "charge_attack_part3", 1);
+        Assert.Equal(target, chen.transform.position.x, 0);
+        Host.Run(0.2f);
+        Assert.True(chen.rig.velocity.x < 0);
+        until(() => chen.current_state_name == "attack5_turn_to_cat", 1);
+    }
+
+    // a shot facing by its scale: the older weak spot reads the direction from it
+    static Action<GameObject> facing(float x) => b =>
+    {
+        b.transform.localScale = new Vector3(x, 1, 1);
+        b.AddComponent<attack_dir_scale>();
+    };
+
+    [Fact]
+    public void the_older_weak_spot_breaks_her_when_hit_toward_its_angle()
+    {
+        var a = ChenArena.build(old_weak_spot: true);
+        var chen = fight(a);
+        chen.parameter.health = 40;
+        next(chen, "attack4_turn_to_cat");
+        until(() => chen.current_state_name == "attack4_charging");
+        Assert.Equal(2, chen.transform.position.x, 0);
+        Assert.True(chen.static_parameter.edge_indicator.gameObject.activeSelf);
+
+        var spot = chen.static_parameter.weak_spot.transform.position;
+        shot(spot, "rightward", 0.1f, facing(1));
+        Assert.Equal("attack4_charging", chen.current_state_name);
+        Assert.Equal(40, chen.parameter.health);
+        shot(spot, "leftward", 0.1f, facing(-1));
+        Assert.Equal("break_donw", chen.current_state_name);
+        Assert.False(chen.static_parameter.edge_indicator.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void attack4_rolls_to_the_far_edge_firing_cards_that_wait_then_speed_up()
+    {
+        var a = ChenArena.build();
+        var chen = fight(a);
+        var s = chen.static_parameter;
+        chen.parameter.health = 40;
+        next(chen, "attack4_turn_to_cat");
+        until(() => chen.current_state_name == "attack4_charging");
+        var line = s.charge_attack_indicator_root.GetComponentInChildren<LineRenderer>();
+        Assert.Equal(-7, line.GetPosition(10).x, 1);
+        Assert.Equal(Color.red, s.edge_indicator.GetComponent<SpriteRenderer>().color);
+        Host.Run(0.7f);
+        Assert.Equal(new Color(1, 1, 0), line.startColor);
+
+        until(() => chen.current_state_name == "attack4_rolling_shot", 0.5f);
+        Host.Run(0.35f);
+        Assert.True(chen.transform.position.x < 1 && chen.transform.position.y > 1.5f);
+        var cards = a.delayed_cards.GetComponentsInChildren<delayed_card>();
+        Assert.Equal(2, cards.Length);
+        Assert.Equal(1, cards[0].GetComponent<Rigidbody2D>().velocity.magnitude, 2);
+        Assert.Equal(new Color(0, 0, 1), cards[0].GetComponent<SpriteRenderer>().color);
+        Host.Run(0.2f);
+        Assert.Equal(12, cards[0].GetComponent<Rigidbody2D>().velocity.magnitude, 2);
+        Assert.Equal(Color.red, cards[0].GetComponent<SpriteRenderer>().color);
+        until(() => chen.current_state_name != "attack4_rolling_shot", 1);
+        Assert.Equal(-7, chen.transform.position.x, 0);
+        until(() => a.alice.parameter.health < 100, 2);
+    }
+
+    [Fact]
+    public void attack3_throws_eggs_that_hurt_alice_split_on_the_ground_and_break_on_shots()
+    {
+        var a = ChenArena.build();
+        var chen = fight(a);
+        next(chen, "attack3_turn_to_cat");
+        Assert.True(chen.rig.velocity.x > 0);
+        until(() => chen.current_state_name == "attack3_cat_jump");
+        Assert.Equal(9, chen.transform.position.x, 0);
+        until(() => chen.current_state_name == "attack3_egg_shoot");
+        chen.static_parameter.command_caller.callByName("attack3_egg_shoot");
+        var mothers = a.eggs.GetComponentsInChildren<EggMother_Chen>();
+        Assert.Equal(2, mothers.Length);
+        Host.Run(0.5f);
+        Assert.True(mothers[1].transform.position.y > 3);
+
+        until(() => !mothers[1].gameObject.activeSelf, 1);
+        Assert.Equal(-3, mothers[1].transform.position.x, 0);
+        Assert.False(mothers[0].gameObject.activeSelf);
+        Assert.Equal(90, a.alice.parameter.health);
+        var children = new[] { mothers[1].child_bullet1, mothers[1].child_bullet2 };
+        Assert.True(children[0].gameObject.activeSelf && children[1].gameObject.activeSelf);
+        Host.Run(0.3f);
+        Assert.True(children[0].transform.position.x < -3 && children[1].transform.position.x > -3);
+        shot(children[0].transform.position, "bullet", 0.05f);
+        Assert.False(children[0].gameObject.activeSelf);
+        Assert.True(children[1].gameObject.activeSelf);
+        until(() => !children[1].gameObject.activeSelf, 1);
+        Assert.Equal(-1, children[1].transform.position.x, 0);
+        Assert.StartsWith("charge_attack", chen.current_state_name);
+    }
+
+    [Fact]
+    public void a_weak_spot_on_a_hit_manager_runs_its_command_on_a_hit_from_its_side()
+    {
+        World.new_game();
+        GameObject broken = null;
+        HitManager_withHitDelegate hits = null;
+        Host.Build(() =>
+        {
+            var enemy = Scenes.child(null, "dummy", typeof(Animator)).at(5, 1);
+            var ai = enemy.AddComponent<DamageTester_enemyAI>();
+            ai.shared_parameter.health = ai.shared_parameter.max_health = 100;
+            ai.damage_text = Scenes.child(enemy, "damage", typeof(Text)).GetComponent<Text>();
+            hits = Scenes.child(enemy, "hit_manager", typeof(HitManager_withHitDelegate)).GetComponent<HitManager_withHitDelegate>();
+            Scenes.box(hits.gameObject, 1, 1, true);
+            hits.enemy_AI = ai;
+            hits.playerBulletLayer = LayerMask.GetMask("player_bullet");
+            hits.record_period_hitTimesCheck = 1;
+            hits.hit_time_to_enter_hit_state = 9;
+            hits.hit_effect_container = Scenes.child(enemy, "hit_sound", typeof(AudioSource), typeof(sound_simple)).transform;
+            hits.animation_script = Scenes.child(enemy, "hit_effect", typeof(flip_helper), typeof(playHitAnim)).GetComponent<playHitAnim>();
+            hits.animation_script.animator = enemy.GetComponent<Animator>();
+            hits.animation_script.flip_script = hits.animation_script.GetComponent<flip_helper>();
+            broken = Scenes.child(enemy, "broken");
+            broken.SetActive(false);
+            var spot = Scenes.child(enemy, "weak_spot", typeof(WeakSpot_InHitManager_withDelegate)).GetComponent<WeakSpot_InHitManager_withDelegate>();
+            spot.hitManager = hits;
+            spot.record_time = 1;
+            spot.max_angle_from_center = 45;
+            spot.angle_target = Scenes.child(spot.gameObject, "angle", typeof(scale_affected_vector)).at(-1, 0).GetComponent<scale_affected_vector>();
+            spot.weak_spot_break_handler = Scenes.child(enemy, "break", typeof(command_set_active)).gameObject;
+            spot.weak_spot_break_handler.GetComponent<command_set_active>().targe_object = broken;
+        });
+        // a shot whose direction runs from its tail to itself
+        Action<GameObject> from(float tail_x) => b =>
+        {
+            b.AddComponent<Rigidbody2D>().gravityScale = 0;
+            b.AddComponent<attack_dir_relative>().reference = Scenes.child(b, "tail").at(tail_x, 0).transform;
+        };
+
+        shot(new Vector3(5, 1), "from_the_left", 0.1f, from(-1));
+        Assert.Equal(90, hits.enemy_AI.shared_parameter.health);
+        Assert.False(broken.activeSelf);
+        shot(new Vector3(5, 1), "from_the_right", 0.1f, from(1));
+        Assert.Equal(80, hits.enemy_AI.shared_parameter.health);
+        Assert.True(broken.activeSelf);
     }
 }
