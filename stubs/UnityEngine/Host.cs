@@ -340,20 +340,20 @@ namespace UnityEngine
 
         static bool serialized(FieldInfo f) => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized;
 
-        // Unity never leaves a serialized string, list, array or [Serializable] class empty: it makes one
+        // Unity never leaves a serialized string, list, array or [Serializable] class empty: it makes one,
+        // inside the [Serializable] classes that field initializers made too
         internal static void fill_serialized(object o, Type type, int depth)
         {
             for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!serialized(f)) continue;
-                    object now = f.GetValue(o);
                     Type ft = f.FieldType;
-                    // a [Serializable] class the script made itself is filled in too
-                    if (now != null)
+                    object value = f.GetValue(o);
+                    if (value != null)
                     {
-                        if (depth < 7 && ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft))
-                            fill_serialized(now, now.GetType(), depth + 1);
+                        if (depth < 7 && ft.IsClass && ft != typeof(string) && !ft.IsGenericType && ft.IsDefined(typeof(SerializableAttribute), false)
+                            && !typeof(Object).IsAssignableFrom(ft)) fill_serialized(value, value.GetType(), depth + 1);
                         continue;
                     }
                     if (ft == typeof(string)) f.SetValue(o, "");
