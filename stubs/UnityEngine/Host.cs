@@ -130,8 +130,15 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed && g.in_scene).ToList();
         internal static bool is_building => building > 0;
 
-        static IEnumerable<MonoBehaviour> behaviours()
-            => SceneObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+        static List<MonoBehaviour> behaviours()
+        {
+            var list = new List<MonoBehaviour>();
+            foreach (var g in objects)
+                if (!g.destroyed && g.in_scene)
+                    foreach (var c in g.components)
+                        if (c is MonoBehaviour mb) list.Add(mb);
+            return list;
+        }
 
         // brings each script of the subtree to the state its object and flag ask for: Awake, OnEnable, OnDisable
         internal static void Refresh(GameObject g)

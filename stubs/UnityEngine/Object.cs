@@ -74,7 +74,7 @@ namespace UnityEngine
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
         public bool activeSelf => active_self;
-        public bool activeInHierarchy => !destroyed && active_self && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => !destroyed && active_self && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         internal bool in_scene => !transform.root.gameObject.asset;
 
         public void SetActive(bool value)
@@ -254,7 +254,7 @@ namespace UnityEngine
         }
 
         public Transform parent { get => _parent; set => SetParent(value); }
-        public Transform root => _parent == null ? this : _parent.root;
+        public Transform root => _parent is null ? this : _parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public int GetSiblingIndex() => _parent == null ? 0 : _parent.children.IndexOf(this);

@@ -82,7 +82,7 @@ namespace UnityEngine
     {
         public float orthographicSize = 5;
         public bool orthographic = true;
-        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+        public static Camera main => GameObject.FindGameObjectsWithTag("MainCamera").SelectMany(g => g.GetComponents<Camera>()).FirstOrDefault(c => c.enabled);
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
