@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -63,12 +64,12 @@ public static class Scenes
             var ui = child(world, "UI", typeof(RectTransform), typeof(Canvas), typeof(UI_reference));
             ui.GetComponent<UI_reference>().dead_scene = child(ui, "dead_scene", typeof(RectTransform));
             ui.GetComponent<UI_reference>().dead_scene.SetActive(false);
-            // world's child 3 holds the minion pools; the pos minions' pool starts empty here (no prototype yet)
-            var pos_pool = child(child(world, "minions"), "pos_minion_pool", typeof(pos_minion_pool)).GetComponent<pos_minion_pool>();
-            pos_pool.debug_default_num = 0;
+            var minions = minion_pools(world);
+            var pos_pool = minions.transform.GetChild(0).GetComponent<pos_minion_pool>();
 
             var alice_fsm = alice(package);
             minion_follow(alice_fsm.gameObject, pos_pool);
+            skills(alice_fsm, package, ui, minions);
             var mp = child(ui, "MP_bar", typeof(RectTransform)).AddComponent<MP_bar>();
             mp.alice_script = alice_fsm;
             mp.mp_image = image(mp.gameObject, "mp");
@@ -82,8 +83,9 @@ public static class Scenes
             hp.hp_image = image(hp.gameObject, "hp");
             hp.hp_effect_image = image(hp.gameObject, "hp_effect");
             var retrieve = child(package, "retrieve_minion", typeof(skill_retreive_minion)).GetComponent<skill_retreive_minion>();
-            retrieve.pool_parent = world.transform.GetChild(3).gameObject;
+            retrieve.pool_parent = minions;
             alice_fsm.static_parameter.retrieve_minion_script = retrieve;
+            child(package, "use_minion", typeof(skill_use_minion)).GetComponent<skill_use_minion>().pool_parent = minions;
 
             camera(package, alice_fsm.transform);
             sounds(package);
@@ -152,7 +154,214 @@ public static class Scenes
         s.animator = body.GetComponent<Animator>();
         s.one_way_platform_check = feet;
         s.jump_attack_launcher = launchers(body.transform.GetChild(4).gameObject, minion3_pool(parent));
+
+        // child 3's second child rings her with minions during the switch attack
+        var helpers = body.transform.GetChild(3).gameObject;
+        child(helpers, "switch_mark");
+        var ring = child(helpers, "switch_attack_helper", typeof(switch_attack_helper)).GetComponent<switch_attack_helper>();
+        ring.pool_script = (ring.pool = minion_pool(parent, "switch_minions", 4, typeof(minion5_switch_attack))).GetComponent<minion_pool>();
+        foreach (var minion in ring.pool.GetComponentsInChildren<minion5_switch_attack>(true))
+        {
+            minion.tim1 = minion.tim3 = 0.1f;
+            minion.tim2 = 0.3f;
+        }
+        ring.attack_num = 4;
+        ring.attack_time = 0.1f;
+        ring.individual_dis = 1.5f;
+        ring.forward_dis = 1;
+        ring.interval = 0.5f;
         return fsm;
+    }
+
+    // a pool of minions that a skill sends out of Alice and that hide again
+    static GameObject minion_pool(GameObject parent, string name, int count, Type minion_type)
+    {
+        var pool = child(parent, name, typeof(minion_pool));
+        for (int i = 0; i < count; i++)
+        {
+            var minion = child(pool, name + i, typeof(Rigidbody2D), typeof(Animator), typeof(SpriteRenderer), minion_type);
+            minion.GetComponent<Rigidbody2D>().isKinematic = true;
+            box(minion, 0.3f, 0.3f, true);
+        }
+        return pool;
+    }
+
+    // world's child 3: the pools of the minions Alice puts out, in the minion skills' order
+    static GameObject minion_pools(GameObject world)
+    {
+        var minions = child(world, "minions");
+        var pos_pool = child(minions, "pos_minion_pool", typeof(pos_minion_pool)).GetComponent<pos_minion_pool>();
+        pos_pool.minion_prototype = pos_minion();
+        var laser_pool = child(minions, "laser_minion_pool", typeof(laser_minion_pool)).GetComponent<laser_minion_pool>();
+        laser_pool.minion_prototype = laser_minion();
+        laser_pool.debug_default_num = 2;
+        laser_pool.time_before_fire = 0.1f;
+        laser_pool.time_during_fire = 0.3f;
+        laser_pool.cooldown_time_after_fire = 0.5f;
+        foreach (var pool in new static_minion_pool_base[] { pos_pool, laser_pool })
+        {
+            pool.put_time = pool.retreive_time = 0.2f;
+            pool.max_magnitude = 5;
+        }
+        return minions;
+    }
+
+    // the minion Alice switches places with; its child 0 picks things up on its way out
+    static GameObject pos_minion()
+    {
+        var minion = Host.Prefab("pos_minion");
+        minion.tag = "pos_minion";
+        minion.AddComponent<SpriteRenderer>().sprite = new Sprite();
+        minion.AddComponent<Rigidbody2D>().gravityScale = 0;
+        box(minion, 0.3f, 0.3f, true);
+        var pos = minion.AddComponent<static_minion_pos_minion>();
+        pos.follow_attack_minion_script = minion.AddComponent<follow_attack_minion>();
+        var pick = child(minion, "pick_up", typeof(pos_minion_states_manager), typeof(pickUp_helper));
+        box(pick, 0.5f, 0.5f, true);
+        pos.pickup_script = pick.GetComponent<pos_minion_states_manager>();
+        return minion;
+    }
+
+    // the turret: child 1 its eye, child 2 the point its beam leaves from, child 4 the two beams of the laser swing
+    static GameObject laser_minion()
+    {
+        var minion = Host.Prefab("laser_minion");
+        minion.tag = "laser_minion";
+        minion.AddComponent<SpriteRenderer>();
+        minion.AddComponent<Rigidbody2D>().gravityScale = 0;
+        minion.AddComponent<PolygonCollider2D>().isTrigger = true;
+        var laser = minion.AddComponent<laser_minion>();
+        laser.auto_shoot = true;
+        laser.laser_swing_time = 0.3f;
+        laser.laser_swing_angel = 60;
+        child(minion, "sprite");
+        box(child(minion, "eye", typeof(SpriteRenderer), typeof(laser_minion_eye)), 6, 2, true).offset = new Vector2(3, 0);
+        var shoot = child(minion, "shoot_point", typeof(shoot_point_2)).GetComponent<shoot_point_2>();
+        shoot.laser_gameobject = child(shoot.gameObject, "laser", typeof(LineRenderer), typeof(EdgeCollider2D));
+        shoot.laser_gameobject.GetComponent<EdgeCollider2D>().isTrigger = true;
+        shoot.laser_gameobject.SetActive(false);
+        shoot.background = LayerMask.GetMask("ground", "enemy");
+        shoot.laser_range = 10;
+        shoot.scales_offset = 1;
+        child(minion, "glow");
+        var beams = child(minion, "beams");
+        laser_beam(beams);
+        laser_beam(beams);
+        return minion;
+    }
+
+    // a beam: its line (child 0) and the body that hits (child 1), both off until it shoots
+    public static laser_ver2 laser_beam(GameObject parent)
+    {
+        var beam = child(parent, "laser", typeof(laser_ver2)).GetComponent<laser_ver2>();
+        beam.lineRender = child(beam.gameObject, "line", typeof(LineRenderer)).GetComponent<LineRenderer>();
+        beam.body = child(beam.gameObject, "body");
+        beam.body_col = box(beam.body, 1, 1, true);
+        beam.lineRender.gameObject.SetActive(false);
+        beam.body.SetActive(false);
+        beam.laser_width = 0.2f;
+        beam.laser_range = 8;
+        beam.background = LayerMask.GetMask("ground");
+        return beam;
+    }
+
+    // Alice's skill packs, each slot its icon or info (child 0) and its skill (child 1) in the pack's key order,
+    // and their panels in the UI
+    static void skills(alice.FSM fsm, GameObject package, GameObject ui, GameObject minions)
+    {
+        var s = fsm.static_parameter;
+        var names = new[] { "pos_minion_skill", "laser_minion_skill" };
+        var pack = child(fsm.gameObject, "minion_skills", typeof(skill_put_minion)).AddComponent<skill_pack>();
+        for (int i = 0; i < names.Length; i++)
+        {
+            var slot = child(pack.gameObject, names[i]);
+            child(slot, "info", typeof(skill_info)).GetComponent<skill_info>().sp = new Sprite();
+            child(slot, "use", typeof(skill_use)).GetComponent<skill_use>().pool = minions.transform.GetChild(i).gameObject;
+        }
+        pack.UI_controller = skill_UI(ui, "minion_skill_UI", pack, names);
+        var show = child(pack.UI_controller.gameObject, "skill_show", typeof(RectTransform), typeof(skill_show)).GetComponent<skill_show>();
+        show.skill_pack = pack.gameObject;
+        foreach (var name in names) image(show.gameObject, name);
+        s.minion_cast_script = pack;
+
+        names = new[] { "heal_magic", "triangle_attack", "laser_swing" };
+        var quick = child(fsm.gameObject, "quick_cast").AddComponent<quick_cast_pack>();
+        quick.scroll_interval = 0.2f;
+        quick.UI_controller = skill_UI(ui, "quick_cast_UI", quick, names);
+        GameObject skill(int i)
+        {
+            var slot = child(quick.gameObject, names[i]);
+            child(slot, "icon");
+            return child(slot, "skill");
+        }
+        var heal = skill(0).AddComponent<heal_skill_use_ver2>();
+        heal.indicator = child(heal.gameObject, "indicator");
+        heal.indicator.SetActive(false);
+        heal.animator_container = child(heal.gameObject, "effects", typeof(Animator));
+        heal.healing_animator = heal.animator_container.GetComponent<Animator>();
+        heal.heal_amount = 10;
+        heal.part1_pause_time = heal.part3_pause_time = 0.2f;
+        s.healing_script = heal;
+
+        var triangle = skill(1).AddComponent<triangle_attack>();
+        triangle.pool_script = (triangle.pool = minion_pool(package, "triangle_minions", 3, typeof(triangle_attack_minion))).GetComponent<minion_pool>();
+        foreach (var m in triangle.pool.GetComponentsInChildren<triangle_attack_minion>(true))
+        {
+            child(m.gameObject, "sprite");
+            child(m.gameObject, "route", typeof(Route));
+            m.animator = m.GetComponent<Animator>();
+            m.rig = m.GetComponent<Rigidbody2D>();
+            m.col = m.GetComponent<Collider2D>();
+            m.move_time = m.attack_time = m.still_time_after_attack = m.move_back_time = 0.1f;
+            m.still_time_before_attack = 0.05f;
+            m.attack_dis = 2;
+        }
+        triangle.num_of_attack = 3;
+        triangle.skill_range = 1;
+        triangle.max_range = 5;
+        triangle.jump_speed = 5;
+        triangle.jump_dir = new Vector2(1, 1);
+        triangle.MP_consumed = 10;
+
+        var swing = skill(2).AddComponent<laser_swing_use>();
+        swing.interval = 1;
+        swing.min_interval_each = 0.2f;
+        swing.MP_needed_each = 10;
+        s.skill_cast_script = quick;
+    }
+
+    // a skill pack's panel, which Tab slides in: child 0 an icon per skill (its picture child 1, its shade child 2),
+    // child 1 holds the frame round the chosen one; while the panel is out, the chosen skill pops up beside it
+    static skill_choose_UI skill_UI(GameObject ui, string name, skill_pack_base pack, string[] skills)
+    {
+        var panel = child(ui, name, typeof(RectTransform)).AddComponent<skill_choose_UI>();
+        panel.pack_script = pack;
+        panel.damp_t = 0.1f;
+        panel.start_pos = new Vector3(0, -640, 0);
+        panel.end_pos = new Vector3(0, -440, 0);
+        var icons = child(panel.gameObject, "icons", typeof(RectTransform));
+        for (int i = 0; i < skills.Length; i++)
+        {
+            var icon = child(icons, skills[i], typeof(RectTransform)).at(120 * i, 0);
+            child(icon, "frame", typeof(RectTransform));
+            image(icon, "picture").sprite = new Sprite();
+            child(icon, "shade", typeof(RectTransform)).AddComponent<UI_with_fade_ver2>().fade_time = 0.1f;
+        }
+        child(child(panel.gameObject, "frame", typeof(RectTransform)), "sign", typeof(RectTransform)).AddComponent<choosing_sign>().damp_t = 0.05f;
+
+        var shown = child(ui, name + "_shown", typeof(RectTransform)).AddComponent<show_skill_choose>();
+        shown.root = panel.gameObject;
+        shown.persist_time = 0.5f;
+        shown.damp_t = 0.1f;
+        shown.start_pos = new Vector3(-800, -640, 0);
+        shown.end_pos = new Vector3(-800, -440, 0);
+        var popup = child(shown.gameObject, "popup", typeof(RectTransform));
+        popup.AddComponent<UI_with_fade_ver2>().fade_time = 0.1f;
+        child(popup, "frame", typeof(RectTransform));
+        image(popup, "picture");
+        popup.SetActive(false);
+        panel.child_UI_for_inactive_situation = shown;
+        return panel;
     }
 
     // the basic attacks' minions: each a player bullet that gives MP back when it hits an enemy
@@ -201,8 +410,17 @@ public static class Scenes
         return jump;
     }
 
+    // a Bezier route whose four control points are the object's children
+    public static Route route(GameObject g)
+    {
+        var route = g.AddComponent<Route>();
+        var points = Enumerable.Range(0, 4).Select(k => child(g, "p" + k).transform).ToArray();
+        typeof(Route).GetField("controlPoints", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(route, points);
+        return route;
+    }
+
     // the follow layer: on each ground attack with an enemy in the detector, the pos minions left in their pool call
-    // the three follow minions, whose coroutine shows each one's attacker for a while
+    // the three follow minions, whose coroutine shows each one's attacker, flies it along three curves and hides it
     static void minion_follow(GameObject body, pos_minion_pool pos_pool)
     {
         var follow = child(body, "minion_follow", typeof(follow_attack_detector), typeof(follow_attack_way1), typeof(minion_follow_attack_manager));
@@ -219,7 +437,21 @@ public static class Scenes
             var steps = child(curves[i].gameObject, "steps");
             curves[i].attacker = child(curves[i].gameObject, "attacker", typeof(SpriteRenderer));
             child(steps, "show", typeof(command_set_active)).GetComponent<command_set_active>().targe_object = curves[i].attacker;
-            child(steps, "strike", typeof(coroutine_component));
+            // the offsets that bend each leg of the strike out and in, mirrored with the minion when it strikes left
+            var vector = child(curves[i].gameObject, "vector");
+            child(vector, "out", typeof(scale_affected_vector)).at(0.1f, 0.1f);
+            child(vector, "in", typeof(scale_affected_vector)).at(0.1f, -0.1f);
+            for (int j = 0; j < 3; j++)
+            {
+                // a leg of the strike: a curve from one waypoint to the next
+                var leg = child(steps, "curve" + j, typeof(coroutine_moveWithCurve)).GetComponent<coroutine_moveWithCurve>();
+                leg.curve_helper = route(leg.gameObject);
+                leg.target = curves[i].attacker;
+                leg.move_with_player = true;
+                leg.move_t = 0.2f;
+                curves[i].Curve_coroutine_helper.Add(leg.transform);
+                curves[i].Vector_helper.Add(vector.transform);
+            }
             child(steps, "hide", typeof(command_set_active)).GetComponent<command_set_active>().targe_object = curves[i].attacker;
         }
         way.minion1_script = curves[0];

@@ -63,57 +63,13 @@ public class AliceTests
         return ai;
     }
 
-    // the minion and quick-cast skill packs that Alice tells when a skill is unlocked, each with its skill UI;
-    // the quick-cast pack holds a slot for each skill: an icon and the skill's object
-    static quick_cast_pack skill_packs(alice.FSM alice)
-    {
-        quick_cast_pack quick = null;
-        Host.Build(() =>
-        {
-            skill_choose_UI ui(string name)
-            {
-                var root = Scenes.child(null, name, typeof(RectTransform), typeof(skill_choose_UI));
-                Scenes.child(root, "skills");
-                var shown = Scenes.child(root, "shown", typeof(RectTransform), typeof(show_skill_choose)).GetComponent<show_skill_choose>();
-                shown.root = root;
-                root.GetComponent<skill_choose_UI>().child_UI_for_inactive_situation = shown;
-                return root.GetComponent<skill_choose_UI>();
-            }
-            var minion = Scenes.child(null, "minion_skills").AddComponent<skill_pack>();
-            minion.UI_controller = ui("minion_skill_UI");
-            quick = Scenes.child(null, "quick_cast").AddComponent<quick_cast_pack>();
-            quick.UI_controller = ui("quick_cast_UI");
-            foreach (var name in new[] { "heal_magic", "triangle_attack", "laser_swing" })
-            {
-                var slot = Scenes.child(quick.gameObject, name);
-                Scenes.child(slot, "icon");
-                Scenes.child(slot, "skill");
-            }
-            alice.static_parameter.minion_cast_script = minion;
-            alice.static_parameter.skill_cast_script = quick;
-        });
-        return quick;
-    }
-
-    static void unlock(string skill)
+    // a skill unlocked as an event's command does it
+    internal static void unlock(string skill)
     {
         GameObject g = null;
         Host.Build(() => g = Scenes.child(null, "unlock_" + skill, typeof(command_unlockSkill)));
         g.GetComponent<command_unlockSkill>().new_skill_name = skill;
         g.GetComponent<command_unlockSkill>().execute();
-    }
-
-    // a minion pool of the given minions, each with the components it reads
-    static GameObject minion_pool(int count, params Type[] components)
-    {
-        var pool = Scenes.child(null, "minion_pool", typeof(minion_pool));
-        for (int i = 0; i < count; i++)
-        {
-            var minion = Scenes.child(pool, "minion" + i, new[] { typeof(Rigidbody2D), typeof(Animator), typeof(SpriteRenderer) }.Concat(components).ToArray());
-            minion.GetComponent<Rigidbody2D>().isKinematic = true;
-            Scenes.box(minion, 0.3f, 0.3f, true);
-        }
-        return pool;
     }
 
     [Fact]
@@ -175,18 +131,8 @@ public class AliceTests
     {
         var alice = World.new_game();
         var target = aya(3);
-        // a pos minion waiting in its pool follows Alice's attacks
-        var pos_pool = UnityEngine.Object.FindObjectOfType<pos_minion_pool>();
-        Host.Build(() =>
-        {
-            var prototype = Host.Prefab("pos_minion");
-            prototype.AddComponent<Rigidbody2D>();
-            Scenes.box(prototype, 0.3f, 0.3f);
-            prototype.AddComponent<static_minion_pos_minion>().follow_attack_minion_script = prototype.AddComponent<follow_attack_minion>();
-            pos_pool.minion_prototype = prototype;
-        });
-        pos_pool.reload(1);
-        var follower = pos_pool.transform.GetChild(0).GetComponent<follow_attack_minion>();
+        // the pos minions waiting in their pool follow Alice's attacks
+        var follower = UnityEngine.Object.FindObjectOfType<pos_minion_pool>().transform.GetChild(0).GetComponent<follow_attack_minion>();
         var strikers = alice.GetComponentsInChildren<minion_move_by_curve>().Select(m => m.attacker).ToList();
         alice.parameter.MP = 50;
         Host.Run(0.5f);
@@ -312,28 +258,10 @@ public class AliceTests
     public void using_a_placed_pos_minion_switches_places_and_a_click_once_unlocked_makes_the_switch_attack()
     {
         var alice = World.new_game();
-        skill_packs(alice);
-        switch_attack_helper helper = null;
+        var helper = alice.transform.GetChild(3).GetChild(1).GetComponent<switch_attack_helper>();
         static_minion_pos_minion crystal = null;
         Host.Build(() =>
         {
-            var helpers = alice.transform.GetChild(3).gameObject;
-            Scenes.child(helpers, "switch_mark");
-            helper = Scenes.child(helpers, "switch_attack_helper", typeof(switch_attack_helper)).GetComponent<switch_attack_helper>();
-            helper.pool = minion_pool(4, typeof(minion5_switch_attack));
-            helper.pool_script = helper.pool.GetComponent<minion_pool>();
-            foreach (var minion in helper.pool.GetComponentsInChildren<minion5_switch_attack>(true))
-            {
-                minion.tim1 = 0.1f;
-                minion.tim2 = 0.3f;
-                minion.tim3 = 0.1f;
-            }
-            helper.attack_num = 4;
-            helper.attack_time = 0.1f;
-            helper.individual_dis = 1.5f;
-            helper.forward_dis = 1;
-            helper.interval = 0.5f;
-
             var placed = Scenes.child(null, "pos_minion", typeof(Rigidbody2D), typeof(SpriteRenderer)).at(4, 3);
             placed.GetComponent<Rigidbody2D>().gravityScale = 0;
             Scenes.box(placed, 0.3f, 0.3f, true);
@@ -379,6 +307,15 @@ public class AliceTests
         Assert.All(ring, m => Assert.InRange((m.transform.position - center).magnitude, 1, 2.5f));
         Host.Run(0.25f);
         Assert.Equal(State.fly_after_switch, alice.currentState_name);
+        // then the ring closes back on her and into its pool
+        float spread = 0;
+        for (int i = 0; i < 120 && ring.Any(m => m.gameObject.activeSelf); i++)
+        {
+            spread = ring.Max(m => (m.transform.position - world_reference.get_player_pos()).magnitude);
+            Host.Step();
+        }
+        Assert.True(spread < 0.5f, $"{spread}");
+        Assert.All(ring, m => Assert.False(m.gameObject.activeSelf));
         no_exception();
     }
 
@@ -386,12 +323,11 @@ public class AliceTests
     public void pause_wind_and_quick_cast_skills_put_her_in_their_states_and_take_her_out()
     {
         var alice = World.new_game();
-        var quick = skill_packs(alice);
-        GameObject skill(int slot) => quick.transform.GetChild(slot).GetChild(1).gameObject;
+        var quick = alice.static_parameter.skill_cast_script;
+        var triangle = quick.transform.GetChild(1).GetChild(1).GetComponent<triangle_attack>();
+        var heal = alice.static_parameter.healing_script;
         command_pause_player pause = null;
         wind_field wind = null;
-        heal_skill_use_ver2 heal = null;
-        triangle_attack triangle = null;
         Host.Build(() =>
         {
             pause = Scenes.child(null, "pause_player", typeof(command_pause_player)).GetComponent<command_pause_player>();
@@ -404,34 +340,6 @@ public class AliceTests
             wind.special_state_for_alice.block_hint = Scenes.child(null, "block_hint");
             wind.special_state_for_alice.wind_field_script = wind;
             wind.special_state_for_alice.blown_up_tot_t = 0.4f;
-
-            triangle = skill(1).AddComponent<triangle_attack>();
-            triangle.pool = minion_pool(3, typeof(triangle_attack_minion));
-            triangle.pool_script = triangle.pool.GetComponent<minion_pool>();
-            foreach (var m in triangle.pool.GetComponentsInChildren<triangle_attack_minion>(true))
-            {
-                Scenes.child(m.gameObject, "sprite");
-                Scenes.child(m.gameObject, "route", typeof(Route));
-                m.animator = m.GetComponent<Animator>();
-                m.rig = m.GetComponent<Rigidbody2D>();
-                m.col = m.GetComponent<Collider2D>();
-                m.move_time = m.attack_time = m.move_back_time = 0.1f;
-                m.attack_dis = 1;
-            }
-            triangle.num_of_attack = 3;
-            triangle.skill_range = 1;
-            triangle.max_range = 5;
-            triangle.jump_speed = 5;
-            triangle.jump_dir = new Vector2(1, 1);
-            triangle.MP_consumed = 10;
-
-            heal = skill(0).AddComponent<heal_skill_use_ver2>();
-            heal.indicator = Scenes.child(null, "heal_indicator");
-            heal.animator_container = Scenes.child(null, "heal_effects", typeof(Animator));
-            heal.healing_animator = heal.animator_container.GetComponent<Animator>();
-            heal.heal_amount = 10;
-            heal.part1_pause_time = heal.part3_pause_time = 0.2f;
-            alice.static_parameter.healing_script = heal;
         });
         Host.Step();
 
