@@ -91,7 +91,7 @@ public class quick_cast_pack : skill_pack_base
         for (int ii=0;ii<available_skills.Count;ii++)
         {
             Current_skill_idx = (Current_skill_idx + check_step + available_skills.Count) % available_skills.Count;
-            if (check_skill_availability(available_skills[Current_skill_idx]))
+            if (check_skill_availability(available_skills[Current_skill_idx]) && availble_for_skill_change == 0)
             {
                 choose_skill(available_skills[Current_skill_idx]);
                 return;

@@ -33,15 +33,15 @@ public class follow_attack_way1 : MonoBehaviour
         managerFlip(attack_at_right);
 
 
-        setRoute1(Vector3.zero, attack_at_right);
+        setRoute1(attack_pos - transform.position, attack_at_right);
         minion1_script.setWaypoints(route1);
         minion1_script.attack();
 
-        setRoute2(Vector3.zero, attack_at_right);
+        setRoute2(attack_pos - transform.position, attack_at_right);
         minion2_script.setWaypoints(route2);
         minion2_script.attack();
 
-        setRoute3(Vector3.zero, attack_at_right);
+        setRoute3(attack_pos - transform.position, attack_at_right);
         minion3_script.setWaypoints(route3);
         minion3_script.attack();
 

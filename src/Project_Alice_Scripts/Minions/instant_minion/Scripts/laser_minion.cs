@@ -40,7 +40,6 @@ public class laser_minion : static_minion_base
         next_fire = Time.time;
         selected_enemy = null;
 
-        auto_shoot = false;
     }
 
     private void Awake()

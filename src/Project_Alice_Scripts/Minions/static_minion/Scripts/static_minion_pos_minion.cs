@@ -28,6 +28,7 @@ public class static_minion_pos_minion : static_minion_base
         if (!available_for_use)
         {
             Debug.Log("Sorry not available for use");
+            return;
         }
         available_for_put = false;
         available_for_use = false;
