@@ -42,6 +42,7 @@ namespace UnityEngine
             fixed_accumulator = 0;
             quit = false;
             Time.reset();
+            Random.InitState(0);
             Input.reset();
             Physics2D.reset();
             LayerMask.reset();
