@@ -34,6 +34,7 @@ namespace UnityEngine
                 foreach (var c in g.components) c.destroyed = true;
             }
             objects.Clear();
+            changed();
             destroy_queue.Clear();
             scenes.Clear();
             scene_loads.Clear();
@@ -68,6 +69,7 @@ namespace UnityEngine
         {
             building++;
             var g = new GameObject(name) { asset = true };
+            changed();
             building--;
             return g;
         }
@@ -127,8 +129,15 @@ namespace UnityEngine
 
         // ---- inside the stand-in ----
 
-        internal static void Register(GameObject g) => objects.Add(g);
-        internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed && g.in_scene).ToList();
+        internal static void Register(GameObject g)
+        {
+            objects.Add(g);
+            changed();
+        }
+        // the live objects of the scene, listed anew after any object comes, goes or changes parent
+        static List<GameObject> scene_objects;
+        internal static void changed() => scene_objects = null;
+        internal static List<GameObject> SceneObjects() => scene_objects ??= objects.Where(g => !g.destroyed && g.in_scene).ToList();
         internal static bool is_building => building > 0;
 
         static List<MonoBehaviour> behaviours()
@@ -259,6 +268,7 @@ namespace UnityEngine
                 foreach (var comp in x.components) comp.destroyed = true;
                 objects.Remove(x);
             }
+            changed();
         }
 
         static void gone(IList<MonoBehaviour> list)

@@ -280,6 +280,7 @@ namespace UnityEngine
             _parent?.children.Remove(this);
             _parent = p;
             p?.children.Add(this);
+            Host.changed();
             if (worldPositionStays)
             {
                 position = pos;

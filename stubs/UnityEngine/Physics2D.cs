@@ -152,7 +152,8 @@ namespace UnityEngine
         // one fixed step: bodies move, dynamic ones stop against solid colliders, then triggers are told
         internal static void simulate(float dt)
         {
-            var all = colliders();
+            var solid_all = colliders().Where(c => !c.isTrigger).ToList();
+            var owner = solid_all.ToDictionary(c => c, c => c.attachedRigidbody);
             var bodies = Host.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).Where(b => b.simulated).ToList();
             foreach (var b in bodies)
             {
@@ -175,8 +176,8 @@ namespace UnityEngine
                 }
                 b.velocity += gravity * b.gravityScale * dt;
                 b.velocity *= 1f / (1f + b.drag * dt);
-                var own = all.Where(c => !c.isTrigger && c.attachedRigidbody == b).ToList();
-                var solid = all.Where(c => !c.isTrigger && c.attachedRigidbody != b).ToList();
+                var own = solid_all.Where(c => ReferenceEquals(owner[c], b)).ToList();
+                var solid = solid_all.Where(c => !ReferenceEquals(owner[c], b)).ToList();
                 move(b, own, solid, 0, b.velocity.x * dt);
                 move(b, own, solid, 1, b.velocity.y * dt);
             }
@@ -212,15 +213,17 @@ namespace UnityEngine
         static void triggers(List<Collider2D> all)
         {
             var now = new HashSet<(Collider2D, Collider2D)>();
+            var bounds = all.Select(c => c.bounds).ToArray();
+            var bodies = all.Select(c => c.attachedRigidbody).ToArray();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider2D a = all[i], b = all[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if (ra == null && rb == null || ra != null && ra == rb) continue;
-                    if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
-                    if (touching(a.bounds, b.bounds, 0)) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
+                    Rigidbody2D ra = bodies[i], rb = bodies[j];
+                    if (ra is null && rb is null || !(ra is null) && ReferenceEquals(ra, rb)) continue;
+                    if (!touching(bounds[i], bounds[j], 0) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
+                    now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
             var before = overlapping;
             overlapping = now;
