@@ -143,10 +143,9 @@ namespace UnityEngine
         static List<MonoBehaviour> behaviours()
         {
             var list = new List<MonoBehaviour>();
-            foreach (var g in objects)
-                if (!g.destroyed && g.in_scene)
-                    foreach (var c in g.components)
-                        if (c is MonoBehaviour mb) list.Add(mb);
+            foreach (var g in SceneObjects())
+                foreach (var c in g.components)
+                    if (c is MonoBehaviour mb) list.Add(mb);
             return list;
         }
 
