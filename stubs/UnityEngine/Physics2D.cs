@@ -152,7 +152,8 @@ namespace UnityEngine
         // one fixed step: bodies move, dynamic ones stop against solid colliders, then triggers are told
         internal static void simulate(float dt)
         {
-            var solid_all = colliders().Where(c => !c.isTrigger).ToList();
+            var all = colliders();
+            var solid_all = all.Where(c => !c.isTrigger).ToList();
             var owner = solid_all.ToDictionary(c => c, c => c.attachedRigidbody);
             var bodies = Host.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).Where(b => b.simulated).ToList();
             foreach (var b in bodies)
@@ -181,7 +182,8 @@ namespace UnityEngine
                 move(b, own, solid, 0, b.velocity.x * dt);
                 move(b, own, solid, 1, b.velocity.y * dt);
             }
-            triggers(colliders());
+            // moving bodies switches no collider on or off: the same list serves the triggers
+            triggers(all);
         }
 
         static void move(Rigidbody2D b, List<Collider2D> own, List<Collider2D> solid, int axis, float delta)
