@@ -384,6 +384,12 @@ public class EnemyTests
         Host.Run(0.2f);
         Assert.Equal(-1, leaf.transform.localScale.x);
         Assert.Equal(315, leaf.transform.eulerAngles.z, 1);
+
+        // straight up it faces right and points up
+        leaf.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 3);
+        Host.Run(0.2f);
+        Assert.Equal(1, leaf.transform.localScale.x);
+        Assert.Equal(90, leaf.transform.eulerAngles.z, 1);
     }
 
     [Fact]
@@ -414,5 +420,10 @@ public class EnemyTests
         Host.Run(1.2f);
         Assert.True(w == null);
         Assert.False(gate.activeSelf);
+
+        // run again, its enemies already gone, the monitor lets it through once more
+        sequence.execute();
+        Host.Run(1.2f);
+        Assert.True(gate.activeSelf);
     }
 }

@@ -418,9 +418,9 @@ public class EventTests
     public void each_step_moves_or_turns_its_target_as_its_code_says()
     {
         World.reset();
-        coroutine_root root = null;
+        coroutine_root root = null, bobbing = null;
         Rigidbody2D mover = null;
-        Transform wheel = null;
+        Transform wheel = null, bob = null;
         var marks = new List<Transform>();
         show_actual_curve line = null;
         Host.Build(() =>
@@ -470,6 +470,14 @@ public class EventTests
             absolute.target = mover.gameObject;
             absolute.move_t = 0.5f;
             mark();
+            // a looping sequence whose only step is that curve: each pass goes on from where the last ended
+            bobbing = add<coroutine_root>(null, "bobbing");
+            bobbing.looping = true;
+            var bob_curve = add<coroutine_moveWithCurve>(Scenes.child(bobbing.gameObject, "steps"), "curve");
+            bob = obj("bob", 0, 5).transform;
+            bob_curve.curve_helper = hop;
+            bob_curve.target = bob.gameObject;
+            bob_curve.move_t = 0.5f;
             var jump = route("jump", 0, 0);
             var init = add<CurveInitializer>(steps, "init");
             init.start_point_as_000 = true;
@@ -496,8 +504,10 @@ public class EventTests
             line.show_parent = obj("chen", -2, 1).transform;
         });
         root.execute();
+        bobbing.execute();
         Host.Run(5);
 
+        Assert.InRange(bob.position.x, 8, 10);
         Assert.InRange(marks[0].position.x, 2.8f, 3.2f);
         Assert.Equal(0, mover.velocity.x);
         Assert.Equal(new Vector3(5, 4, 0), marks[1].position);

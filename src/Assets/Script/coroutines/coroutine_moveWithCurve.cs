@@ -74,9 +74,9 @@ public class coroutine_moveWithCurve : coroutine_component
             }
 
             target.transform.position = world_reference.get_player_pos() + relative_start_pos + curve_helper.get_route(1);
-            callback();
             // close this coroutine in order
             StopAllCoroutines();
+            callback();
 
         }
         // not using any Transform for reference
@@ -94,9 +94,9 @@ public class coroutine_moveWithCurve : coroutine_component
             }
 
             target.transform.position = relative_start_pos + curve_helper.get_route(1);
-            callback();
             // close this coroutine in order
             StopAllCoroutines();
+            callback();
 
         }
         // using other object's transform for reference
@@ -114,9 +114,9 @@ public class coroutine_moveWithCurve : coroutine_component
             }
 
             target.transform.position = Move_parent.position + relative_start_pos + curve_helper.get_route(1);
-            callback();
             // close this coroutine in order
             StopAllCoroutines();
+            callback();
 
         }
 

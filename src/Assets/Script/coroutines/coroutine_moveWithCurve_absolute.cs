@@ -58,9 +58,9 @@ public class coroutine_moveWithCurve_absolute : coroutine_component
         }
 
         target.transform.position = curve_helper.get_absolute_route(1);
-        callback();
         // close this coroutine in order
         StopAllCoroutines();
+        callback();
         
     }
 

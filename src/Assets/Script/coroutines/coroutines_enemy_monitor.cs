@@ -16,6 +16,7 @@ public class coroutines_enemy_monitor : coroutine_component
     // make callback off. Do not block. you need call monitor to extract.
     public override IEnumerator action(System.Action new_callback){
         callback = new_callback;
+        executed = false;
         yield return new WaitForSeconds(1);
         if(blocking){
             checkMinionState();

@@ -54,9 +54,9 @@ public class world_reference : MonoBehaviour
             Vector2 normalized_speed = speed.normalized;
             if (speed.x == 0) {
                 if (speed.y > 0) {
-                    return Quaternion.Euler(0,0,-90);
-                }else {
                     return Quaternion.Euler(0,0,90);
+                }else {
+                    return Quaternion.Euler(0,0,-90);
                 }
             }
             else if (speed.x > 0) {
