@@ -402,6 +402,8 @@ public class AliceTests
         Assert.False(heal.indicator.activeSelf);
         Host.Run(0.5f);
         Assert.Equal(50, alice.parameter.health);
+        // 7 MP pays its cost of 5, though it heals 10
+        alice.parameter.MP = 7;
         Host.Press(KeyCode.Mouse1);
         Assert.True(playing(alice, "healing"));
         Host.Run(0.25f);

@@ -299,6 +299,28 @@ public class ConversationTests
         Assert.True(follow.follow_character);
         Assert.NotEqual(State.pause, alice.currentState_name);
         Assert.True(starter.checkIfCanTalk());
+
+        // walls on both sides: no room to jump, so she talks unseen, and comes out the next time there is room
+        GameObject left = null;
+        Host.Build(() =>
+        {
+            left = Scenes.child(null, "left_wall").at(alice.transform.GetChild(0).position.x - 2, 1);
+            left.layer = LayerMask.NameToLayer("ground");
+            Scenes.box(left, 1, 4);
+        });
+        Host.Hold(KeyCode.LeftShift);
+        Host.Run(1.2f);
+        Host.Release(KeyCode.LeftShift);
+        Host.Run(1);
+        Assert.False(marisa_body.activeSelf);
+        Assert.Equal("Hi Alice", manager.dialogueText.text);
+        Host.Press(KeyCode.C);
+        Host.Run(0.8f);
+        left.SetActive(false);
+        Host.Hold(KeyCode.LeftShift);
+        Host.Run(1.2f);
+        Host.Release(KeyCode.LeftShift);
+        Assert.True(marisa_body.activeSelf);
     }
 
     [Fact]

@@ -71,6 +71,7 @@ public class MarisaJumpingOut : MonoBehaviour
         Vector3 alice_center = alice_reference.instance.transform.GetChild(0).position;
         if (dir_of_jump == 0)
         {
+            jumping = false;
             yield break;
         }
 
@@ -106,6 +107,7 @@ public class MarisaJumpingOut : MonoBehaviour
         Vector3 alice_center = alice_reference.instance.transform.GetChild(0).position;
         if (dir_of_jump == 0)
         {
+            jumping = false;
             yield break;
         }
 
@@ -144,6 +146,7 @@ public class MarisaJumpingOut : MonoBehaviour
         if (dir_of_jump == 0)
         {
             in_use = false;
+            jumping = false;
             yield break;
         }
 

@@ -39,7 +39,7 @@ public class heal_skill_use_ver2 : quick_cast_use
 
     public override void use_skill(){
 
-        if (! MP_script.check_enough(heal_amount) || alice_script.parameter.health >= alice_script.parameter.max_health){
+        if (! MP_script.check_enough(MP_required) || alice_script.parameter.health >= alice_script.parameter.max_health){
             // if insufficent MP or already full HP, skill not performed
             return;
         }
