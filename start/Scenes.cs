@@ -231,7 +231,6 @@ public static class Scenes
         minion.AddComponent<Rigidbody2D>().gravityScale = 0;
         minion.AddComponent<PolygonCollider2D>().isTrigger = true;
         var laser = minion.AddComponent<laser_minion>();
-        laser.auto_shoot = true;
         laser.laser_swing_time = 0.3f;
         laser.laser_swing_angel = 60;
         child(minion, "sprite");

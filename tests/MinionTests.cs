@@ -202,46 +202,26 @@ public class MinionTests
         no_exception();
     }
 
-    // a laser minion put out with E, its eye pointed with the mouse and fixed with a click
-    static laser_minion put_laser(Vector3 at, Vector3 look)
-    {
-        var minion = put(1, at).GetComponent<laser_minion>();
-        aim(look);
-        Host.Run(0.1f);
-        Host.Press(KeyCode.Mouse0);
-        return minion;
-    }
-
     [Fact]
-    public void a_laser_minion_aimed_with_the_mouse_fires_at_what_its_eye_sees_and_the_laser_swing_sweeps_every_beam()
+    public void a_laser_minion_put_with_e_holds_its_fire_until_the_laser_swing_sweeps_every_beam_and_r_brings_it_back()
     {
         var alice = World.new_game();
         AliceTests.unlock("laser_minion_skill");
         var start = center;
-        var target = enemy(start.x + 7, start.y + 2);
+        var target = enemy(start.x + 7, start.y);
         var minion = put(1, start + new Vector3(3, 0, 0)).GetComponent<laser_minion>();
-        var eye = minion.transform.GetChild(1);
-        aim(target.transform.position);
-        Host.Run(0.1f);
-        Assert.True(eye.GetComponent<SpriteRenderer>().enabled);
-        Assert.Equal(Mathf.Atan2(2, 4) * Mathf.Rad2Deg, eye.eulerAngles.z, 0);
-        Host.Press(KeyCode.Mouse0);
-        Assert.False(eye.GetComponent<SpriteRenderer>().enabled);
+        var other = put(1, start + new Vector3(1, 3, 0)).GetComponent<laser_minion>();
 
+        // placed, they do not shoot by themselves, though the enemy is in sight
         var beam = minion.transform.GetChild(2).GetComponent<shoot_point_2>().laser_gameobject;
-        for (int i = 0; i < 60 && !beam.activeSelf; i++) Host.Step();
-        Assert.True(beam.activeSelf);
-        // from the minion to where the ray meets the enemy's near side
-        var end = minion.transform.position + beam.GetComponent<LineRenderer>().GetPosition(1);
-        Assert.Equal(target.transform.position.x - 0.5f, end.x, 2);
-        Assert.InRange(end.y, target.transform.position.y - 0.5f, target.transform.position.y + 0.5f);
-        Assert.Equal((Vector2)(end - minion.transform.position), beam.GetComponent<EdgeCollider2D>().points[0]);
-        Host.Run(0.35f);
-        Assert.False(beam.activeSelf);
+        for (int i = 0; i < 60; i++)
+        {
+            Host.Step();
+            Assert.False(beam.activeSelf);
+        }
+        Assert.Contains(target, minion.transform.GetChild(1).GetComponent<laser_minion_eye>().enemy_in_sight);
 
         // the laser swing, cast at the mouse with the right button: both minions sweep both beams, each paying MP
-        var other = put_laser(start + new Vector3(1, 3, 0), target.transform.position);
-        Host.Run(0.3f);
         AliceTests.unlock("laser_swing");
         Host.Run(0.1f);
         aim(target.transform.position);
@@ -263,6 +243,13 @@ public class MinionTests
         Assert.All(angles, a => Assert.True(a.Min() < -25 && a.Max() > 25, string.Join(" ", a)));
         Host.Run(0.3f);
         Assert.All(beams, b => Assert.False(b.body.activeSelf));
+
+        // R at one brings it back to its pool
+        aim(minion.transform.position);
+        Host.Press(KeyCode.R);
+        Host.Run(0.3f);
+        Assert.False(minion.gameObject.activeSelf);
+        Assert.Equal(new[] { other.gameObject }, pool(1).minion_out);
         no_exception();
     }
 

@@ -40,6 +40,7 @@ public class laser_minion : static_minion_base
         next_fire = Time.time;
         selected_enemy = null;
 
+        auto_shoot = false;
     }
 
     private void Awake()
