@@ -95,7 +95,8 @@ public static class Scenes
         return package;
     }
 
-    // Alice as her prefab holds her: child 0 her centre and hurtbox, child 3 the switch helpers, child 4 the attack launchers
+    // Alice as her prefab holds her: child 0 her hurtbox, the player-tagged "alice" that walk-in triggers, pits and enemies'
+    // eyes meet, with her centre as its child 0; child 3 the switch helpers, child 4 the attack launchers
     public static alice.FSM alice(GameObject parent)
     {
         var body = child(parent, "alice", typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(Animator), typeof(alice_reference));
@@ -105,10 +106,11 @@ public static class Scenes
         body.GetComponent<Rigidbody2D>().drag = 1;
         var fsm = body.AddComponent<alice.FSM>();
 
-        var center = child(body, "center").at(0, 0);
-        center.tag = "player";
-        box(center, 0.2f, 0.4f, true);
-        center.AddComponent<playerCollider>().alice_AI = fsm;
+        var hurtbox = child(body, "alice").at(0, 0);
+        hurtbox.tag = "player";
+        box(hurtbox, 0.2f, 0.4f, true);
+        hurtbox.AddComponent<playerCollider>().alice_AI = fsm;
+        var center = child(hurtbox, "center");
         var check1 = child(body, "ground_check1").at(0, -0.2f);
         var check2 = child(body, "ground_check2").at(0, -0.3f);
         child(body, "switch");

@@ -651,8 +651,6 @@ public class EventTests
     public void walking_in_fades_the_hints_in_and_walking_out_fades_them_out()
     {
         var alice = World.new_game();
-        // the prefab's root carries the player tag too: auto_tut reads the name of the collider that walks in
-        alice.gameObject.tag = "player";
         GameObject hint = null, text = null, gate = null;
         Host.Build(() =>
         {
@@ -670,6 +668,8 @@ public class EventTests
             var door = add<autoInteract_withCommand>(null, "door", 16, 1);
             Scenes.box(door.gameObject, 2, 2, true);
             gate = show(door.gameObject, "gate");
+            // a toggle: run twice for one walk-in, it would hide the gate again
+            door.GetComponentInChildren<command_set_active>().toggle = true;
         });
         Host.Step();
         Assert.False(hint.activeSelf);

@@ -39,7 +39,7 @@ public class enemy_minion_takana_FSM : enemy_AI
     // mannuly configuration
     public override void found_enemy(Collider2D col)
     {
-        static_parameter.target = col.transform.parent.gameObject;
+        static_parameter.target = col.gameObject;
         TransitionState("chase");
     }
     public override void lost_enemy()
