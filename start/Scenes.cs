@@ -365,14 +365,16 @@ public static class Scenes
         return panel;
     }
 
-    // the basic attacks' minions: each a player bullet that gives MP back when it hits an enemy
+    // the basic attacks' minions, as many as the pool's script holds: each a player bullet that gives MP back when it
+    // hits an enemy and strikes toward the side its scale faces
     static GameObject minion3_pool(GameObject parent)
     {
         var pool = child(parent, "minion3_pool", typeof(minion3_pool));
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < 10; i++)
         {
-            var minion = child(pool, "minion3_" + i, typeof(SpriteRenderer), typeof(Animator), typeof(Rigidbody2D), typeof(minion3_attack));
+            var minion = child(pool, "minion3_" + i, typeof(SpriteRenderer), typeof(Animator), typeof(Rigidbody2D), typeof(minion3_attack), typeof(attack_dir_scale));
             minion.layer = LayerMask.NameToLayer("player_bullet");
+            minion.tag = "player_bullet";
             minion.GetComponent<Rigidbody2D>().isKinematic = true;
             box(minion, 0.5f, 0.5f, true);
             var attack = minion.GetComponent<minion3_attack>();

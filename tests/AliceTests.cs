@@ -193,6 +193,14 @@ public class AliceTests
         for (int i = 0; i < 200 && !alice.ground(); i++) Host.Step();
         Host.Step();
         Assert.Equal(State.idle_and_walk, alice.currentState_name);
+
+        // quick clicks: an air attack just before landing, then the combo as fast as it goes, whose second hit
+        // comes as the air minions head back: eight out at once
+        Host.Run(1);
+        Host.Press(KeyCode.W, 0.2f);
+        for (int i = 0; i < 200 && (alice.rig.velocity.y >= 0 || alice.transform.position.y > 1 || alice.ground()); i++) Host.Step();
+        for (int i = 0; i < 30; i++) Host.Press(KeyCode.Mouse0);
+        Assert.Equal(State.attack, alice.currentState_name);
         no_exception();
     }
 

@@ -277,13 +277,6 @@ public class ChenTests
         until(() => chen.current_state_name == "attack5_turn_to_cat", 1);
     }
 
-    // a shot facing by its scale: the older weak spot reads the direction from it
-    static Action<GameObject> facing(float x) => b =>
-    {
-        b.transform.localScale = new Vector3(x, 1, 1);
-        b.AddComponent<attack_dir_scale>();
-    };
-
     [Fact]
     public void the_older_weak_spot_breaks_her_when_hit_toward_its_angle()
     {
@@ -295,11 +288,17 @@ public class ChenTests
         Assert.Equal(2, chen.transform.position.x, 0);
         Assert.True(chen.static_parameter.edge_indicator.gameObject.activeSelf);
 
+        // Alice's clicks: her minions strike the way she faces, away from its angle from before her, toward it from behind
         var spot = chen.static_parameter.weak_spot.transform.position;
-        shot(spot, "rightward", 0.1f, facing(1));
+        a.alice.transform.position = new Vector3(spot.x - 2.5f, 0.75f, 0);
+        Host.Press(KeyCode.Mouse0);
+        Host.Run(0.4f);
         Assert.Equal("attack4_charging", chen.current_state_name);
         Assert.Equal(40, chen.parameter.health);
-        shot(spot, "leftward", 0.1f, facing(-1));
+        Host.Press(KeyCode.A, 0.1f);
+        a.alice.transform.position = new Vector3(spot.x + 2.5f, 0.75f, 0);
+        Host.Press(KeyCode.Mouse0);
+        Host.Run(0.2f);
         Assert.Equal("break_donw", chen.current_state_name);
         Assert.False(chen.static_parameter.edge_indicator.gameObject.activeSelf);
     }
@@ -358,7 +357,11 @@ public class ChenTests
         Assert.True(children[0].gameObject.activeSelf && children[1].gameObject.activeSelf);
         Host.Run(0.3f);
         Assert.True(children[0].transform.position.x < -3 && children[1].transform.position.x > -3);
-        shot(children[0].transform.position, "bullet", 0.05f);
+        // Alice's click, from well before it: her minions sweep the egg flying at her
+        a.alice.transform.position = new Vector3(children[0].transform.position.x - 4.5f, 0.75f, 0);
+        a.alice.rig.velocity = Vector2.zero;
+        Host.Press(KeyCode.Mouse0);
+        Host.Run(0.25f);
         Assert.False(children[0].gameObject.activeSelf);
         Assert.True(children[1].gameObject.activeSelf);
         until(() => !children[1].gameObject.activeSelf, 1);
