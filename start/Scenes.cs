@@ -245,9 +245,17 @@ public static class Scenes
         shoot.laser_range = 10;
         shoot.scales_offset = 1;
         child(minion, "glow");
+        // each beam's body hits as a player bullet, in the direction it is fired
         var beams = child(minion, "beams");
-        laser_beam(beams);
-        laser_beam(beams);
+        foreach (var beam in new[] { laser_beam(beams), laser_beam(beams) })
+        {
+            beam.body.layer = LayerMask.NameToLayer("player_bullet");
+            beam.body.tag = "player_bullet";
+            var attack = beam.body.AddComponent<player_attack_base>();
+            attack.damage = 5;
+            attack.damage_cooldown = 0.3f;
+            beam.body.AddComponent<attack_dri_assigned>();
+        }
         return minion;
     }
 

@@ -208,7 +208,9 @@ public class MinionTests
         var alice = World.new_game();
         AliceTests.unlock("laser_minion_skill");
         var start = center;
-        var target = enemy(start.x + 7, start.y);
+        var foe = Enemies.walker(start.x + 7);
+        var target = foe.gameObject;
+        target.tag = "enemy";
         var minion = put(1, start + new Vector3(3, 0, 0)).GetComponent<laser_minion>();
         var other = put(1, start + new Vector3(1, 3, 0)).GetComponent<laser_minion>();
 
@@ -221,7 +223,8 @@ public class MinionTests
         }
         Assert.Contains(target, minion.transform.GetChild(1).GetComponent<laser_minion_eye>().enemy_in_sight);
 
-        // the laser swing, cast at the mouse with the right button: both minions sweep both beams, each paying MP
+        // the laser swing, cast at the mouse with the right button: both minions sweep both beams over the enemy,
+        // each paying MP
         AliceTests.unlock("laser_swing");
         Host.Run(0.1f);
         aim(target.transform.position);
@@ -241,6 +244,7 @@ public class MinionTests
             }
         }
         Assert.All(angles, a => Assert.True(a.Min() < -25 && a.Max() > 25, string.Join(" ", a)));
+        Assert.True(foe.shared_parameter.health < 10);
         Host.Run(0.3f);
         Assert.All(beams, b => Assert.False(b.body.activeSelf));
 
