@@ -331,6 +331,8 @@ public static class Scenes
         triangle.jump_speed = 5;
         triangle.jump_dir = new Vector2(1, 1);
         triangle.MP_consumed = 10;
+        // a cast waits out its minions' flight
+        triangle.cooldown = 1;
 
         var swing = skill(2).AddComponent<laser_swing_use>();
         swing.interval = 1;

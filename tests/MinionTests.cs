@@ -319,6 +319,14 @@ public class MinionTests
         near(Vector3.zero, ring.Aggregate((a, b) => a + b), 0.01f);
         Host.Run(0.19f);
         for (int i = 0; i < 3; i++) near(point - ring[i], minions[i].transform.position, 0.01f);
+
+        // a second right-click while they fly is inside its cooldown: no second cast, and the wheel still turns
+        float mp = alice.parameter.MP;
+        Host.Press(KeyCode.Mouse1);
+        Assert.Equal(mp, alice.parameter.MP);
+        Host.Run(0.5f);
+        scroll(1);
+        Assert.True(skill(0).activeSelf);
         no_exception();
     }
 

@@ -33,6 +33,8 @@ public class triangle_attack :quick_cast_use
 
     public override void use_skill()
     {
+        if (Time.time < _next_use_available)
+            return;
         if (MP_script.check_enough(MP_consumed))
         {
             StartCoroutine(use_triangle_attack());
