@@ -249,9 +249,7 @@ public class MinionTests
         Assert.All(beams, b => Assert.False(b.body.activeSelf));
 
         // R at one brings it back to its pool
-        aim(minion.transform.position);
-        Host.Press(KeyCode.R);
-        Host.Run(0.3f);
+        retrieve(minion.gameObject);
         Assert.False(minion.gameObject.activeSelf);
         Assert.Equal(new[] { other.gameObject }, pool(1).minion_out);
         no_exception();
