@@ -274,7 +274,6 @@ public static class Enemies
             }
             var launcher = (ArrowLauncher)Scenes.child(g, "launcher", downward ? typeof(ArrowLauncher2) : typeof(ArrowLauncher)).GetComponent<ArrowLauncher>();
             launcher.pool_script = arrows.GetComponent<pool>();
-            launcher.shoot_center = launcher.transform;
             launcher.speed = 8;
             launcher.shoot_onEnable = true;
             launcher.gameObject.SetActive(false);

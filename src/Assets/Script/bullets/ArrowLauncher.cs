@@ -12,7 +12,7 @@ public class ArrowLauncher: MonoBehaviour, launcher
     public bool shoot_onEnable;     // -> shoot at left or right.
     public bool shoot_at_right;
     
-    void Start(){
+    void Awake(){
         if(shoot_center == null){
             shoot_center = transform;
         }
