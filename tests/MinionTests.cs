@@ -222,6 +222,11 @@ public class MinionTests
             Assert.False(beam.activeSelf);
         }
         Assert.Contains(target, minion.transform.GetChild(1).GetComponent<laser_minion_eye>().enemy_in_sight);
+        // its shoot point fired at a point with nothing in the way: the beam runs its range towards it
+        var shoot = minion.transform.GetChild(2).GetComponent<shoot_point_2>();
+        shoot.new_Fire(shoot.transform.position + Vector3.up);
+        Assert.Equal(new Vector3(0, 10, 0), beam.GetComponent<LineRenderer>().GetPosition(1));
+        shoot.Stop_fire();
 
         // the laser swing, cast at the mouse with the right button: both minions sweep both beams over the enemy,
         // each paying MP
@@ -563,6 +568,12 @@ public class MinionTests
         trap.SetActive(true);
         Host.Run(0.5f);
         Assert.True(beam.body.activeSelf && periodic.body.activeSelf);
+        // switched off mid-shot, the periodic trap's beam goes off; switched on, it starts over
+        periodic.transform.parent.gameObject.SetActive(false);
+        Assert.False(periodic.body.activeSelf);
+        periodic.transform.parent.gameObject.SetActive(true);
+        Host.Run(0.1f);
+        Assert.True(periodic.body.activeSelf);
 
         var minions = finder.m_pos_minion_pool.transform;
         aim(start + new Vector3(4, 0.1f, 0));

@@ -96,7 +96,7 @@ public class shoot_point_2 : MonoBehaviour
         }
         else
         {
-            Vector3 dir = new Vector3(direction.x, direction.y, 0);
+            Vector3 dir = (direction - transform_pos).normalized;
             laser.SetPosition(0, Vector3.zero);
             laser.SetPosition(1, Vector3.zero + dir * laser_range / scales_offset);
             pos = transform.position + dir * laser_range;

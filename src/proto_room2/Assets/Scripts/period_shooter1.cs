@@ -8,12 +8,13 @@ public class period_shooter1: MonoBehaviour {
 	public float shoot_time;
 	public float period;
 
-	void Awake(){
+	void OnEnable(){
 		StartCoroutine (shoot_periodic ());
 	}
 
 	void OnDisable(){
 		StopAllCoroutines ();
+		script.stop_shooting ();
 	}
 
 	IEnumerator shoot_periodic(){
