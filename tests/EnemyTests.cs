@@ -87,6 +87,15 @@ public class EnemyTests
 
         elf.anim_event_to_idle();
         Host.Run(0.1f);
+        // two hits push it into hit; once both are out of the window, a third counts alone
+        slash(elf.transform.position, 10);
+        Host.Run(0.1f);
+        slash(elf.transform.position, 10);
+        Assert.Equal("hit", elf.current_state_name);
+        Host.Run(2.5f);
+        slash(elf.transform.position, 10);
+        Assert.NotEqual("hit", elf.current_state_name);
+        Host.Run(0.1f);
         slash(elf.transform.position, 100);
         Assert.Equal("death", elf.current_state_name);
         Assert.True(elf.transform.GetChild(1).gameObject.activeSelf);
@@ -230,6 +239,8 @@ public class EnemyTests
             hm.weak_spot_container = spot.transform;
             hm.only_weak_spot = true;
             hm.hit_time_to_enter_hit_state = 10;
+            hm.hit_break_name = "break";
+            state<SimpleStateIdle>(e, "break").idle_time = 100;
             var shows = new Transform[3];
             for (int i = 0; i < 3; i++)
             {
@@ -254,6 +265,7 @@ public class EnemyTests
         slash(e.transform.position, 10);
         Assert.Equal(80, e.shared_parameter.health);
         Assert.True(effects[2].activeSelf);
+        Assert.Equal("break", e.current_state_name);
 
         hm.disableWeakSpot();
         slash(e.transform.position, 10, -1);
@@ -356,6 +368,9 @@ public class EnemyTests
         Vector3 aim = (alice.transform.GetChild(0).position + Vector3.up - s.transform.position).normalized * 2;
         Assert.Equal(aim.x, bullet.GetComponent<Rigidbody2D>().velocity.x, 2);
         Assert.Equal(aim.y, bullet.GetComponent<Rigidbody2D>().velocity.y, 2);
+        // it goes on attacking while both its bullets are still in flight
+        Host.Run(4.5f);
+        Assert.DoesNotContain(Host.log, line => line.Contains("Exception"));
 
         slash(s.transform.position, 10);
         Assert.IsType<Hit>(s.currentState);

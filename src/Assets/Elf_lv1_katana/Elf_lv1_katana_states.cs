@@ -75,7 +75,7 @@ namespace Elf_lv1_katana
         {
             static_parameter.animator.Play("Base Layer.idle");
 
-            if (Random.Range(-1, 2) > 0)
+            if (Random.Range(0, 2) > 0)
             {
                 cur_speed = Vector2.right*parameter.random_move_speed;
             }
@@ -110,7 +110,7 @@ namespace Elf_lv1_katana
 
         public void change_dir_random()
         {
-            if (Random.Range(-1, 2) > 0)
+            if (Random.Range(0, 2) > 0)
             {
                 cur_speed = Vector2.right * parameter.random_move_speed;
             }

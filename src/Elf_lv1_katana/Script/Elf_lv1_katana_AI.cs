@@ -128,7 +128,7 @@ public class Elf_lv1_katana_AI : enemy_AI
         }
 
         //remove outdated frame
-        for (int i = 0; i < time_hit.Count; i++)
+        for (int i = time_hit.Count - 1; i >= 0; i--)
         {
             if(time_hit[i]< Time.time-parameter.sliding_window_time_hit_in_hit_state){
                 time_hit.RemoveAt(i);

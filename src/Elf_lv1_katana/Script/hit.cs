@@ -20,7 +20,7 @@ public class hit : enemy_states
     public void OnEnter()
     {
         timer=0;
-        static_parameter.animator.Play("Base Layer.death");
+        static_parameter.animator.Play("Base Layer.hit");
         manager.rig.velocity=new Vector2(0,0);
 
     }

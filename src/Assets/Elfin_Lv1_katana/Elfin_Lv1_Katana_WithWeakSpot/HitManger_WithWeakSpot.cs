@@ -89,6 +89,7 @@ public class HitManger_WithWeakSpot : simpleHitManager
         deductHealth(info);
         addinHitRecord(info);
         checkDeathTransit();
+        checkTransition();
         effectAfterHit();
         //play effect
         if(broke_effect_container!=null){

@@ -32,7 +32,7 @@ public class attack_bullet1 : MonoBehaviour {
     void fire(){
 
         Vector3 vel = new Vector3(0, 0, 0);
-        Find_bullet1().GetComponent<bullet1>().move_straight_line(transform.position,
+        Find_bullet1()?.GetComponent<bullet1>().move_straight_line(transform.position,
                         vel, 2f, 5);
     }
 }

@@ -228,7 +228,7 @@ public class Attack : Istate
     void fire(Transform target){
 
         
-        Find_bullet1().GetComponent<bullet1>().move_straight_line(manager.transform.position,
+        Find_bullet1()?.GetComponent<bullet1>().move_straight_line(manager.transform.position,
                         target.position + new Vector3(0,1,0), 2f, 5);
     }
 }
