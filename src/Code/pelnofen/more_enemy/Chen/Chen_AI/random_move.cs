@@ -21,7 +21,7 @@ namespace Chen{
 
         public void OnEnter(){
             static_parameter.animator.Play("Base Layer.idle");
-            if(Random.Range(-1,2)>0){
+            if(Random.Range(0,2)>0){
                 cur_speed=Vector2.right*parameter.random_move_speed;
             }
             else{
@@ -47,7 +47,7 @@ namespace Chen{
         }
 
         public void change_dir_random(){
-        if(Random.Range(-1,2)>0){
+        if(Random.Range(0,2)>0){
                 cur_speed=Vector2.right*parameter.random_move_speed;
             }
             else{
