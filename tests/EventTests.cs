@@ -348,12 +348,18 @@ public class EventTests
     public void sequence_waits_for_blocking_steps_runs_others_alongside_loops_and_stops()
     {
         World.reset();
-        coroutine_root root = null;
+        coroutine_root root = null, pulse = null;
         Transform lift = null, wheel = null, walker = null;
-        GameObject flag = null;
+        GameObject flag = null, drum = null;
         command_StopCoroutine stopper = null;
         Host.Build(() =>
         {
+            // a looping sequence whose only step is a forever-looping container of one command: each goes round once a frame
+            pulse = add<coroutine_root>(null, "pulse");
+            pulse.looping = true;
+            var beat = add<coroutine_container>(Scenes.child(pulse.gameObject, "steps"), "beat");
+            beat.forever_looping = true;
+            drum = show(beat.gameObject, "drum");
             root = add<coroutine_root>(null, "sequence");
             var steps = Scenes.child(root.gameObject, "steps");
             lift = obj("lift").transform;
@@ -411,6 +417,14 @@ public class EventTests
         Assert.Equal(x, lift.position.x);
         Assert.InRange(walker.position.x, 3.6f, 4.2f);
         Assert.False(root.getOccupied());
+
+        pulse.execute();
+        Host.Run(0.1f);
+        Assert.True(drum.activeSelf);
+        pulse.stop();
+        drum.SetActive(false);
+        Host.Run(0.1f);
+        Assert.False(drum.activeSelf);
         no_errors();
     }
 

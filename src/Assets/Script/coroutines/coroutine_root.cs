@@ -108,7 +108,7 @@ public class coroutine_root : MonoBehaviour, command, talk_event
         }
         else{
             if(looping){
-                start_coroutine_from_0();
+                StartCoroutine(start_next_loop());     // a frame later, so a loop without a blocking step does not call itself without end
             }
             else{
                 reset();
@@ -135,6 +135,11 @@ public class coroutine_root : MonoBehaviour, command, talk_event
     }
 
     public bool getOccupied(){     return occupied; }
+
+    System.Collections.IEnumerator start_next_loop(){
+        yield return null;
+        start_coroutine_from_0();
+    }
     
 
 }

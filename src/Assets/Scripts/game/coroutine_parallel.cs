@@ -45,6 +45,7 @@ public class coroutine_container : coroutine_component
 
     public override void start_coroutine(System.Action callback)
     {
+        StopAllCoroutines();            // a loop still waiting to go round again gives way to this start
         final_callback = callback;
         cur_loop_time = 0;
         start_coroutine_at_idx(0);
@@ -94,7 +95,7 @@ public class coroutine_container : coroutine_component
         else{
             if (cur_loop_time < loop_times || forever_looping){
                 cur_loop_time += 1;
-                start_coroutine_at_idx(0);
+                StartCoroutine(start_next_loop());     // a frame later, so a loop without a blocking child does not call itself without end
             }
             else{
                 Debug.LogFormat("I suppose for container we have reached the end.");
@@ -120,12 +121,18 @@ public class coroutine_container : coroutine_component
     }
 
     public override void stop(){
+        StopAllCoroutines();
         foreach (Transform child in transform){
             coroutine_component child_cor = child.GetComponent<coroutine_component>();
             if (child_cor != null){
                 child_cor.stop();
             }     
         }
+    }
+
+    System.Collections.IEnumerator start_next_loop(){
+        yield return null;
+        start_coroutine_at_idx(0);
     }
 
 }
