@@ -99,6 +99,7 @@ public class coroutine_root : MonoBehaviour, command, talk_event
         }
 
         Debug.Log("None is done");
+        MoveNext();
     }
 
     public void MoveNext(){

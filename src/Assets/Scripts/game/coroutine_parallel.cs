@@ -82,8 +82,8 @@ public class coroutine_container : coroutine_component
             command cur_comp = current.GetComponent<command>();
             if (cur_comp != null){
                 cur_comp.execute();
-                MoveNext();
             }
+            MoveNext();
         }
     }
 
