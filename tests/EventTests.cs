@@ -506,6 +506,9 @@ public class EventTests
             follow.curve = jump;
             follow.move_time = 0.5f;
             mark();
+            var stay = add<coroutine_RotateTo>(steps, "turn_to_where_it_is");
+            stay.target = wheel;
+            stay.rotate_speed = 360;
             var turn = add<coroutine_RotateTo>(steps, "turn");
             turn.target = wheel;
             turn.target_angle = 180;

@@ -17,13 +17,14 @@ public class coroutine_RotateTo : coroutine_component
         
         float timer = 0;
         
-        while(timer <= rotation_time){
+        while(timer < rotation_time){
             Debug.LogFormat("{0} moving at {1}",
                 gameObject.name, Mathf.Lerp(start_angle, target_angle, timer / rotation_time));
             target.rotation = Quaternion.Euler(0, 0, Mathf.Lerp(start_angle, target_angle, timer / rotation_time));
             timer += Time.deltaTime;
             yield return null;
         }
+        target.rotation = Quaternion.Euler(0, 0, target_angle);
         callback();
 
     }
