@@ -22,6 +22,7 @@ public class coroutine_rotate: coroutine_component
 
             yield return null;
         }
+        target.rotation = Quaternion.Euler(0, 0, end_angle);
 
         callback();
     }
