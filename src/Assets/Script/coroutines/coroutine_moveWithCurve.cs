@@ -32,7 +32,7 @@ public class coroutine_moveWithCurve : coroutine_component
     }
 
     public void set_speed_and_time(int idx, float speed, float time){
-        if(idx < move_speed.Count){
+        if(idx < move_speed.Count && idx < move_speed_time.Count){
             move_speed_time[idx] = time;
             move_speed[idx] = speed;
         }else{
