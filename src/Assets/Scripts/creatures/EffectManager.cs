@@ -42,7 +42,7 @@ public abstract class EffectManager : MonoBehaviour
         mounted_helper_dict = new Dictionary<string, GameObject>();
         foreach (Transform child in mounted_helper)
         {
-            mounted_helper_dict.Add(child.gameObject.name, gameObject);
+            mounted_helper_dict.Add(child.gameObject.name, child.gameObject);
         }
     }
 
