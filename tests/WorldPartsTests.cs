@@ -302,9 +302,16 @@ public class WorldPartsTests
         World.reset();
         common_sound_reference reference = null;
         SceneSound forest = null, day = null, night = null;
+        SoundGroup cave = null;
         Host.Build(() =>
         {
             reference = sounds();
+            // a group that finds its tracks itself, over weights the Inspector still holds
+            cave = sound<SoundGroup>(reference.gameObject, "cave_BGM", 0);
+            cave.auto_initialization = true;
+            cave.sound_play_preference.AddRange(new[] { 1f, 1 });
+            track(cave.gameObject, "drip", 3);
+            track(cave.gameObject, "wind", 3);
             forest = track(reference.gameObject, "forest_BGM", 90);
             var group = sound<SoundGroup>(reference.gameObject, "mountain_BGM", 0);
             day = track(group.gameObject, "day", 3);
@@ -338,6 +345,8 @@ public class WorldPartsTests
         Host.Run(3);
         Assert.True(audio(night).isPlaying);
         Assert.InRange(audio(night).time, 0.2f, 1);
+
+        for (int i = 0; i < 10; i++) cave.Play_music();
     }
 
     [Fact]

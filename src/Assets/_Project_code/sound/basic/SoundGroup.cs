@@ -37,6 +37,7 @@ public class SoundGroup : sound
     void initialize() {
         if (! initialized && auto_initialization) {
             sound_ls.Clear();
+            sound_play_preference.Clear();
             foreach (Transform child in transform) {
                 if (child.GetComponent<sound>() != null) {
                     sound_ls.Add(child.GetComponent<sound>());
