@@ -222,7 +222,7 @@ public class ConversationTests
         Host.Build(() => root = talk<ConversationData_Root>("sign", 5, ("start", new[] { "inbuild-clear_buttons",
             "inbuild-append_button-Tea-tea-0", "inbuild-append_button-Cake-cake-1-grey", "inbuild-append_button-Jam-tea-0",
             "inbuild-append_button-Milk-tea-0", "inbuild-append_button-Salt-tea-0", "Which one?", "inbuild-add_talk_lock" }),
-            ("tea", new[] { "Tea it is" }), ("cake", new[] { "never", "Cake it is" })));
+            ("tea", new[] { "Tea it is" }), ("cake", new[] { "never", "inbuild-clear_buttons", "inbuild-append_button-More-tea-0", "Cake it is" })));
         Host.Step();
         root.execute();
         Host.Run(2);
@@ -244,7 +244,9 @@ public class ConversationTests
         manager.buttonManager.detected_button_press("1");
         Host.Run(2);
         Assert.Equal("Cake it is", manager.dialogueText.text);
-        Assert.All(new[] { 0, 1, 2, 3 }, i => Assert.False(list.GetChild(i).gameObject.activeSelf));
+        Assert.True(list.GetChild(0).gameObject.activeSelf);
+        Assert.Equal("More", list.GetChild(0).GetChild(0).GetComponent<Text>().text);
+        Assert.All(new[] { 1, 2, 3 }, i => Assert.False(list.GetChild(i).gameObject.activeSelf));
     }
 
     [Fact]

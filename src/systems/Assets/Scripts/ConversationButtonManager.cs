@@ -60,8 +60,8 @@ public class ConversationButtonManager : MonoBehaviour {
 	public void detected_button_press(string i){
 		int button_idx;
 		int.TryParse (i, out button_idx);
-		conversationManager.buttonJump (button_jump_data[button_idx].next_box_name, button_jump_data[button_idx].line);
 		set_all_button_to_false();
+		conversationManager.buttonJump (button_jump_data[button_idx].next_box_name, button_jump_data[button_idx].line);
 	}
 
 	public void placeAllActiveButton(){
