@@ -236,7 +236,7 @@ public class ConversationTests
             Assert.True(button.gameObject.activeSelf);
             Assert.Equal(labels[i], button.GetChild(0).GetComponent<Text>().text);
             Assert.Equal(i == 1 ? 0.5f : 1, button.GetChild(0).GetComponent<Text>().color.r);
-            Assert.Equal((1 - i) * 40, ((RectTransform)button).anchoredPosition.y);
+            Assert.Equal((1.5f - i) * 40, ((RectTransform)button).anchoredPosition.y);
         }
         Host.Press(KeyCode.C);
         Assert.Equal("Which one?", manager.dialogueText.text);

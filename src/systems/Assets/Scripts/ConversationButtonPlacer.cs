@@ -8,7 +8,7 @@ public class ConversationButtonPlacer : MonoBehaviour {
 	public float interval = 40.0f;
 
 	public void set_button_pos(int button_idx, int total_active_button) {
-		float delta_x = (((total_active_button - 1) / 2) - button_idx) * interval;
+		float delta_x = (((total_active_button - 1) / 2f) - button_idx) * interval;
 		Vector2 up_delta = new Vector2 (0, delta_x);
 		buttons[button_idx].anchoredPosition = up_delta;
 	}
