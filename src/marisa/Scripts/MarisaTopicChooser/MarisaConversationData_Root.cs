@@ -29,11 +29,11 @@ public class MarisaConversationData_Root : ConversationData_Root
 
     }
 
-    public void removeConversationBox()
+    public void removeConversationBox(string name)
     {
-        if (conversationBoxIndexer.ContainsKey(this.name))
+        if (conversationBoxIndexer.ContainsKey(name))
         {
-            conversationBoxIndexer.Remove(this.name);
+            conversationBoxIndexer.Remove(name);
         }
     }
 
