@@ -163,6 +163,12 @@ public class WorldPartsTests
         Assert.Equal(0, cam.position.x, 1);
         Assert.Equal(1, cam.position.y, 1);
         Assert.Equal(5, cam_size, 1);
+
+        // the older room camera eases the camera over to its room as well
+        room<camera_controller_puzzel_room>(30, 6, 1);
+        put(alice, 30);
+        Host.Run(2);
+        near(new Vector2(30, 3), cam.position);
     }
 
     [Fact]

@@ -12,9 +12,11 @@ public class camera_controller_puzzel_room : MonoBehaviour, camera_control_exter
     public float return_cam_time = 0.6f;
 
     public Vector3 new_update_target_position;
+    protected Vector3 cam_vel;
 
     public void reset_for_enter()
     {
+        cam_vel = Vector3.zero;
     }
 
     private void OnTriggerEnter2D(Collider2D collision)
@@ -64,7 +66,6 @@ public class camera_controller_puzzel_room : MonoBehaviour, camera_control_exter
 
     public virtual void new_camera_update(GameObject camera, simple_follow camera_scripts)
     {
-        Vector3 cam_vel = Vector3.zero;
         Vector3 target_position = Vector3.SmoothDamp(camera.transform.position, new_update_target_position, ref cam_vel, damp_t);
         target_position.z = camera.transform.position.z;
         camera.transform.position = target_position;
