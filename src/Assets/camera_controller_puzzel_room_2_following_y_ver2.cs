@@ -21,6 +21,7 @@ public class camera_controller_puzzel_room2_following_y_ver2 : camera_controller
     {
         float computed = camera_scripts.get_y_follow_character_consider_cam().y;
         target_camera_pos.y = computed;
+        entering |= target_camera_pos.y != cur_camera_pos.y;     // the height to follow moved after settling: ease after it again
 
         if (entering)
         {
