@@ -41,6 +41,7 @@ public class simple_follow : MonoBehaviour
     void Start(){
         ground = LayerMask.NameToLayer ("ground");
         follow_character = true;
+        reset_simulation();
     }
 
     public void set_to_default(){
