@@ -17,7 +17,8 @@ public class PhysicsManager_Platform : simplePhysicsManager
     public float getDisToGround(Transform ground_check_point)
     {
 
-        float to_ground_dis = Mathf.Abs(Physics2D.Raycast(ground_check_point.position, Vector3.down, Mathf.Infinity, ground_LayerMask).point.y - this.transform.position.y);
+        RaycastHit2D hit = Physics2D.Raycast(ground_check_point.position, Vector3.down, Mathf.Infinity, ground_LayerMask);
+        float to_ground_dis = hit ? Mathf.Abs(hit.point.y - this.transform.position.y) : Mathf.Infinity;     // no ground below: it falls
 
         return to_ground_dis;
     }
