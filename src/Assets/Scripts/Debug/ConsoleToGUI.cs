@@ -35,7 +35,7 @@ namespace DebugStuff
             //Prints the log messages at specificed location on the screen.
             //It's done by accessing screen width and height.
             
-            myLog = GUI.TextArea(new Rect(Screen.width*0.6f, Screen.height*0.2f, Screen.width-10, Screen.height-10), myLog);
+            myLog = GUI.TextArea(new Rect(Screen.width*0.6f, Screen.height*0.2f, Screen.width*0.4f-10, Screen.height*0.8f-10), myLog);
         }
     }
 }
