@@ -28,8 +28,11 @@ public class auto_tut : auto_interactiable
 
     public override void end_interact(GameObject alice_ref)
     {
-        activated = false;
-        StartCoroutine(fade_gradually());
+        if (alice_ref.name == "alice")
+        {
+            activated = false;
+            StartCoroutine(fade_gradually());
+        }
     }
 
     IEnumerator show_gradually()
