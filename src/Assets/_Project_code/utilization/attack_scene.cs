@@ -12,6 +12,7 @@ public class attack_scene : MonoBehaviour
 
     public void HitPause(int frames)
     {
+        StopAllCoroutines();        // a pause still running gives way, so it cannot end this one early
         StartCoroutine(pause_for_frames(frames));
     }
 
