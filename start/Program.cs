@@ -15,8 +15,8 @@ public static class Program
             return 2;
         }
         Host.Reset();
-        Application.dataPath = Path.Combine(Path.GetTempPath(), "alice_data");
-        Directory.CreateDirectory(Application.dataPath);
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "alice_data");
+        Directory.CreateDirectory(Application.persistentDataPath);
         Scenes.layers();
         Host.Scene(Scenes.first_level, Scenes.level1);
         var menu = Scenes.main_menu(Scenes.save_package());

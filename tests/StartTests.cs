@@ -35,6 +35,7 @@ public class StartTests
         Assert.Equal(0, alice.transform.position.x, 2);
         Assert.True(alice.ground());
         Assert.True(File.Exists(World.save_file));
+        Assert.False(File.Exists(Path.Combine(Application.dataPath, "save1.txt")));
         Assert.Equal(1, map_manager.get_map_status("Level1-0"));
         Assert.True(common_sound_reference.instance.string2music.dict["forest_BGM"].GetComponent<AudioSource>().isPlaying);
         Assert.False(fade_panel.activeSelf);

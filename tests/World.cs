@@ -11,14 +11,14 @@ public static class World
         deathRecorder.death_data = new SerializableDictionary<string, int>();
         map_manager.map_recorder = new SerializableDictionary<string, int>();
         world_reference.interact_lock = 0;
-        Application.dataPath = Path.Combine(Path.GetTempPath(), "alice_tests_" + System.Environment.ProcessId);
-        Directory.CreateDirectory(Application.dataPath);
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "alice_tests_" + System.Environment.ProcessId);
+        Directory.CreateDirectory(Application.persistentDataPath);
         if (!keep_save) File.Delete(save_file);
         Scenes.layers();
         Host.Scene(Scenes.first_level, Scenes.level1);
     }
 
-    public static string save_file => Path.Combine(Application.dataPath, "save1.txt");
+    public static string save_file => Path.Combine(Application.persistentDataPath, "save1.txt");
 
     // the main menu's Start: the save package comes in and the first level is loaded at its entry
     public static alice.FSM new_game()

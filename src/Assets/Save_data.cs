@@ -50,7 +50,7 @@ public class GameManager : MonoBehaviour
 
     private void Initialize()
     {
-        save_path = string.Format("{0}/{1}.txt", Application.dataPath, "save1");
+        save_path = string.Format("{0}/{1}.txt", Application.persistentDataPath, "save1");
         save_data = new Save_data();
         Load();
     }

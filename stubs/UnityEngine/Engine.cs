@@ -96,6 +96,7 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
         public static string dataPath = Environment.CurrentDirectory;
+        public static string persistentDataPath = Environment.CurrentDirectory;
 
         internal static void raise(string condition, string stack, LogType type) => logMessageReceived?.Invoke(condition, stack, type);
         internal static void reset() => logMessageReceived = null;
