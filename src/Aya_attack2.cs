@@ -151,12 +151,12 @@ namespace Aya
             left = determine_kick_dir();
             if (left)
             {
-                kick_time = Mathf.Abs(static_parameter.ground_pos_ls[0].position.x - manager.transform.position.x) / parameter.fly_speed;
+                kick_time = Mathf.Abs(static_parameter.ground_pos_ls[0].position.x - manager.transform.position.x) / parameter.attack2_kick_speed;
                 kick_dir = Vector3.left;
             }
             else
             {
-                kick_time = Mathf.Abs(static_parameter.ground_pos_ls[4].position.x - manager.transform.position.x) / parameter.fly_speed;
+                kick_time = Mathf.Abs(static_parameter.ground_pos_ls[4].position.x - manager.transform.position.x) / parameter.attack2_kick_speed;
                 kick_dir = Vector3.right;
             }
             manager.FlipDir(left);

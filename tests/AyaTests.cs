@@ -394,6 +394,19 @@ public class AyaTests
         Assert.False(a.aya.gameObject.activeSelf);
     }
 
+    // the dash kick faster than her flight: it still ends at the arena's edge
+    [Fact]
+    public void the_dash_kick_ends_at_the_edge()
+    {
+        var a = arena();
+        a.aya.parameter.attack2_kick_speed = 20;
+        start();
+        until(a, "attack2_kick");
+        float edge = a.aya.transform.position.x > a.alice.transform.position.x ? -8 : 8;
+        wait(() => a.aya.current_state_name == "attack2_kick_end", 3);
+        Assert.InRange(a.aya.transform.position.x, edge - 0.4f, edge + 0.4f);
+    }
+
     [Fact]
     public void camera_attack_flies_to_the_camera_point_and_the_camera_chases_alice_for_the_picture()
     {
