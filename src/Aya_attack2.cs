@@ -227,9 +227,10 @@ namespace Aya
         }
         public void OnUpdate()
         {
-            while (_timer > parameter.attack2_move_end_down_time)
+            if (_timer > parameter.attack2_move_end_down_time)
             {
                 manager.TransitionState_strong("attack_root");
+                return;
             }
             manager.MoveAt(Vector3.down, parameter.attack2_move_end_down_speed);
             _timer += Time.deltaTime;

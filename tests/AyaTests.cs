@@ -394,9 +394,9 @@ public class AyaTests
         Assert.False(a.aya.gameObject.activeSelf);
     }
 
-    // the dash kick faster than her flight: it still ends at the arena's edge
+    // the dash kick faster than her flight: it still ends at the arena's edge, and the sinking after it leaves her at rest
     [Fact]
-    public void the_dash_kick_ends_at_the_edge()
+    public void the_dash_kick_ends_at_the_edge_and_the_landing_hands_on_at_rest()
     {
         var a = arena();
         a.aya.parameter.attack2_kick_speed = 20;
@@ -405,6 +405,8 @@ public class AyaTests
         float edge = a.aya.transform.position.x > a.alice.transform.position.x ? -8 : 8;
         wait(() => a.aya.current_state_name == "attack2_kick_end", 3);
         Assert.InRange(a.aya.transform.position.x, edge - 0.4f, edge + 0.4f);
+        wait(() => a.aya.current_state_name != "attack2_kick_end", 1);
+        Assert.Equal(Vector2.zero, a.aya.rig.velocity);
     }
 
     [Fact]
