@@ -375,6 +375,7 @@ public class ChenTests
         World.new_game();
         GameObject broken = null;
         HitManager_withHitDelegate hits = null;
+        WeakSpot_InHitManager_withDelegate spot = null;
         Host.Build(() =>
         {
             var enemy = Scenes.child(null, "dummy", typeof(Animator)).at(5, 1);
@@ -393,7 +394,7 @@ public class ChenTests
             hits.animation_script.flip_script = hits.animation_script.GetComponent<flip_helper>();
             broken = Scenes.child(enemy, "broken");
             broken.SetActive(false);
-            var spot = Scenes.child(enemy, "weak_spot", typeof(WeakSpot_InHitManager_withDelegate)).GetComponent<WeakSpot_InHitManager_withDelegate>();
+            spot = Scenes.child(enemy, "weak_spot", typeof(WeakSpot_InHitManager_withDelegate)).GetComponent<WeakSpot_InHitManager_withDelegate>();
             spot.hitManager = hits;
             spot.record_time = 1;
             spot.max_angle_from_center = 45;
@@ -411,8 +412,13 @@ public class ChenTests
         shot(new Vector3(5, 1), "from_the_left", 0.1f, from(-1));
         Assert.Equal(90, hits.enemy_AI.shared_parameter.health);
         Assert.False(broken.activeSelf);
+        // switched off it hears no hits; switched on again it does
+        spot.enabled = false;
+        shot(new Vector3(5, 1), "while_off", 0.1f, from(1));
+        Assert.False(broken.activeSelf);
+        spot.enabled = true;
         shot(new Vector3(5, 1), "from_the_right", 0.1f, from(1));
-        Assert.Equal(80, hits.enemy_AI.shared_parameter.health);
+        Assert.Equal(70, hits.enemy_AI.shared_parameter.health);
         Assert.True(broken.activeSelf);
     }
 }

@@ -19,6 +19,10 @@ public class WeakSpot_InHitManager_withDelegate : MonoBehaviour
         hitManager.hitPublisher += hitListener;
     }
 
+    void OnDisable() {
+        hitManager.hitPublisher -= hitListener;
+    }
+
     void Start()
     {
         bullet_counter = new bullet_recorder2(record_time);
