@@ -91,9 +91,10 @@ namespace Chen{
                 
             }else if(parameter.charge_attack_aim_time < timer && timer <= parameter.charge_attack_aim_time + parameter.charge_attack_blink_time){
                 //闪烁阶段
-                if(Time.time > last_blick_time + parameter.blink_interval && indicator_is_red){//刚好是需要将颜色变黄的阶段
+                if(Time.time > last_blick_time + parameter.blink_interval){//到了切换颜色的时候
                     
-                    setIndicatorsColor(false);
+                    setIndicatorsColor(!indicator_is_red);
+                    last_blick_time = Time.time;
 
                 }
                 

@@ -262,7 +262,7 @@ public class ChenTests
         Assert.InRange(sign.position.x, 2, 5);
         Assert.Equal(sign.position.x, line.GetPosition(10).x, 2);
         Assert.True(chen.static_parameter.weak_spot.activeSelf);
-        Host.Run(0.3f);
+        Host.Run(0.15f);
         Assert.Equal(new Color(1, 1, 0), line.startColor);
 
         float target = sign.position.x;
@@ -315,8 +315,10 @@ public class ChenTests
         var line = s.charge_attack_indicator_root.GetComponentInChildren<LineRenderer>();
         Assert.Equal(-7, line.GetPosition(10).x, 1);
         Assert.Equal(Color.red, s.edge_indicator.GetComponent<SpriteRenderer>().color);
+        // then the indicator blinks yellow and red
         Host.Run(0.7f);
         Assert.Equal(new Color(1, 1, 0), line.startColor);
+        until(() => line.startColor == Color.red && s.edge_indicator.GetComponent<SpriteRenderer>().color == Color.red, 0.2f);
 
         until(() => chen.current_state_name == "attack4_rolling_shot", 0.5f);
         Host.Run(0.35f);

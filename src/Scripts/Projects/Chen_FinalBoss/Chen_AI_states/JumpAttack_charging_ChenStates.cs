@@ -105,8 +105,9 @@ public class JumpAttack_charging_ChenStates : MonoBehaviour, Chen_states, enemy_
             return;
         }
         if(parameter.charge_attack_aim_time < timer && timer <= parameter.charge_attack_aim_time + parameter.charge_attack_blink_time) {
-            if (Time.time > last_blick_time + parameter.blink_interval && indicator_is_red) {
-                setIndicatorsColor(false);
+            if (Time.time > last_blick_time + parameter.blink_interval) {
+                setIndicatorsColor(!indicator_is_red);
+                last_blick_time = Time.time;
             }
             timer += Time.deltaTime;
             return;

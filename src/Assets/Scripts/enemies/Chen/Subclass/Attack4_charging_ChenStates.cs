@@ -86,9 +86,10 @@ namespace Chen
             }
             else if (timer <= charge_attack_aim_time + charge_attack_blink_time)
             {
-                if (Time.time > last_blick_time+parameter.blink_interval && indicator_is_red)
+                if (Time.time > last_blick_time+parameter.blink_interval)
                 {
-                    setIndicatorsColor(false);
+                    setIndicatorsColor(!indicator_is_red);
+                    last_blick_time = Time.time;
                 }
                 timer += Time.deltaTime;
             }
