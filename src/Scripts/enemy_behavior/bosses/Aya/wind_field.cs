@@ -65,7 +65,7 @@ public class wind_field : MonoBehaviour
 
     public void level1_wind_effect(Vector2 wind)
     {
-        RaycastHit2D[] tempt = Physics2D.BoxCastAll(room_center, room_size / 2, 0, Vector2.zero, 0f,effected_layer_wind_level1);
+        RaycastHit2D[] tempt = Physics2D.BoxCastAll(room_center, room_size, 0, Vector2.zero, 0f,effected_layer_wind_level1);
         if (tempt.Length != 0)
         {
             foreach (RaycastHit2D i in tempt)
