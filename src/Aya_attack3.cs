@@ -142,6 +142,7 @@ namespace Aya
                 // 在地面就播放下落动画
                 static_parameter.animator.SetBool("kick_end", true);
                 manager.rig.velocity = Vector2.zero;
+                return;
             }
             manager.MoveAt(charge_dir, parameter.charge_speed);
         }
