@@ -31,7 +31,7 @@ namespace Chen{
         public void OnEnter(){
             timer = 0;
 
-            Vector3 rela = world_reference.get_player_pos() - manager.transform.position;
+            Vector3 rela = curve_helper.get_route(1);
             dash_tot_time = Mathf.Abs(rela.x) / parameter.charge_attack_dash_speed;
             starting_position = manager.transform.position;
             
@@ -40,7 +40,7 @@ namespace Chen{
         public void OnUpdate(){
 
             //判断是否需要切换状态
-            if (timer <= dash_tot_time){
+            if (timer < dash_tot_time){
                 manager.setPosition(starting_position + curve_helper.get_route(timer/dash_tot_time));//直接设置当前位置
 
                 timer += Time.deltaTime;

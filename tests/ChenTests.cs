@@ -268,7 +268,7 @@ public class ChenTests
         float target = sign.position.x;
         until(() => chen.current_state_name == "charge_attack_part2", 1);
         Assert.False(line.gameObject.activeSelf || sign.gameObject.activeSelf);
-        Host.Run(0.5f);
+        Host.Run(0.25f);
         Assert.True(chen.transform.position.y > 1.8f);
         until(() => chen.current_state_name == "charge_attack_part3", 1);
         Assert.Equal(target, chen.transform.position.x, 0);
