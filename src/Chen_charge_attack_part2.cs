@@ -45,7 +45,7 @@ namespace Chen{
 
                 timer += Time.deltaTime;
             }else{
-                curve_helper.get_route(1);
+                manager.setPosition(starting_position + curve_helper.get_route(1));
                 manager.TransitionState_strong("charge_attack_part3");
             }
 

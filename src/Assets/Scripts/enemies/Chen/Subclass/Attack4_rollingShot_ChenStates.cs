@@ -63,7 +63,7 @@ namespace Chen
             else
             {
 
-                curve_helper.get_route(1f);
+                manager.setPosition(starting_position + curve_helper.get_route(1f));
                 manager.TransitionState(next_state);
             }
         }
