@@ -53,7 +53,7 @@ namespace Aya{
                 return;
             }
             else{
-                if (Input.GetKeyDown(KeyCode.S)){
+                if (Input.GetKeyDown(KeyCode.S) && block_hint.activeSelf){
                     aya_manager.attack5_blocked();
                     block_hint.SetActive(false);
                     StartCoroutine(block_the_cam());
