@@ -41,11 +41,11 @@ namespace Aya
         {
             manager.show_skill_name("air_blade");
             static_parameter.animator.Play("Base Layer.Aya_shoot_in_air");
-            if (last_attack > Time.time + 3.5f)
-            {//last attack 大于 当前时间加 3.5 秒 所以将 attack_idx 设为 0 ，且将 last_attack 改为当前时间
+            if (Time.time > last_attack + 3.5f)
+            {//当前时间 大于 last attack 加 3.5 秒 所以将 attack_idx 设为 0
                 attack_idx = 0;
-                last_attack = Time.time;
             }
+            last_attack = Time.time;
             manager.rig.gravityScale = 0;
             manager.rig.velocity = Vector2.zero;
         }
