@@ -488,6 +488,11 @@ public class MinionTests
         var laser = minion4.transform.GetChild(1).GetComponent<laser_ver2>();
         Assert.False(laser.lineRender.gameObject.activeSelf);
         pool4.StartCoroutine(pool4.shoot_laser(minion4, Vector3.right));
+        // with every pooled minion out, a call gives none
+        var rest = Enumerable.Range(0, 9).Select(i => pool3.call_minion3(start, start)).ToList();
+        Assert.Null(pool3.call_minion3(start, start));
+        Assert.Null(pool4.call_minion4(start, start));
+        rest.ForEach(pool3.push_minion);
 
         shooter.sqawn();
         shooter.sqawn();

@@ -59,6 +59,10 @@ public class minion3_pool : MonoBehaviour, MinionPool_interface
     public GameObject call_minion3(Vector3 start_pos, Vector3 end_pos)
     {
         GameObject cur_minion3 = pop_minion();
+        if (cur_minion3 == null)
+        {
+            return null;
+        }
 
         if(start_pos.x > end_pos.x)
         {

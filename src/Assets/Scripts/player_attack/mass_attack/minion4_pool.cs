@@ -51,6 +51,10 @@ public class minion4_pool : MonoBehaviour, MinionPool_interface
     public GameObject call_minion4(Vector3 start_pos, Vector3 end_pos)
     {
         GameObject cur_minion4 = pop_minion();
+        if (cur_minion4 == null)
+        {
+            return null;
+        }
 
 
         if (start_pos.x > end_pos.x)
