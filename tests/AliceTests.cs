@@ -160,6 +160,14 @@ public class AliceTests
         Assert.True(target.parameter.health < 100);
         Assert.True(alice.parameter.MP > 50);
 
+        // the first hit fired again and again before its minions are back: each shot sends its own out, as many
+        // as the pool holds, and all come back
+        var first = alice.transform.GetChild(4).GetChild(0).GetComponent<basic_attack2>();
+        for (int i = 0; i < 6; i++) first.shoot(Vector3.zero, Vector3.right);
+        Assert.Equal(10, minions_out().Count);
+        Host.Run(1);
+        Assert.Empty(minions_out());
+
         // a pause longer than attackModeResetTime starts the combo again: two minions each time
         Host.Run(1);
         Host.Press(KeyCode.Mouse0);

@@ -39,15 +39,20 @@ public class basic_attack2 : BasicAttack_baseClass, basic_attack_base, launcher
     {
         play_music();
         
+        // the new minions go in front of any still out from the last shot
         for(int i = 0; i < minion_num; ++i)
         {
-            minions.Add(pool_script.pop_minion());
+            minions.Insert(i, pool_script.pop_minion());
         }
 
         if (start.x < end.x)
         {
             for(int i = 0; i < minion_num; ++i)
             {
+                if (minions[i] == null)
+                {
+                    continue;
+                }
                 minions[i].transform.position = this.transform.position;
                 minions[i].transform.localScale = new Vector3(3f, 3f, 3f);
                 StartCoroutine(minion_movement(minions[i], i ,true));
@@ -57,6 +62,10 @@ public class basic_attack2 : BasicAttack_baseClass, basic_attack_base, launcher
         {
             for (int i = 0; i < minion_num; ++i)
             {
+                if (minions[i] == null)
+                {
+                    continue;
+                }
                 minions[i].transform.position = this.transform.position;
                 minions[i].transform.localScale = new Vector3(-3f, 3f, 3f);
                 StartCoroutine(minion_movement(minions[i], i, false));
