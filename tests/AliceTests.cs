@@ -321,7 +321,10 @@ public class AliceTests
         Host.Run(0.1f);
         var center = world_reference.get_player_pos();
         Assert.All(ring, m => Assert.InRange((m.transform.position - center).magnitude, 1, 2.5f));
+        // she rides on for what was left of the switch, then for the switch attack's own time
         Host.Run(0.25f);
+        Assert.Equal(State.switch_attack, alice.currentState_name);
+        Host.Run(0.55f);
         Assert.Equal(State.fly_after_switch, alice.currentState_name);
         // then the ring closes back on her and into its pool
         float spread = 0;

@@ -63,7 +63,7 @@ namespace alice
         public void OnUpdate()
         {
             //when the time is over, transition to flying after the switch
-            if(_timer >= 0.3f)
+            if(_timer >= tot_switch_attack_time)
             {
                 manager.TransitionState_strong(StateType.fly_after_switch);
             }
