@@ -257,6 +257,19 @@ public class MinionTests
         retrieve(minion.gameObject);
         Assert.False(minion.gameObject.activeSelf);
         Assert.Equal(new[] { other.gameObject }, pool(1).minion_out);
+
+        // a second right click at once casts nothing, and three casts use up the swing's interval, however long
+        // the game has run
+        float mp = alice.parameter.MP;
+        Host.Press(KeyCode.Mouse1);
+        Host.Press(KeyCode.Mouse1);
+        Assert.Equal(mp - 10, alice.parameter.MP);
+        for (int i = 0; i < 3; i++)
+        {
+            Host.Run(0.2f);
+            Host.Press(KeyCode.Mouse1);
+        }
+        Assert.Equal(mp - 30, alice.parameter.MP);
         no_exception();
     }
 

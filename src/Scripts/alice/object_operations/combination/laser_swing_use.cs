@@ -29,14 +29,14 @@ public class laser_swing_use : quick_cast_use
         if(Time.time < next_cast_time_each)
             return;
 
-        next_cast_time_each += min_interval_each;
+        next_cast_time_each = Time.time + min_interval_each;
 
         float next_avaliable_minion_time = next_cast_times.Min();
 
         if(Time.time >= next_avaliable_minion_time){
             StartCoroutine(aimingFor_LaserSwing());
             int next_cast_index = next_cast_times.IndexOf(next_avaliable_minion_time);
-            next_cast_times[next_cast_index] += interval;
+            next_cast_times[next_cast_index] = Time.time + interval;
         }
     }
 
