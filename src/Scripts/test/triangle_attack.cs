@@ -120,6 +120,8 @@ public class triangle_attack :quick_cast_use
     void attack_at_dir_with_route(Vector3 start_pos, Vector3 end_pos, Vector3 attack_dir)
     {
         GameObject pooled_object = pool_script.pop_minion();
+        if (pooled_object == null)
+            return;
         triangle_attack_minion minion_to_do = pooled_object.GetComponent<triangle_attack_minion>();
         minion_to_do.attack(start_pos, end_pos, attack_dir);
 

@@ -23,7 +23,7 @@ public class switch_attack_helper : MonoBehaviour
             for (int i = 0; i < attack_num; i++)
             {
                 dir = get_rotation_for_dir() * dir;
-                pool_script.pop_minion().GetComponent<minion5_switch_attack>().attack(
+                pool_script.pop_minion()?.GetComponent<minion5_switch_attack>().attack(
                     dir * individual_dis, f2.normalized * forward_dis + dir * individual_dis, tot_attack_time);
             }
         }

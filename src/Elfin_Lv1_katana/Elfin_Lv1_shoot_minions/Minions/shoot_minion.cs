@@ -32,6 +32,7 @@ public class shoot_minion : MonoBehaviour
             if( Camera.main.ScreenToWorldPoint(Input.mousePosition).x >alice.transform.position.x ){
                     for (int i = 0; i < minion_num; i++)
                 {
+                    if(minions[i]==null) continue;
                     minions[i].transform.position=this.transform.position;
                     minions[i].transform.localScale=new Vector3(3f,3f,3f);
                     StartCoroutine(minion_movement(minions[i],i,false));
@@ -40,6 +41,7 @@ public class shoot_minion : MonoBehaviour
             else{
                 for (int i = 0; i < minion_num; i++)
                 {
+                if(minions[i]==null) continue;
                 minions[i].transform.position=this.transform.position;
                 minions[i].transform.localScale=new Vector3(-3f,3f,3f);
                 StartCoroutine(minion_movement(minions[i],i,true));
