@@ -43,7 +43,7 @@ public class minion5_switch_attack : MonoBehaviour
 
 
         _timer = 0;
-        float time_2nd_stage = tot_attack_time - tim1 - tim3 + tim2;
+        float time_2nd_stage = tot_attack_time - tim1 - tim3;
         while (_timer <= time_2nd_stage)
         {
             transform.position
