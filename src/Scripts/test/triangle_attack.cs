@@ -132,13 +132,13 @@ public class triangle_attack :quick_cast_use
 
     Quaternion get_rotation_for_dir()
     {
-        float rot_angle = 360 / num_of_attack;
+        float rot_angle = 360f / num_of_attack;
         return Quaternion.Euler(0, 0, rot_angle);
     }
 
     Quaternion get_half_rotation_for_dir()
     {
-        float rot_angle = 180 / num_of_attack;
+        float rot_angle = 180f / num_of_attack;
         return Quaternion.Euler(0, 0, rot_angle);
     }
 }
