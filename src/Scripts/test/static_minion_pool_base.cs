@@ -51,6 +51,7 @@ public class static_minion_pool_base : MonoBehaviour
 
     virtual protected void clear_minions()
     {
+        minion_out.Clear();
         foreach (Transform child in transform)
         {
             Destroy(child.gameObject);
