@@ -24,8 +24,8 @@ public class minion1 : MonoBehaviour
         Destroy(gameObject, 0.67f);
     }
 
-    // Update is called once per frame
-    void Update()
+    // FixedUpdate is called once per physics step
+    void FixedUpdate()
     {
         if (face_right)
         {
