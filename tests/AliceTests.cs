@@ -160,6 +160,14 @@ public class AliceTests
         Assert.True(target.parameter.health < 100);
         Assert.True(alice.parameter.MP > 50);
 
+        // the first hit fired again and again before its minions are back: each shot sends its own out, as many
+        // as the pool holds, and all come back
+        var first = alice.transform.GetChild(4).GetChild(0).GetComponent<basic_attack2>();
+        for (int i = 0; i < 6; i++) first.shoot(Vector3.zero, Vector3.right);
+        Assert.Equal(10, minions_out().Count);
+        Host.Run(1);
+        Assert.Empty(minions_out());
+
         // a pause longer than attackModeResetTime starts the combo again: two minions each time
         Host.Run(1);
         Host.Press(KeyCode.Mouse0);
@@ -313,7 +321,10 @@ public class AliceTests
         Host.Run(0.1f);
         var center = world_reference.get_player_pos();
         Assert.All(ring, m => Assert.InRange((m.transform.position - center).magnitude, 1, 2.5f));
+        // she rides on for what was left of the switch, then for the switch attack's own time
         Host.Run(0.25f);
+        Assert.Equal(State.switch_attack, alice.currentState_name);
+        Host.Run(0.55f);
         Assert.Equal(State.fly_after_switch, alice.currentState_name);
         // then the ring closes back on her and into its pool
         float spread = 0;

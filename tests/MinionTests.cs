@@ -257,6 +257,19 @@ public class MinionTests
         retrieve(minion.gameObject);
         Assert.False(minion.gameObject.activeSelf);
         Assert.Equal(new[] { other.gameObject }, pool(1).minion_out);
+
+        // a second right click at once casts nothing, and three casts use up the swing's interval, however long
+        // the game has run
+        float mp = alice.parameter.MP;
+        Host.Press(KeyCode.Mouse1);
+        Host.Press(KeyCode.Mouse1);
+        Assert.Equal(mp - 10, alice.parameter.MP);
+        for (int i = 0; i < 3; i++)
+        {
+            Host.Run(0.2f);
+            Host.Press(KeyCode.Mouse1);
+        }
+        Assert.Equal(mp - 30, alice.parameter.MP);
         no_exception();
     }
 
@@ -488,6 +501,11 @@ public class MinionTests
         var laser = minion4.transform.GetChild(1).GetComponent<laser_ver2>();
         Assert.False(laser.lineRender.gameObject.activeSelf);
         pool4.StartCoroutine(pool4.shoot_laser(minion4, Vector3.right));
+        // with every pooled minion out, a call gives none
+        var rest = Enumerable.Range(0, 9).Select(i => pool3.call_minion3(start, start)).ToList();
+        Assert.Null(pool3.call_minion3(start, start));
+        Assert.Null(pool4.call_minion4(start, start));
+        rest.ForEach(pool3.push_minion);
 
         shooter.sqawn();
         shooter.sqawn();

@@ -120,6 +120,8 @@ public class triangle_attack :quick_cast_use
     void attack_at_dir_with_route(Vector3 start_pos, Vector3 end_pos, Vector3 attack_dir)
     {
         GameObject pooled_object = pool_script.pop_minion();
+        if (pooled_object == null)
+            return;
         triangle_attack_minion minion_to_do = pooled_object.GetComponent<triangle_attack_minion>();
         minion_to_do.attack(start_pos, end_pos, attack_dir);
 
@@ -130,13 +132,13 @@ public class triangle_attack :quick_cast_use
 
     Quaternion get_rotation_for_dir()
     {
-        float rot_angle = 360 / num_of_attack;
+        float rot_angle = 360f / num_of_attack;
         return Quaternion.Euler(0, 0, rot_angle);
     }
 
     Quaternion get_half_rotation_for_dir()
     {
-        float rot_angle = 180 / num_of_attack;
+        float rot_angle = 180f / num_of_attack;
         return Quaternion.Euler(0, 0, rot_angle);
     }
 }
