@@ -14,7 +14,7 @@ public class camera_controller_puzzel_room : MonoBehaviour, camera_control_exter
     public Vector3 new_update_target_position;
     protected Vector3 cam_vel;
 
-    public void reset_for_enter()
+    public virtual void reset_for_enter()
     {
         cam_vel = Vector3.zero;
     }

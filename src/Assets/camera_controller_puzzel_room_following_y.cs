@@ -4,6 +4,12 @@ public class camera_controller_puzzel_room2_following_y : camera_controller_puzz
 {
     float y_vel;
 
+    public override void reset_for_enter()
+    {
+        base.reset_for_enter();
+        y_vel = 0;
+    }
+
     public override void new_camera_update(GameObject camera, simple_follow camera_scripts)
     {
         Vector3 target_position = Vector3.SmoothDamp(camera.transform.position, new_update_target_position, ref cam_vel, damp_t);
