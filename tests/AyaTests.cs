@@ -354,6 +354,7 @@ public class AyaTests
         Assert.True(a.bar.hp_effect_image.fillAmount > 0.9f);
         Host.Run(0.3f);
         Assert.Equal(1, mat.GetFloat("_float_as_bool"));
+        Host.Run(0.1f);
         Assert.Equal(0.9f, a.bar.hp_effect_image.fillAmount, 3);
 
         // three hits in the air: she falls

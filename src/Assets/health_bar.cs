@@ -23,7 +23,7 @@ public class health_bar : MonoBehaviour
         hp_image.fillAmount = player_script.parameter.health / player_script.parameter.max_health;
         if (hp_effect_image.fillAmount > hp_image.fillAmount)
         {
-            hp_effect_image.fillAmount -= hurt_speed;
+            hp_effect_image.fillAmount -= hurt_speed * Time.deltaTime / Time.fixedDeltaTime; // hurt_speed drains per physics step
         }
         else
         {

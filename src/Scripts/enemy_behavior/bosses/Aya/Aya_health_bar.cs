@@ -21,7 +21,7 @@ public class Aya_health_bar : MonoBehaviour
         hp_image.fillAmount = chen_script.superclass_base_parameter.health / maxhp;
         if (hp_effect_image.fillAmount > hp_image.fillAmount)
         {
-            hp_effect_image.fillAmount -= hurt_speed;
+            hp_effect_image.fillAmount -= hurt_speed * Time.deltaTime / Time.fixedDeltaTime; // hurt_speed drains per physics step
         }
         else
         {
