@@ -75,9 +75,9 @@ public class coroutine_root : MonoBehaviour, command, talk_event
         }
 
         // the component in that gameObject determine which function to operate
-        GameObject target_idx = coroutines_mounting_point.GetChild(cur_executing_idx).gameObject;
+        GameObject target_step = coroutines_mounting_point.GetChild(cur_executing_idx).gameObject;
 
-        coroutine_component coroutine_component_step = target_idx.GetComponent<coroutine_component>();
+        coroutine_component coroutine_component_step = target_step.GetComponent<coroutine_component>();
         // it is a coroutine
         if(coroutine_component_step != null){
             // incooperate blocking coroutine with nonblocking coroutine
@@ -91,7 +91,7 @@ public class coroutine_root : MonoBehaviour, command, talk_event
             return;
         }
         // it is a command. It is always nonblocking
-        command command_step = target_idx.GetComponent<command>();
+        command command_step = target_step.GetComponent<command>();
         if(command_step != null){
             command_step.execute();
             MoveNext();
