@@ -9,8 +9,7 @@ public class camera_controller_puzzel_room2_following_y_ver2 : camera_controller
         size_vel = 0;
 
         target_camera_pos = transform.position;
-        float computed = camera_reference.instance.GetComponent<simple_follow>().get_y_follow_character_consider_cam().y;
-        target_camera_pos.y = computed;
+        target_camera_pos.y = camera_reference.instance.GetComponent<simple_follow>().get_y_follow_character_consider_cam().y;
         target_camera_size = compute_cam_size_by_wid(GetComponent<BoxCollider2D>().size.x);
 
         cur_camera_pos = camera_reference.instance.transform.position;
@@ -19,8 +18,7 @@ public class camera_controller_puzzel_room2_following_y_ver2 : camera_controller
 
     public override void new_camera_update(GameObject camera, simple_follow camera_scripts)
     {
-        float computed = camera_scripts.get_y_follow_character_consider_cam().y;
-        target_camera_pos.y = computed;
+        target_camera_pos.y = camera_scripts.get_y_follow_character_consider_cam().y;
         entering |= target_camera_pos.y != cur_camera_pos.y;     // the height to follow moved after settling: ease after it again
 
         if (entering)

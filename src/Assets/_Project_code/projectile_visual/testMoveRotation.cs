@@ -7,13 +7,11 @@ public class testMoveRotation : MonoBehaviour
     Vector3 original_scale ;
     public Vector2 wanted_vel;
     private void FixedUpdate() {
-        Vector2 wanted_vel_final = wanted_vel;
         rig.velocity = wanted_vel;
-        float angle = world_reference.get_angle_by_vec(wanted_vel_final);
+        float angle = world_reference.get_angle_by_vec(wanted_vel);
         rig.MoveRotation(angle);
 
-        Vector3 flip_scale = original_scale;
-        transform.localScale = flip_scale;
+        transform.localScale = original_scale;
     }
     void Start()
     {
