@@ -8,8 +8,8 @@ public class ConversationButtonPlacer : MonoBehaviour {
 	public float interval = 40.0f;
 
 	public void set_button_pos(int button_idx, int total_active_button) {
-		float delta_x = (((total_active_button - 1) / 2f) - button_idx) * interval;
-		Vector2 up_delta = new Vector2 (0, delta_x);
+		float delta_y = (((total_active_button - 1) / 2f) - button_idx) * interval;
+		Vector2 up_delta = new Vector2 (0, delta_y);
 		buttons[button_idx].anchoredPosition = up_delta;
 	}
 }
