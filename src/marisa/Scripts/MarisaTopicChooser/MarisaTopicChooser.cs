@@ -69,7 +69,7 @@ public class MarisaTopicChooser : MonoBehaviour, command
         choosen_topics.Clear();
         for (int i = 0; i < target_topic_displayed; i++)
         {
-            int tem_idx = 0;
+            int picked_idx = 0;
 
             bool select_from_finished = (world_reference.getRandomInt() % 100 
                 <= chance_of_displaying_finishedTopic * 100) ? true : false;
@@ -78,11 +78,11 @@ public class MarisaTopicChooser : MonoBehaviour, command
             {
                 if (select_from_finished || unfinished_topics.Count == 0)
                 {
-                    tem_idx = world_reference.getRandomInt() % finished_topics.Count;
+                    picked_idx = world_reference.getRandomInt() % finished_topics.Count;
 
-                    choosen_topics.Add(finished_topics[tem_idx]);
+                    choosen_topics.Add(finished_topics[picked_idx]);
 
-                    finished_topics.RemoveAt(tem_idx);
+                    finished_topics.RemoveAt(picked_idx);
                     Debug.LogFormat("added {0}", choosen_topics.Count - 1);
 
                     choose_status.Add(choosen_topics.Count - 1);
@@ -95,10 +95,10 @@ public class MarisaTopicChooser : MonoBehaviour, command
             {
                 if (!select_from_finished || finished_topics.Count == 0)
                 {
-                    tem_idx = world_reference.getRandomInt() % unfinished_topics.Count;
+                    picked_idx = world_reference.getRandomInt() % unfinished_topics.Count;
 
-                    choosen_topics.Add(unfinished_topics[tem_idx]);
-                    unfinished_topics.RemoveAt(tem_idx);
+                    choosen_topics.Add(unfinished_topics[picked_idx]);
+                    unfinished_topics.RemoveAt(picked_idx);
                     continue;
                 }
 
@@ -110,7 +110,7 @@ public class MarisaTopicChooser : MonoBehaviour, command
 
     public void loadChoosenTopics()
     {
-        int tem_idx_2 = 0;
+        int topic_idx = 0;
 
 
         Debug.LogFormat("loaded {0}", choosen_topics.Count);
@@ -124,13 +124,13 @@ public class MarisaTopicChooser : MonoBehaviour, command
         foreach (Transform v in choosen_topics)
         {
             string button_text = v.GetComponent<MarisaTopicInfo>().getButtonText();
-            int replace_idx = avaiable_indexes[tem_idx_2];
+            int replace_idx = avaiable_indexes[topic_idx];
 
 
-            Debug.LogFormat("checking1 {0}", tem_idx_2);
+            Debug.LogFormat("checking1 {0}", topic_idx);
 
-            Debug.LogFormat("checking2 {0}", choose_status.IndexOf(tem_idx_2));
-            if (choose_status.IndexOf(tem_idx_2) != -1)
+            Debug.LogFormat("checking2 {0}", choose_status.IndexOf(topic_idx));
+            if (choose_status.IndexOf(topic_idx) != -1)
             {
                 select_topic_box.dialogueLines[replace_idx] = string.Format("inbuild-append_button-{0}-{1}-{2}-grey", button_text, v.gameObject.name, 0);
             }
@@ -143,7 +143,7 @@ public class MarisaTopicChooser : MonoBehaviour, command
 
 
 
-            tem_idx_2++;
+            topic_idx++;
         }
     }
 
