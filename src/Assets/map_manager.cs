@@ -64,14 +64,14 @@ public class map_manager : MonoBehaviour {
     public void reload_map()
     {
         
-        foreach (var map in map_root)
+        foreach (Transform map in map_root)
         {
-            if (get_map_status(((Transform)map).gameObject.name) >= 1) {
-                ((Transform)map).gameObject.SetActive(true);
+            if (get_map_status(map.gameObject.name) >= 1) {
+                map.gameObject.SetActive(true);
             }
             else
             {
-                ((Transform)map).gameObject.SetActive(false);
+                map.gameObject.SetActive(false);
             }
         }
     }
@@ -80,21 +80,21 @@ public class map_manager : MonoBehaviour {
     {
         GameObject floor = null;
 
-        foreach (var map in map_root)
+        foreach (Transform map in map_root)
         {
-            if (get_map_status(((Transform)map).gameObject.name) >= 1)
+            if (get_map_status(map.gameObject.name) >= 1)
             {
-                ((Transform)map).gameObject.SetActive(true);
+                map.gameObject.SetActive(true);
             }
             else
             {
-                ((Transform)map).gameObject.SetActive(false);
+                map.gameObject.SetActive(false);
             }
 
-            if (scene_name == ((Transform)map).gameObject.name)
+            if (scene_name == map.gameObject.name)
             {
-                Debug.Log(((Transform)map).gameObject.name);
-                floor = ((Transform)map).gameObject;
+                Debug.Log(map.gameObject.name);
+                floor = map.gameObject;
             }
         }
 
