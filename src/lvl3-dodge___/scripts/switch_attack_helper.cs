@@ -17,14 +17,14 @@ public class switch_attack_helper : MonoBehaviour
         if (Time.time > next_attack_time)
         {
             next_attack_time = Time.time + interval;
-            Vector2 f = player_speed * attack_time;
-            Vector3 f2 = new Vector3(f.x, f.y, 0);
+            Vector2 forward = player_speed * attack_time;
+            Vector3 forward_3d = new Vector3(forward.x, forward.y, 0);
             Vector3 dir = Vector3.up;
             for (int i = 0; i < attack_num; i++)
             {
                 dir = get_rotation_for_dir() * dir;
                 pool_script.pop_minion()?.GetComponent<minion5_switch_attack>().attack(
-                    dir * individual_dis, f2.normalized * forward_dis + dir * individual_dis, tot_attack_time);
+                    dir * individual_dis, forward_3d.normalized * forward_dis + dir * individual_dis, tot_attack_time);
             }
         }
     }
