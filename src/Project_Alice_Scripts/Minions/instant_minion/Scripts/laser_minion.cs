@@ -224,9 +224,7 @@ public class laser_minion : static_minion_base
         dir.z = 0;
         Vector3 cenper_shoot_dir = dir - transform.position;
 
-        (laser_ver2 A, laser_ver2 B) = getInActiveLaserSript();
-        laser_ver2 laser1 = A;
-        laser_ver2 laser2 = B;
+        (laser_ver2 laser1, laser_ver2 laser2) = getInActiveLaserSript();
         if (laser2 == null)
         {
             Debug.Log("laser script not enough");
