@@ -78,10 +78,10 @@ namespace alice{
 
             //different combo allow for different time seperation on different operation
             //get such attributes from current attack launcher
-            List<float> temp = current_attack_launcher.GetComponent<basic_attack_base>().return_times();
-            timer_exit_time_next_attack = timer + temp[0];
-            timer_exit_time_move = timer + temp[1];
-            timer_exit_time_normal_exit = timer + temp[2];
+            List<float> exit_times = current_attack_launcher.GetComponent<basic_attack_base>().return_times();
+            timer_exit_time_next_attack = timer + exit_times[0];
+            timer_exit_time_move = timer + exit_times[1];
+            timer_exit_time_normal_exit = timer + exit_times[2];
             
             //alice is about to attack, so switch to attacking gravity and slow down a little bit
             manager.rig.gravityScale = parameter.attack_fall_speed;
