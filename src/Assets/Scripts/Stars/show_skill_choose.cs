@@ -68,14 +68,14 @@ public class show_skill_choose : MonoBehaviour
 
     public void copy_size_and_image(GameObject target)
     {
-        GameObject T = target.transform.GetChild(1).gameObject;
-        RectTransform rt = T.GetComponent<RectTransform>();
-        Image current = T.GetComponent<Image>();
+        GameObject icon = target.transform.GetChild(1).gameObject;
+        RectTransform rt = icon.GetComponent<RectTransform>();
+        Image current = icon.GetComponent<Image>();
 
-        GameObject w = transform.GetChild(0).GetChild(1).gameObject;
-        w.GetComponent<RectTransform>().sizeDelta = 
+        GameObject shown_icon = transform.GetChild(0).GetChild(1).gameObject;
+        shown_icon.GetComponent<RectTransform>().sizeDelta = 
         new Vector2(rt.sizeDelta[0], rt.sizeDelta[1]);
-        w.GetComponent<Image>().sprite = current.sprite;
+        shown_icon.GetComponent<Image>().sprite = current.sprite;
 
     }
 
