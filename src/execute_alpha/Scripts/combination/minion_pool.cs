@@ -15,25 +15,25 @@ public class minion_pool : MonoBehaviour
 
     public GameObject pop_minion(){
 
-        GameObject stack = null;
+        GameObject popped = null;
         foreach(Transform child in transform){
 
             if(child.parent != transform)
                 continue;
 
             if(child.gameObject.activeSelf == false){
-                stack = child.gameObject;
-                stack.SetActive(true);
+                popped = child.gameObject;
+                popped.SetActive(true);
                 break;
             }
         }
 
-        if(stack == null){
+        if(popped == null){
             Debug.Log("minion is not found");
             return null;
         }
 
-        return stack;
+        return popped;
     }
 
     public void push_minion(GameObject minion){
