@@ -101,10 +101,10 @@ public class quick_cast_pack : skill_pack_base
 
     public void use_skill()
     {
-        GameObject skill_skill_obj = transform.GetChild(Current_skill_idx).GetChild(1).gameObject;
-        if (skill_skill_obj.activeInHierarchy)
+        GameObject skill_obj = transform.GetChild(Current_skill_idx).GetChild(1).gameObject;
+        if (skill_obj.activeInHierarchy)
         {
-            skill_skill_obj.GetComponent<quick_cast_use>().use_skill();
+            skill_obj.GetComponent<quick_cast_use>().use_skill();
         }
         
     }
@@ -151,9 +151,9 @@ public class quick_cast_pack : skill_pack_base
 
     protected override void disable_all_skills()
     {
-        foreach (Transform skill_skill_pack in transform)
+        foreach (Transform skill_t in transform)
         {
-            skill_skill_pack.GetChild(1).gameObject.SetActive(false);
+            skill_t.GetChild(1).gameObject.SetActive(false);
         }
     }
 
