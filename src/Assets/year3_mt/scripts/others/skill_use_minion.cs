@@ -43,14 +43,14 @@ public class skill_use_minion : MonoBehaviour
         {
             foreach (GameObject minion_o in pool_t.GetComponent<static_minion_pool_base>().minion_out)
             {
-                var minion_FSM_m = alice_reference.instance.GetComponent<alice.FSM>().currentState_name;
+                var alice_state = alice_reference.instance.GetComponent<alice.FSM>().currentState_name;
                 //如果这个东西的状态允许use
                 if (minion_o.GetComponent<static_minion_base>().available_for_use == true)
                 {
                     //如果是靠近召唤伞的时候
                     if (minion_o.tag == "pos_minion")
                     {
-                        if (minion_FSM_m == alice.StateType.switching)
+                        if (alice_state == alice.StateType.switching)
                         {
                             continue;
                         }
