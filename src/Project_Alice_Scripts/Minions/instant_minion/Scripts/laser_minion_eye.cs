@@ -43,17 +43,17 @@ public class laser_minion_eye : MonoBehaviour
 
     public void point_at_mouse()
     {
-        Vector3 v3 = Input.mousePosition;
+        Vector3 to_mouse = Input.mousePosition;
         Vector3 pos = Camera.main.WorldToScreenPoint(transform.position); // this is center of projection
-        v3.x -= pos.x;
-        v3.y -= pos.y;
+        to_mouse.x -= pos.x;
+        to_mouse.y -= pos.y;
         float angle;
         
-        if (v3.x == 0){
-            if (v3.y > 0){ angle = 90; }
+        if (to_mouse.x == 0){
+            if (to_mouse.y > 0){ angle = 90; }
             else{ angle = -90; }
         }
-        else { angle = Mathf.Atan2(v3.y, v3.x) * Mathf.Rad2Deg; }
+        else { angle = Mathf.Atan2(to_mouse.y, to_mouse.x) * Mathf.Rad2Deg; }
         
         transform.rotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, angle));
     }
