@@ -26,7 +26,7 @@ namespace alice{
 
         //observer pattern to implement listener for flip event
         public delegate void flipPub(bool to_left);
-        public event flipPub hitPublisher;
+        public event flipPub flipPublisher;
 
 
 
@@ -316,7 +316,7 @@ namespace alice{
                 transform.localScale = new Vector3(-3f, 3f, 0f);
                 parameter.face_right = false;
             }
-            hitPublisher?.Invoke(!to_right);
+            flipPublisher?.Invoke(!to_right);
         }
 
         public void flip_with_check(bool to_right)
