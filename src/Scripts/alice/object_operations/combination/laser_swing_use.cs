@@ -58,16 +58,16 @@ public class laser_swing_use : quick_cast_use
 
         Transform minion_container = world_reference.instance.transform.GetChild(3).GetChild(1);
 
-        foreach(Transform laserSwing_key in minion_container){
+        foreach(Transform laser_minion_t in minion_container){
 
-            if(laserSwing_key.gameObject.activeSelf == true){
+            if(laser_minion_t.gameObject.activeSelf == true){
 
                 if(!MP_script.check_enough(MP_needed_each)){
                     break;
                 }
 
                 MP_script.minus_MP(MP_needed_each);
-                laserSwing_key.gameObject.GetComponent<laser_minion>().cast_laser_swing_skill(world_reference.get_mouse_position());
+                laser_minion_t.gameObject.GetComponent<laser_minion>().cast_laser_swing_skill(world_reference.get_mouse_position());
 
             }
         }
