@@ -8,8 +8,8 @@ public class Chen_HitBox : MonoBehaviour
     {
         if ((state_manager.superclass_base_static_parameter.playerBulletLayer.value & (1 << col.gameObject.layer)) > 0)
         {
-            one_time_damage_return temp_vel = col.gameObject.GetComponent<player_attack>().get_bullet_info();
-            state_manager.OnTriggerStay2DCalled(temp_vel, col);
+            one_time_damage_return damage_info = col.gameObject.GetComponent<player_attack>().get_bullet_info();
+            state_manager.OnTriggerStay2DCalled(damage_info, col);
         }
     }
 
