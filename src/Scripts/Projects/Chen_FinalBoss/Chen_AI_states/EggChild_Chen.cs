@@ -22,11 +22,11 @@ public class EggChild_Chen : MonoBehaviour, enemy_attack
     }
 
     public one_time_damage_return get_bullet_info() {
-        one_time_damage_return ora;
-        ora.bullet_name = name;
-        ora.damage = damage;
-        ora.cooldown = damage_cooldown;
-        return ora;
+        one_time_damage_return info;
+        info.bullet_name = name;
+        info.damage = damage;
+        info.cooldown = damage_cooldown;
+        return info;
     }
 
     private void OnTriggerEnter2D(Collider2D col)  {
