@@ -146,11 +146,11 @@ namespace Aya{
             static_parameter.animator.Play("Base Layer.Aya_back_flip");
             move_dir = static_parameter.back_flip_dir.normalized;
             if ((manager.transform.position - world_reference.get_player_pos()).x > 0){
-                manager.MoveAt(move_dir, static_parameter.back_flip_speed*(float)(2)/3);
+                manager.MoveAt(move_dir, static_parameter.back_flip_speed*2/3);
             }
             else{
                 move_dir.x = -1 * move_dir.x;
-                manager.MoveAt(move_dir, static_parameter.back_flip_speed*(float)(2)/3);
+                manager.MoveAt(move_dir, static_parameter.back_flip_speed*2/3);
             }
         }
 
