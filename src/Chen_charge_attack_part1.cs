@@ -138,9 +138,7 @@ namespace Chen{
             GameObject alice = alice_reference.instance;
             Vector3 alice_pos = world_reference.get_player_pos();
             
-            float delta_t = our_estimated_attack_time;
-
-            Vector3 move_part = new Vector3(alice.GetComponent<Rigidbody2D>().velocity.x, 0, 0) * delta_t;
+            Vector3 move_part = new Vector3(alice.GetComponent<Rigidbody2D>().velocity.x, 0, 0) * our_estimated_attack_time;
             return alice_pos + move_part;
         }
         public Vector3 predict_alice_pos(float accuracy){
